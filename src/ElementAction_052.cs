@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ElementAction_052 : ElementAction
+{
+	[SerializeField]
+	private RotatePasswordInput passwordInput;
+	[SerializeField]
+	private GameObject[] showItems;
+
+	public override void PlayElementAction()
+	{
+		// Allows the rotating password to succeed only after this action has played.
+		this.passwordInput.SetCanSuccess(true);
+		foreach (GameObject gameObject in this.showItems)
+		{
+			gameObject.gameObject.SetActive(true);
+		}
+	}
+}

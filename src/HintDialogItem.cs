@@ -1,0 +1,67 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HintDialogItem : MonoBehaviour
+{
+    [SerializeField] private RawImage painting;
+    [SerializeField] private Text message;
+    [SerializeField] private CanvasGroup canvas;
+
+    private Sequence _sequence;
+    private Vector2 paintSize;
+
+    public void SetData(Texture tex, string mess)
+    {
+        // The size before SetNativeSize is the frame the picture must fit; it is read on every
+        // call, so a second call measures the already rescaled size.
+        paintSize = painting.rectTransform.sizeDelta;
+        float tem = 1;
+        painting.texture = tex;
+        painting.SetNativeSize();
+        if (painting.rectTransform.sizeDelta.y > painting.rectTransform.sizeDelta.x)
+        {
+            tem = painting.rectTransform.sizeDelta.y / (paintSize.y * 1f);
+        }
+        else
+        {
+            tem = painting.rectTransform.sizeDelta.x / (paintSize.x * 1f);
+        }
+
+        // Scales by the native size over the frame along the longer side; a 400x200 texture in a
+        // 200x200 frame gives 400/200 = 2.
+        painting.rectTransform.sizeDelta *= tem;
+
+        message.text = mess;
+    }
+
+    public void Hide()
+    {
+        // Killing the running tween first keeps a Show and a Hide from fading against each other,
+        // and drops a pending deactivate.
+        _sequence = ResetSequence(_sequence);
+        _sequence.Append(canvas.DOFade(0, 0.4f));
+        _sequence.OnComplete(() =>
+        {
+            gameObject.SetActive(false);
+        });        
+    }
+
+    public void Show()
+    {
+        _sequence = ResetSequence(_sequence);
+        // Activated before the fade starts so the fade is visible.
+        gameObject.SetActive(true);
+        _sequence.Append(canvas.DOFade(1, 0.4f));
+    }
+
+    private Sequence ResetSequence(Sequence sequence)
+    {
+        if (sequence != null)
+        {
+            sequence.Kill();
+        }
+        sequence = DOTween.Sequence();
+        return sequence;
+    }
+}

@@ -1,0 +1,110 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Key turned by dragging around its parent's center; it counts as correct when its angle is within
+/// 10 degrees of myId.
+/// </summary>
+public class Key_056 : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, IDragHandler, IEndDragHandler
+{
+	[SerializeField]
+	private KeyParent_056 keyParent;
+	public RectTransform rectTransform;
+	[SerializeField]
+	private Canvas canvas;
+	[SerializeField]
+	private int myId;
+	private float startAngle;
+	private float handAngle;
+	private RectTransform parentRectTransform;
+
+	private void Start()
+	{
+		this.Init();
+	}
+
+	public virtual void Init()
+	{
+		// Needs an object named GameController carrying the Canvas, whose camera maps touches into
+		// local space.
+		this.canvas = GameObject.Find("GameController").GetComponent<Canvas>();
+		this.parentRectTransform = this.rectTransform.parent.GetComponent<RectTransform>();
+		// Only pixels at least half opaque receive hits; the sprite must be readable for this.
+		this.rectTransform.GetComponent<Image>().alphaHitTestMinimumThreshold = 0.5f;
+	}
+
+	public void OnBeginDrag(PointerEventData eventData)
+	{
+		// Reads the first touch, not the event position, so dragging depends on touch input.
+		Vector3 position = Input.GetTouch(0).position;
+		this.startAngle = base.transform.localRotation.eulerAngles.z;
+		Vector2 vector;
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(this.parentRectTransform, position, this.canvas.worldCamera, out vector);
+		// Angle from straight up, negated on the right side so it matches Unity's counterclockwise
+		// z rotation.
+		this.handAngle = Vector2.Angle(new Vector2(0f, 1f), vector);
+		bool flag = vector.x > 0f;
+		if (flag)
+		{
+			this.handAngle = -this.handAngle;
+		}
+		// Stores the key angle minus the finger angle, so the key keeps its offset and does not
+		// jump to the finger.
+		this.startAngle -= this.handAngle;
+	}
+
+	public void OnDrag(PointerEventData eventData)
+	{
+		Vector3 position = Input.GetTouch(0).position;
+		this.DragMove(position);
+	}
+
+	public virtual void OnEndDrag(PointerEventData eventData)
+	{
+		this.keyParent.CheckSuccess();
+	}
+
+	public void DragMove(Vector3 screenPosition)
+	{
+		Vector2 vector;
+		bool flag = RectTransformUtility.ScreenPointToLocalPointInRectangle(this.parentRectTransform, screenPosition, this.canvas.worldCamera, out vector);
+		if (flag)
+		{
+			float num = Vector2.Angle(new Vector2(0f, 1f), vector);
+			bool flag2 = vector.x > 0f;
+			if (flag2)
+			{
+				num = -num;
+			}
+			num += this.startAngle;
+			this.rectTransform.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, num));
+		}
+	}
+
+	public bool RotateCorrect()
+	{
+		float z = base.transform.localRotation.eulerAngles.z;
+		int num = this.myId;
+		// For target 0, angles just below 360 count as near 360, since eulerAngles are in 0 to
+		// 360.
+		bool flag = this.myId == 0 && z > 350f && z < 360f;
+		if (flag)
+		{
+			num = 360;
+		}
+		// myId is used directly as a target angle in degrees.
+		bool flag2 = !(Mathf.Abs(z - (float)num) < 10f);
+		bool flag3;
+		if (flag2)
+		{
+			flag3 = false;
+		}
+		else
+		{
+			flag3 = true;
+		}
+		return flag3;
+	}
+}

@@ -1,0 +1,23 @@
+using Escape.Core;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Level72_View : MonoBehaviour
+{
+	private int highIcon;
+
+	/// <summary>
+	/// Counts solved puzzles; the stage is won from the third call onward.
+	/// </summary>
+	public void AddHigh()
+	{
+		highIcon++;
+		if (highIcon >= 3)
+		{
+			StageBase.Instance.Win();
+		}
+	}
+
+
+
+}
