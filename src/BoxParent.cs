@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
+using Escape.Core;
 
 /// <summary>
 /// Tower-of-Hanoi style board: three columns held as lists, bottom box at index 0 and top box last.

@@ -1,6 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Escape.Core;
 
 /// <summary>
 /// Draggable circle that swaps places with the circle in the slot it is dropped on; the stage is

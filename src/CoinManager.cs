@@ -1,4 +1,3 @@
-using MI.Extend;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Escape.Core.Item;
 using System;
 using System.Collections.Generic;
 using System.Text;

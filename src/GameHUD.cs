@@ -6,8 +6,6 @@ using DG.Tweening;
 using Core;
 using Core.Events;
 
-using Pelsara.Async;
-
 public class GameHUD : MonoSingleton<GameHUD>
 {
     [SerializeField]
@@ -100,7 +98,7 @@ public class GameHUD : MonoSingleton<GameHUD>
 
         // The last level is not recorded as a win here.
         if(currentLevel != GameData.GetMaxLevelCount())
-            GameData.Win(currentLevel);
+            GameData.Win(currentLevel, MonoSingleton<StrengthController>.Instance.GetHeartCount() > 0);
 
         nextButton.gameObject.SetActive(isSuccess);
         shopButton.gameObject.SetActive(isSuccess);

@@ -1,4 +1,5 @@
 using Core;
+using Core.Events;
 using DG.Tweening;
 using Escape.Core;
 using UnityEngine;

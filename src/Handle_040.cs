@@ -2,7 +2,6 @@ using DG.Tweening;
 using Escape.Core;
 using UnityEngine;
 using UnityEngine.UI;
-using Event = Escape.Core.Event;
 using Random = UnityEngine.Random;
 
 

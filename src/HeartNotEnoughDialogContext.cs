@@ -1,5 +1,4 @@
 using System;
-using Son.Codes.Signal;
 
 /// <summary>
 /// 体力不够的弹窗的Context

@@ -1,9 +1,4 @@
-using Core.Signal;
 using DG.Tweening;
-using Events;
-using Son.Codes.Controllers;
-using Son.Codes.Helpers;
-using Son.Codes.Models;
 using UnityEngine.UI;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DialogUI;
 using Escape.Core;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
 using Escape.Core;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Event = Escape.Core.Event;
 
 /// <summary>
 /// Row-swap puzzle: seven cells, three -1 pieces on the left, one gap, three 1 pieces on the right;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
 using Escape.Core;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Event = Escape.Core.Event;
 
 /// <summary>
 /// Three-step picture match: each step shows two tip images and wants three cycled images set to

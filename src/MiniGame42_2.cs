@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Escape.Core;
 using UnityEngine;
 using UnityEngine.UI;
-using Event = Escape.Core.Event;
 
 
 /// <summary>

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
-using UnityEngine.Sprites;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Serialization;
 
 
 /// <summary>

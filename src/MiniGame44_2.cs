@@ -2,7 +2,6 @@ using System;
 using Escape.Core;
 using DG.Tweening;
 using System.Collections.Generic;
-using QuickEngine.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Escape.Tools;
 using UnityEngine;
 
 public class MiniGame_037 : MiniGame

@@ -1,4 +1,5 @@
 using System;
+using Core;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using Core.Reg;
+using static Core.Reg;
 
 /// <summary>
 /// Typed controller base: keeps the context cast to T so subclasses need no cast of their own.

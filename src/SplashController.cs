@@ -1,4 +1,4 @@
-using Core.Reg;
+using static Core.Reg;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -30,6 +30,7 @@ public class SplashController : SceneBaseController
                 DontDestroyOnLoad(Instantiate(o));
             }
         }
+        AppRewardAd.setup(AndroidAdBridge.Instance);
         // 初始化 data
         GameData.Init();
         SceneNavigator.GoHome(TransitionType.Flash);

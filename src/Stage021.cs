@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Core;
-using Core.Sound;
 using DG.Tweening;
 using Escape.Core;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Escape.Core;
-using Escape.Tools;
 using UnityEngine;
 using UnityEngine.UI;
 

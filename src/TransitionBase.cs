@@ -1,8 +1,6 @@
 using System;
 using DG.Tweening;
-using Spine.Unity;
 using UnityEngine;
-using UnityEngine.Playables;
 using UnityEngine.UI;
 
 /// <summary>

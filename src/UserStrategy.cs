@@ -1,6 +1,5 @@
-using MI.Extend;
 using System;
-using Core.Reg;
+using static Core.Reg;
 using SimpleJSON;
 
 public class UserStrategy

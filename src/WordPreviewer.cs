@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Core;
 using DG.Tweening;
 using Escape.Core;
 using UnityEngine;

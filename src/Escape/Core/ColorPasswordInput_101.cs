@@ -1,7 +1,5 @@
 using System;
 using DG.Tweening;
-using Escape.Audio;
-using Escape.Common;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -148,7 +148,7 @@ namespace Escape.Core
                 SoundHelper.PlaySound("item_click_up");
                 chooseItem = item;
                 chooseItem.ChooseItem();
-                itemBar.ChooseItem(chooseItem);
+                itemBar.ChooseItem(chooseItem, true);
                 return true;
             }
             if (chooseItem == item)
@@ -164,7 +164,7 @@ namespace Escape.Core
             itemBar.ChooseItem(chooseItem, false);
             chooseItem = item;
             chooseItem.ChooseItem();
-            itemBar.ChooseItem(chooseItem);
+            itemBar.ChooseItem(chooseItem, true);
             return true;
         }
 

@@ -1,0 +1,87 @@
+// The start: does Unity's part and no more. It loads the first scene (Splash) from the scene table,
+// runs frames, and takes typed commands on stdin (see README.md).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+public static class Player
+{
+    /// <summary>The scenes as their Unity scene files would hold them: root objects and their components;
+    /// the fields a scene sets by hand are set here, the rest are blank placeholders.</summary>
+    public static void RegisterScenes()
+    {
+        Host.Scenes["Splash"] = () =>
+        {
+            var splash = Host.CreateObject("Splash", null, typeof(SplashController));
+            Set(splash.GetComponent<SplashController>(), "dontDestroyObjects", new[]
+            {
+                Prefab(typeof(SceneNavigator)), Prefab(typeof(StrengthController)), Prefab(typeof(AudioController)),
+                Prefab(typeof(CoinManager)), Prefab(typeof(PaymentController)), Prefab(typeof(ApplicationStart)),
+            });
+        };
+        Host.Scenes["Home"] = () => Canvas("Home", typeof(HomeController));
+        Host.Scenes["Game"] = () => Canvas("GameController", typeof(GameController));
+    }
+
+    static GameObject Prefab(Type component) => Resources.Load<GameObject>("Prefabs/" + component.Name);
+
+    /// <summary>A screen-space overlay canvas root: its rect is the screen.</summary>
+    static GameObject Canvas(string name, Type controller)
+    {
+        var go = Host.CreateObject(name, null, typeof(Canvas), controller);
+        var rt = (RectTransform)go.transform;
+        rt.sizeDelta = new Vector2(Screen.width, Screen.height);
+        rt.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        return go;
+    }
+
+    static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+
+    /// <summary>Starts the game as the phone would: a fresh engine over the data folder, the Splash scene, frames.</summary>
+    public static void Start(string dataPath)
+    {
+        Host.Reset(dataPath);
+        RegisterScenes();
+        Host.LoadScene("Splash");
+        Host.Wait(2);
+    }
+
+    public static int Main(string[] args)
+    {
+        string data = args.Length > 0 ? args[0] : Path.Combine(Environment.CurrentDirectory, "player-data");
+        Start(data);
+        Console.WriteLine($"scene {Host.ActiveScene}");
+        string line;
+        while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            var a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (a.Length == 0) continue;
+            try
+            {
+                switch (a[0])
+                {
+                    case "click": Host.Click(Find(a[1])); Host.Wait(1); break;
+                    case "drag": Host.Drag(Find(a[1]), new Vector2(F(a[2]), F(a[3]))); Host.Wait(1); break;
+                    case "escape": Host.PressKey(KeyCode.Escape); Host.Wait(1); break;
+                    case "wait": Host.Wait(F(a[1])); break;
+                    case "tree": Console.Write(Host.Dump()); break;
+                    case "quit": return 0;
+                    default: Console.WriteLine("commands: click PATH | drag PATH X Y | escape | wait SECONDS | tree | quit"); continue;
+                }
+                Console.WriteLine($"ok, scene {Host.ActiveScene}");
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine($"error: {e.Message}");
+            }
+        }
+        return 0;
+    }
+
+    static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    static GameObject Find(string path) => Host.FindPath(path) ?? throw new ArgumentException($"no object at {path}");
+}

@@ -1,0 +1,4 @@
+namespace Core.Events
+{
+    public delegate void EventListener(AppEvent evt);
+}

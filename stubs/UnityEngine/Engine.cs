@@ -1,0 +1,276 @@
+// Stand-in for UnityEngine's services: Time, Application, Debug, PlayerPrefs (a file under
+// persistentDataPath), Resources (src/Resources files and blank placeholders), AssetBundle, Input,
+// Screen, Camera, SceneManager, JsonUtility and the asset types (Sprite, Texture, AudioClip, TextAsset).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime => unscaledDeltaTime * timeScale;
+        public static float unscaledDeltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float realtimeSinceStartup => unscaledTime;
+        public static float timeScale = 1;
+        public static int frameCount => Host.Frame;
+        internal static void Reset() { time = 0; unscaledTime = 0; unscaledDeltaTime = 0; timeScale = 1; }
+        internal static void Advance(float dt) { unscaledDeltaTime = dt; unscaledTime += dt; time += dt * timeScale; }
+    }
+
+    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor }
+
+    public static class Application
+    {
+        public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "game-data");
+        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        public static string dataPath => AppContext.BaseDirectory;
+        // The phone stand-in (AndroidJavaClass) is the platform the game runs on here.
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static int targetFrameRate;
+        public static string version => "1.0";
+        public static bool isEditor => false;
+        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
+        public static void Quit() => Host.QuitRequested = true;
+    }
+
+    public interface ILogger { bool logEnabled { get; set; } }
+    public static class Debug
+    {
+        class Logger : ILogger { public bool logEnabled { get; set; } = true; }
+        public static ILogger unityLogger { get; } = new Logger();
+        /// <summary>Where Log lines go; null drops them (errors still reach stderr).</summary>
+        public static TextWriter Output;
+        public static void Log(object m) { if (unityLogger.logEnabled) Output?.WriteLine(m); }
+        public static void Log(object m, Object context) => Log(m);
+        public static void LogFormat(string f, params object[] a) => Log(string.Format(f, a));
+        public static void LogWarning(object m) => Log(m);
+        public static void LogError(object m) { if (unityLogger.logEnabled) Console.Error.WriteLine(m); }
+        public static void LogError(object m, Object context) => LogError(m);
+        public static void LogException(Exception e) => LogError(e);
+        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
+    }
+
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, string> values;
+        static string loadedFrom;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
+        static Dictionary<string, string> Values
+        {
+            get
+            {
+                if (values == null || loadedFrom != FilePath)
+                {
+                    loadedFrom = FilePath;
+                    values = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
+                }
+                return values;
+            }
+        }
+        static void Set(string k, string v) { Values[k] = v; Save(); }
+        public static void Save() { Directory.CreateDirectory(Application.persistentDataPath); File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
+        public static bool HasKey(string k) => Values.ContainsKey(k);
+        public static void DeleteKey(string k) { Values.Remove(k); Save(); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
+        public static void SetInt(string k, int v) => Set(k, v.ToString());
+        public static void SetFloat(string k, float v) => Set(k, v.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+        public static void SetString(string k, string v) => Set(k, v);
+        public static int GetInt(string k, int d = 0) => Values.TryGetValue(k, out var v) && int.TryParse(v, out var i) ? i : d;
+        public static float GetFloat(string k, float d = 0) => Values.TryGetValue(k, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : d;
+        public static string GetString(string k, string d = "") => Values.TryGetValue(k, out var v) ? v : d;
+    }
+
+    public class Texture : Object { public int width = 4, height = 4; }
+    public class Texture2D : Texture
+    {
+        public Texture2D(int w, int h) { width = w; height = h; }
+        public bool LoadImage(byte[] data) => true;
+    }
+    public class Sprite : Object
+    {
+        public Texture2D texture = new Texture2D(4, 4);
+        public Rect rect => new Rect(0, 0, texture.width, texture.height);
+        public static Sprite Create(Texture2D t, Rect r, Vector2 pivot) => new Sprite { texture = t, name = t?.name ?? "" };
+    }
+    public class AudioClip : Object { public float length => 1; }
+    public class Material : Object { public Color color = Color.white; }
+    public class Font : Object { }
+    public class TextAsset : Object
+    {
+        public string text { get; }
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { this.text = text; }
+    }
+
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        internal static void Clear() => cache.Clear();
+        static string Dir => Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        /// <summary>Finds the game's class named as the path's last part (Dialogs/ShopDialog -> ShopDialog).</summary>
+        internal static Type ComponentType(string name) =>
+            AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return Type.EmptyTypes; } })
+                .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static Object Load(string path, Type type)
+        {
+            string last = path.Substring(path.LastIndexOf('/') + 1);
+            if (cache.TryGetValue(path + "|" + type, out var hit) && hit) return hit;
+            Object result;
+            var file = new[] { ".json", ".txt", ".bytes" }.Select(e => Path.Combine(Dir, path + e)).FirstOrDefault(File.Exists);
+            if (type == typeof(TextAsset) || (type == typeof(Object) && file != null)) result = new TextAsset(file != null ? File.ReadAllText(file) : "");
+            else if (type == typeof(Sprite)) result = new Sprite();
+            else if (type == typeof(Texture2D) || type == typeof(Texture)) result = new Texture2D(4, 4);
+            else if (type == typeof(AudioClip) || (type == typeof(Object) && path.StartsWith("Sounds"))) result = new AudioClip();
+            else if (type == typeof(Material)) result = new Material();
+            else
+            {
+                var ct = ComponentType(last);
+                if (ct == null || (typeof(Component).IsAssignableFrom(type) && !type.IsAssignableFrom(ct))) return null;
+                var go = Host.CreateAsset(last, ct);
+                result = typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : go;
+            }
+            result.name = last;
+            cache[path + "|" + type] = result;
+            return result;
+        }
+        public static void UnloadAsset(Object o) { }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
+    }
+
+    public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }
+    public class AssetBundle : Object
+    {
+        static readonly List<AssetBundle> loaded = new List<AssetBundle>();
+        /// <summary>Null for a missing file, else a bundle whose assets are blank placeholders named as asked.</summary>
+        public static AssetBundle LoadFromFile(string path)
+        {
+            if (!File.Exists(path)) return null;
+            var b = new AssetBundle { name = Path.GetFileNameWithoutExtension(path) };
+            loaded.Add(b);
+            return b;
+        }
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) => loaded.Clear();
+        public void Unload(bool unloadAllLoadedObjects) => loaded.Remove(this);
+        public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
+        public Object LoadAsset(string name) => LoadAsset(name, typeof(GameObject));
+        public Object LoadAsset(string name, Type type)
+        {
+            Object o = type == typeof(Sprite) ? new Sprite() : type == typeof(Texture2D) ? new Texture2D(4, 4) : type == typeof(AudioClip) ? new AudioClip()
+                     : type == typeof(TextAsset) ? new TextAsset() : (Object)Host.CreateAsset(name, null);
+            o.name = name;
+            return o;
+        }
+        public AssetBundleRequest LoadAllAssetsAsync<T>() where T : Object
+        {
+            var r = new AssetBundleRequest();
+            r.Complete();
+            return r;
+        }
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
+        {
+            var r = new AssetBundleRequest { asset = LoadAsset<T>(name) };
+            r.Complete();
+            return r;
+        }
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public Vector2 deltaPosition;
+        public TouchPhase phase;
+    }
+    public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13 }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
+        static bool pressed, pressedThisFrame, releasedThisFrame, pendingPress, pendingRelease;
+        static Touch touch;
+        public static bool multiTouchEnabled = true;
+        public static Vector3 mousePosition { get; private set; }
+        public static int touchCount => pressed || releasedThisFrame ? 1 : 0;
+        public static Touch GetTouch(int i) => touch;
+        public static bool GetKeyDown(KeyCode k) => down.Contains(k);
+        public static bool GetKey(KeyCode k) => down.Contains(k);
+        public static bool GetMouseButtonDown(int b) => b == 0 && pressedThisFrame;
+        public static bool GetMouseButtonUp(int b) => b == 0 && releasedThisFrame;
+        public static bool GetMouseButton(int b) => b == 0 && pressed;
+
+        internal static void Reset() { pending.Clear(); down.Clear(); pressed = pressedThisFrame = releasedThisFrame = pendingPress = pendingRelease = false; mousePosition = Vector3.zero; touch = default; }
+        internal static void PressKey(KeyCode k) => pending.Add(k);
+        internal static void Press(Vector2 p) { mousePosition = p; pressed = true; pendingPress = true; touch = new Touch { position = p, phase = TouchPhase.Began }; }
+        internal static void Move(Vector2 p) { touch = new Touch { position = p, deltaPosition = p - (Vector2)mousePosition, phase = TouchPhase.Moved }; mousePosition = p; }
+        internal static void Release(Vector2 p) { mousePosition = p; pressed = false; pendingRelease = true; touch = new Touch { position = p, phase = TouchPhase.Ended }; }
+        internal static void BeginFrame()
+        {
+            foreach (var k in pending) down.Add(k);
+            pending.Clear();
+            pressedThisFrame = pendingPress; pendingPress = false;
+            releasedThisFrame = pendingRelease; pendingRelease = false;
+        }
+        internal static void EndFrame()
+        {
+            down.Clear();
+            pressedThisFrame = false;
+            releasedThisFrame = false;
+            if (pressed && touch.phase == TouchPhase.Began) touch.phase = TouchPhase.Stationary;
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width = 720;
+        public static int height = 1280;
+    }
+
+    public class Camera : Behaviour
+    {
+        static Camera mainCamera;
+        public static Camera main => mainCamera ? mainCamera : mainCamera = new GameObject("Main Camera", typeof(Camera)).GetComponent<Camera>();
+        // Screen-space overlay: a screen point is a world point.
+        public Vector3 ScreenToWorldPoint(Vector3 p) => p;
+        public Vector3 WorldToScreenPoint(Vector3 p) => p;
+    }
+
+    public static class RectTransformUtility
+    {
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = rect.InverseTransformPoint(screenPoint);
+            return true;
+        }
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => rect.rect.Contains(rect.InverseTransformPoint(screenPoint));
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) => RectangleContainsScreenPoint(rect, screenPoint);
+    }
+
+    public static class JsonUtility
+    {
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
+        public static string ToJson(object o) => JsonSerializer.Serialize(o, o.GetType(), options);
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene { public string name; }
+    public static class SceneManager
+    {
+        public static AsyncOperation LoadSceneAsync(string name) => Host.LoadSceneAsync(name);
+        public static void LoadScene(string name) => Host.LoadScene(name);
+        public static Scene GetActiveScene() => new Scene { name = Host.ActiveScene };
+    }
+}

@@ -1,0 +1,80 @@
+// Stand-in for Unity's 2D physics as the game uses it (Physics2D.Raycast against BoxCollider2D, trigger
+// messages), and for audio, particles and animators, which play nothing here.
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+        public virtual bool OverlapPoint(Vector2 p) => false;
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = new Vector2(100, 100);
+        // The box in the object's local space, tested through its transform.
+        public override bool OverlapPoint(Vector2 p)
+        {
+            var local = (Vector2)transform.InverseTransformPoint(p) - offset;
+            return System.Math.Abs(local.x) <= size.x / 2 && System.Math.Abs(local.y) <= size.y / 2;
+        }
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float gravityScale = 1;
+        public bool isKinematic;
+        public bool simulated = true;
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider;
+        public Vector2 point;
+        public Transform transform => collider ? collider.transform : null;
+        public static implicit operator bool(RaycastHit2D h) => h.collider;
+    }
+
+    public static class Physics2D
+    {
+        /// <summary>A ray along the screen plane is tested at its origin: the topmost enabled collider holding the point.</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1)
+        {
+            var hit = Host.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>())
+                .Where(c => c.enabled && c.OverlapPoint(origin)).LastOrDefault();
+            return new RaycastHit2D { collider = hit, point = origin };
+        }
+        public static Collider2D OverlapPoint(Vector2 p) => Raycast(p, Vector2.zero).collider;
+    }
+
+    public class AudioListener : Behaviour { public static float volume = 1; public static bool pause; }
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool loop, mute, playOnAwake, ignoreListenerVolume, ignoreListenerPause;
+        public float volume = 1;
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public void Pause() => isPlaying = false;
+        public void UnPause() => isPlaying = true;
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float v) { }
+    }
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+    }
+    public class Animator : Behaviour
+    {
+        public float speed = 1;
+        public void Play(string state) { }
+        public void SetTrigger(string name) { }
+        public void SetBool(string name, bool v) { }
+    }
+}
