@@ -63,9 +63,9 @@ public static class Player
             {
                 switch (a[0])
                 {
-                    case "click": Host.Click(Find(a[1])); Host.Wait(1); break;
-                    case "drag": Host.Drag(Find(a[1]), new Vector2(F(a[2]), F(a[3]))); Host.Wait(1); break;
-                    case "escape": Host.PressKey(KeyCode.Escape); Host.Wait(1); break;
+                    case "click": Host.Click(Find(a[1])); Host.Wait(3); break;
+                    case "drag": Host.Drag(Find(a[1]), new Vector2(F(a[2]), F(a[3]))); Host.Wait(3); break;
+                    case "escape": Host.PressKey(KeyCode.Escape); Host.Wait(3); break;
                     case "wait": Host.Wait(F(a[1])); break;
                     case "tree": Console.Write(Host.Dump()); break;
                     case "quit": return 0;

@@ -111,7 +111,7 @@ public class AddCreditsAction : DialogBase<AddCreditsActionContext>
             });
         }
         // The dialog closes only after the last coin lands.
-        tweener.OnComplete(DoCloseAction);
+        tweener.OnComplete(Close);
     }
 
     /// <summary>

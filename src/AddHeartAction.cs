@@ -103,7 +103,7 @@ public class AddHeartAction : DialogBase<AddHeartActionContext>
             });
         }
         // Closes after the last heart callback.
-        tweener.OnComplete(DoCloseAction);
+        tweener.OnComplete(Close);
     }
 
     private void GetShiftingPos(out Vector3 shiftingPos)

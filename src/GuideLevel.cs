@@ -149,6 +149,9 @@ public class GuideLevel : MonoBehaviour {
             case 10:
                 DoGuide10();
                 break;
+            case 11:
+                DoGuide11();
+                break;
         }
     }
 

@@ -33,7 +33,6 @@ public class Level70_lock : MultipleTriggerElement
         }
 
         base.CombineElement(element);
-        BeTrigger(element);
     }
 
     void OnTriggerKey()

@@ -316,10 +316,10 @@ public class Stage012 : StageBase
 
     private void ResetAllBtnLightAnim()
     {
-        lightBtnAnimSeq?.Kill();
+        btnLightAnim?.Kill();
         foreach (var item in game4_btn_lightList)
         {
-            lightBtnAnimSeq.Join(item.DOFade(0, 0.25f));
+            btnLightAnim.Join(item.DOFade(0, 0.25f));
         }
     }
 

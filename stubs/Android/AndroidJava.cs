@@ -21,8 +21,13 @@ namespace UnityEngine
             ClassName = className;
         }
 
+        /// <summary>Host side: the names of the void calls the phone received, in order (what the
+        /// phone was asked to do: rateUs, sendFeedback, showToast ...). Tests may read and clear it.</summary>
+        public static readonly System.Collections.Generic.List<string> Received = new System.Collections.Generic.List<string>();
+
         public void CallStatic(string methodName, params object[] args)
         {
+            Received.Add(methodName);
             if (methodName == "buyCredits" && args != null && args.Length > 0)
                 AnswerPurchase(args[0] as string);
         }

@@ -109,7 +109,8 @@ namespace DG.Tweening
             else if (backwards && pos <= 0) playing = false;
         }
 
-        public void Kill(bool complete = false)
+        // DOTween's Kill is an extension that shrugs off a null tween (TweenExtensions.Kill below)
+        internal void Kill(bool complete = false)
         {
             if (!alive) return;
             if (complete) Complete();
@@ -264,6 +265,11 @@ namespace DG.Tweening
             }
             edge = callbacks;
         }
+    }
+
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween t, bool complete = false) { if (t != null) t.Kill(complete); }
     }
 
     public static class TweenSettingsExtensions

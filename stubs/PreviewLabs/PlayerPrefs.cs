@@ -28,6 +28,9 @@ namespace PreviewLabs
             lock (sync) encrypt = enabled;
         }
 
+        /// <summary>A restart of the program (Host.Reset): the next use reads the file again.</summary>
+        internal static void Reload() { lock (sync) loaded = false; }
+
         public static bool HasKey(string key) { lock (sync) return Store().ContainsKey(key); }
         public static void DeleteKey(string key) { lock (sync) Store().Remove(key); }
 

@@ -72,6 +72,7 @@ namespace UnityEngine
                 return values;
             }
         }
+        internal static void Reload() => values = null;
         static void Set(string k, string v) { Values[k] = v; Save(); }
         public static void Save() { Directory.CreateDirectory(Application.persistentDataPath); File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
         public static bool HasKey(string k) => Values.ContainsKey(k);
@@ -136,7 +137,11 @@ namespace UnityEngine
             {
                 var ct = ComponentType(last);
                 if (ct == null || (typeof(Component).IsAssignableFrom(type) && !type.IsAssignableFrom(ct))) return null;
-                var go = Host.CreateAsset(last, ct);
+                // One prefab per path, whatever type it is asked as (as in Unity).
+                var go = cache.TryGetValue(path + "|prefab", out var made) && made ? (GameObject)made : Host.CreateAsset(last, ct);
+                // A dialog prefab is a root UI object: it holds its own Canvas, as DialogBase expects.
+                if (path.StartsWith("Dialogs/") && go.GetComponent<Canvas>() == null) go.AddComponent<Canvas>();
+                cache[path + "|prefab"] = go;
                 result = typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : go;
             }
             result.name = last;

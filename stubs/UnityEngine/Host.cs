@@ -32,7 +32,8 @@ namespace UnityEngine
         /// <summary>Drops every object, tween, timer and cached asset; sets the persistent data folder.</summary>
         public static void Reset(string persistentDataPath)
         {
-            foreach (var g in roots.ToList()) DestroyNow(g);
+            // As Unity logs an exception thrown by OnDestroy/OnDisable and goes on, so does the teardown.
+            foreach (var g in roots.ToList()) try { DestroyNow(g); } catch (Exception e) { Debug.LogError(e); }
             roots.Clear(); toDestroy.Clear(); routines.Clear(); invokes.Clear(); enabledSet.Clear();
             pendingScene = null; suspend = 0; Frame = 0; ActiveScene = "";
             Time.Reset();
@@ -41,6 +42,9 @@ namespace UnityEngine
             DG.Tweening.DOTween.Clear();
             Application.persistentDataPath = persistentDataPath;
             System.IO.Directory.CreateDirectory(persistentDataPath);
+            // A restart: saved data is read again from the folder's files.
+            PlayerPrefs.Reload();
+            PreviewLabs.PlayerPrefs.Reload();
         }
 
         // ---------- scene objects ----------
@@ -56,7 +60,7 @@ namespace UnityEngine
             suspend++;
             var go = new GameObject(name);
             if (parent != null) go.transform.SetParent(parent, false);
-            foreach (var t in components) Fill(go.AddComponent(t), 3);
+            foreach (var t in components) Fill(go.AddComponent(t), 4);
             suspend--;
             Refresh(go);
             return go;
@@ -73,7 +77,8 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f) =>
             !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeFieldAttribute), true))
-            && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !(f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(Dictionary<,>));
+            && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !(f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            && !(f.FieldType.IsArray && f.FieldType.GetArrayRank() > 1); // Unity serializes no multidimensional arrays
 
         static IEnumerable<FieldInfo> SerializedFields(Type t)
         {
@@ -408,6 +413,7 @@ namespace UnityEngine
             Time.Advance(FrameTime);
             Input.BeginFrame();
             foreach (var mb in Live().Where(m => !m.started)) { mb.started = true; if (enabledSet.Contains(mb)) Call(mb, "Start"); }
+            Physics2D.Simulate();
             foreach (var mb in Live().Where(m => m.started)) if (enabledSet.Contains(mb)) Call(mb, "Update");
             foreach (var i in invokes.ToList())
             {
@@ -469,10 +475,21 @@ namespace UnityEngine
             var pos = ScreenPos(go);
             var data = new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos, pointerPress = go, rawPointerPress = go, pointerEnter = go };
             Input.Press(pos);
+            Hover<IPointerEnterHandler>(go, data, (h, d) => h.OnPointerEnter(d)); // a touch enters as it presses
             Execute<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
             Execute<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp(d));
             Execute<IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick(d));
             Input.Release(pos);
+            Hover<IPointerExitHandler>(go, data, (h, d) => h.OnPointerExit(d));   // and exits as it lifts
+        }
+
+        /// <summary>Enter/exit go to every object from the one under the pointer up to the root.</summary>
+        static void Hover<T>(GameObject go, PointerEventData data, Action<T, PointerEventData> call) where T : IEventSystemHandler
+        {
+            for (var t = go.transform; t != null; t = t.parentTr)
+                if (t.gameObject.activeInHierarchy)
+                    foreach (var c in t.gameObject.components.OfType<T>().ToList())
+                        if (!(c is Behaviour b) || b.isActiveAndEnabled) call(c, data);
         }
 
         /// <summary>Drags the object from where it stands to a screen point over some frames: pointer down,

@@ -20,6 +20,12 @@ namespace UnityEngine
             var local = (Vector2)transform.InverseTransformPoint(p) - offset;
             return System.Math.Abs(local.x) <= size.x / 2 && System.Math.Abs(local.y) <= size.y / 2;
         }
+        internal Vector2[] Corners()
+        {
+            var h = size / 2;
+            return new[] { new Vector2(-h.x, -h.y), new Vector2(-h.x, h.y), new Vector2(h.x, h.y), new Vector2(h.x, -h.y) }
+                .Select(c => (Vector2)transform.TransformPoint(c + offset)).ToArray();
+        }
     }
 
     public class Rigidbody2D : Component
@@ -48,6 +54,39 @@ namespace UnityEngine
             return new RaycastHit2D { collider = hit, point = origin };
         }
         public static Collider2D OverlapPoint(Vector2 p) => Raycast(p, Vector2.zero).collider;
+
+        static System.Collections.Generic.HashSet<(Collider2D, Collider2D)> touching = new System.Collections.Generic.HashSet<(Collider2D, Collider2D)>();
+        /// <summary>The frame's physics step: boxes that start to overlap, one of them a trigger and one of them
+        /// on an object with a simulated Rigidbody2D, get OnTriggerEnter2D (and OnTriggerExit2D when they part).</summary>
+        internal static void Simulate()
+        {
+            var all = Host.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<BoxCollider2D>()).Where(c => c.enabled).ToList();
+            bool Body(Collider2D c) => c.GetComponent<Rigidbody2D>() is Rigidbody2D r && r.simulated;
+            var now = new System.Collections.Generic.HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                    if ((all[i].isTrigger || all[j].isTrigger) && (Body(all[i]) || Body(all[j])) && Overlap(all[i].Corners(), all[j].Corners()))
+                        now.Add((all[i], all[j]));
+            var before = touching;
+            touching = now;
+            foreach (var (a, b) in now.Where(p => !before.Contains(p)).ToList()) { Host.Send(a.gameObject, "OnTriggerEnter2D", b, false); Host.Send(b.gameObject, "OnTriggerEnter2D", a, false); }
+            foreach (var (a, b) in before.Where(p => !now.Contains(p) && p.Item1 && p.Item2).ToList()) { Host.Send(a.gameObject, "OnTriggerExit2D", b, false); Host.Send(b.gameObject, "OnTriggerExit2D", a, false); }
+        }
+
+        // Separating axes of two convex quads.
+        static bool Overlap(Vector2[] p, Vector2[] q)
+        {
+            foreach (var poly in new[] { p, q })
+                for (int i = 0; i < 4; i++)
+                {
+                    var e = poly[(i + 1) % 4] - poly[i];
+                    var n = new Vector2(-e.y, e.x);
+                    float pMin = p.Min(v => Vector2.Dot(v, n)), pMax = p.Max(v => Vector2.Dot(v, n));
+                    float qMin = q.Min(v => Vector2.Dot(v, n)), qMax = q.Max(v => Vector2.Dot(v, n));
+                    if (pMax < qMin || qMax < pMin) return false;
+                }
+            return true;
+        }
     }
 
     public class AudioListener : Behaviour { public static float volume = 1; public static bool pause; }

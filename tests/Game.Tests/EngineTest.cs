@@ -13,11 +13,19 @@ namespace Game.Tests
     {
         protected readonly string Data = Path.Combine(Path.GetTempPath(), "escape-tests", Guid.NewGuid().ToString("N"));
 
-        protected EngineTest() => Host.Reset(Data);
+        protected EngineTest() => Restart();
+
+        /// <summary>A new run of the program: a fresh engine, and the game's static state as a new process has it.</summary>
+        void Restart()
+        {
+            Host.Reset(Data);
+            Core.Reg.EventDispatcher.RemoveAllEventListeners();
+            DialogManager.Clear();
+        }
 
         public virtual void Dispose()
         {
-            Host.Reset(Data);
+            Restart();
             try { Directory.Delete(Data, true); } catch (IOException) { }
         }
 
@@ -41,6 +49,18 @@ namespace Game.Tests
         protected static void Set(object target, string field, object value) => Field(target.GetType(), field).SetValue(target, value);
 
         protected static T Get<T>(object target, string field) => (T)Field(target.GetType(), field).GetValue(target);
+
+        /// <summary>The "GameController" root level code looks up: a screen-sized overlay canvas at the screen centre.</summary>
+        protected static GameObject GameCanvas(params Type[] components)
+        {
+            var types = new Type[components.Length + 1];
+            types[0] = typeof(Canvas); components.CopyTo(types, 1);
+            var go = Host.CreateObject("GameController", null, types);
+            var rt = (RectTransform)go.transform;
+            rt.sizeDelta = new Vector2(Screen.width, Screen.height);
+            rt.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            return go;
+        }
 
         /// <summary>The game started as the player starts it, up to the Home scene.</summary>
         protected void StartGame() => global::Player.Start(Data);
