@@ -65,7 +65,9 @@ public class ImageFader : MonoBehaviour
         fadeAnimSeq?.Kill();
         fadeAnimSeq = DOTween.Sequence();
         float delayTime = isOddNumTrigger ? delayTime_oddTrigger : delayTime_unOddTrigger;
-        fadeAnimSeq.AppendInterval(delayTime);
+        // A delay on the whole sequence: Join after AppendInterval would insert at the interval's
+        // start, so the fades would not wait.
+        fadeAnimSeq.SetDelay(delayTime);
         if (!CollectionHelper.IsNullOrEmpty(fadeInImgList))
         {
             float fadeInValue = isOddNumTrigger ? this.fadeInValue : fadeOutValue;

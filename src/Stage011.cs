@@ -282,10 +282,10 @@ public class Stage011 : StageBase
                 thisGrids[i].Move();
             }
             
-            thisGrids[4].target = thisGrids[4].substitute;
-            thisGrids[4].substitute = null;
-            thisGrids[4].EGuideState = thisGrids[4].substituteState;
-            thisGrids[4].substituteState = EGuideState.Null;
+            thisGrids[4].target = thisGrids[0].substitute;
+            thisGrids[0].substitute = null;
+            thisGrids[4].EGuideState = thisGrids[0].substituteState;
+            thisGrids[0].substituteState = EGuideState.Null;
         }
         else
         {
@@ -299,10 +299,10 @@ public class Stage011 : StageBase
                 thisGrids[i].Move();
             }
 
-            thisGrids[0].target = thisGrids[0].substitute;
-            thisGrids[0].substitute = null;
-            thisGrids[0].EGuideState = thisGrids[0].substituteState;
-            thisGrids[0].substituteState = EGuideState.Null;
+            thisGrids[0].target = thisGrids[4].substitute;
+            thisGrids[4].substitute = null;
+            thisGrids[0].EGuideState = thisGrids[4].substituteState;
+            thisGrids[4].substituteState = EGuideState.Null;
         }
     }
 
