@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
         public static float timeScale = 1;
-        public static int frameCount => Host.Frame;
         internal static void Reset() { time = 0; unscaledTime = 0; unscaledDeltaTime = 0; timeScale = 1; }
         internal static void Advance(float dt) { unscaledDeltaTime = dt; unscaledTime += dt; time += dt * timeScale; }
     }
@@ -33,7 +32,6 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static int targetFrameRate;
         public static string version => "1.0";
-        public static bool isEditor => false;
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
         public static void Quit() => Host.QuitRequested = true;
     }
@@ -47,11 +45,9 @@ namespace UnityEngine
         public static TextWriter Output;
         public static void Log(object m) { if (unityLogger.logEnabled) Output?.WriteLine(m); }
         public static void Log(object m, Object context) => Log(m);
-        public static void LogFormat(string f, params object[] a) => Log(string.Format(f, a));
         public static void LogWarning(object m) => Log(m);
         public static void LogError(object m) { if (unityLogger.logEnabled) Console.Error.WriteLine(m); }
         public static void LogError(object m, Object context) => LogError(m);
-        public static void LogException(Exception e) => LogError(e);
         public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
@@ -165,7 +161,6 @@ namespace UnityEngine
             return b;
         }
         public static void UnloadAllAssetBundles(bool unloadAllObjects) => loaded.Clear();
-        public void Unload(bool unloadAllLoadedObjects) => loaded.Remove(this);
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
         public Object LoadAsset(string name) => LoadAsset(name, typeof(GameObject));
         public Object LoadAsset(string name, Type type)
@@ -192,7 +187,6 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
@@ -209,10 +203,8 @@ namespace UnityEngine
         public static int touchCount => pressed || releasedThisFrame ? 1 : 0;
         public static Touch GetTouch(int i) => touch;
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-        public static bool GetKey(KeyCode k) => down.Contains(k);
         public static bool GetMouseButtonDown(int b) => b == 0 && pressedThisFrame;
         public static bool GetMouseButtonUp(int b) => b == 0 && releasedThisFrame;
-        public static bool GetMouseButton(int b) => b == 0 && pressed;
 
         internal static void Reset() { pending.Clear(); down.Clear(); pressed = pressedThisFrame = releasedThisFrame = pendingPress = pendingRelease = false; mousePosition = Vector3.zero; touch = default; }
         internal static void PressKey(KeyCode k) => pending.Add(k);
@@ -247,7 +239,6 @@ namespace UnityEngine
         public static Camera main => mainCamera ? mainCamera : mainCamera = new GameObject("Main Camera", typeof(Camera)).GetComponent<Camera>();
         // Screen-space overlay: a screen point is a world point.
         public Vector3 ScreenToWorldPoint(Vector3 p) => p;
-        public Vector3 WorldToScreenPoint(Vector3 p) => p;
     }
 
     public static class RectTransformUtility
@@ -265,17 +256,14 @@ namespace UnityEngine
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-        public static string ToJson(object o) => JsonSerializer.Serialize(o, o.GetType(), options);
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name; }
     public static class SceneManager
     {
         public static AsyncOperation LoadSceneAsync(string name) => Host.LoadSceneAsync(name);
         public static void LoadScene(string name) => Host.LoadScene(name);
-        public static Scene GetActiveScene() => new Scene { name = Host.ActiveScene };
     }
 }

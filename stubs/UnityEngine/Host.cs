@@ -367,7 +367,6 @@ namespace UnityEngine
                 case double realAt: return !endOfFrame && Time.realtimeSinceStartup >= realAt - 1e-5;
                 case Coroutine other: return !endOfFrame && other.done;
                 case AsyncOperation op: return !endOfFrame && op.isDone;
-                case WaitUntil wu: return !endOfFrame && wu.predicate();
                 default: return !endOfFrame;
             }
         }

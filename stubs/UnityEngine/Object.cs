@@ -16,7 +16,6 @@ namespace UnityEngine
         string objName = "";
 
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
 
         static bool IsNull(Object o) => (object)o == null || o.destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
@@ -76,7 +75,6 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal bool keepOnLoad;
         internal bool isAsset;
-        internal bool awakened;
         public string tag = "Untagged";
         public int layer;
 
@@ -129,9 +127,7 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
         public void SendMessage(string method, object value = null) => Host.Send(this, method, value, false);
-        public void SendMessage(string method, object value, SendMessageOptions options) => Host.Send(this, method, value, false);
         public void BroadcastMessage(string method, object value = null) => Host.Send(this, method, value, true);
-        public void BroadcastMessage(string method, object value, SendMessageOptions options) => Host.Send(this, method, value, true);
         public bool CompareTag(string t) => tag == t;
 
         public static GameObject Find(string name) => Host.Find(name);
@@ -154,6 +150,7 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
         public void SendMessage(string method, object value = null) => go.SendMessage(method, value);
         public void BroadcastMessage(string method, object value = null) => go.BroadcastMessage(method, value);
+        public void BroadcastMessage(string method, SendMessageOptions options) => go.BroadcastMessage(method, null);
         public bool CompareTag(string t) => go.tag == t;
     }
 
@@ -199,7 +196,6 @@ namespace UnityEngine
             var s = lossyScale;
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public void Translate(Vector3 d) => localPosition += localRot * d;
         public void Rotate(Vector3 euler) => localRot = localRot * Quaternion.Euler(euler);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
@@ -222,7 +218,6 @@ namespace UnityEngine
             }
             Host.ActiveChanged(go, was);
         }
-        public int GetSiblingIndex() => parentTr == null ? 0 : parentTr.children.IndexOf(this);
         public void SetSiblingIndex(int i)
         {
             if (parentTr == null) return;
@@ -231,7 +226,6 @@ namespace UnityEngine
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTr) if (t == p) return true; return false; }
 
         public Transform Find(string path)
         {
@@ -243,7 +237,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
 
         internal IEnumerable<Transform> SelfAndDescendants()
         {
@@ -302,21 +295,6 @@ namespace UnityEngine
             get { var a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
             set { anchoredPosition = value; localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
         }
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            var ps = ParentSize;
-            if (axis == Axis.Horizontal) sizeDelta = new Vector2(size - ps.x * (anchorMax.x - anchorMin.x), sizeDelta.y);
-            else sizeDelta = new Vector2(sizeDelta.x, size - ps.y * (anchorMax.y - anchorMin.y));
-        }
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            var r = rect;
-            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-            corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-            corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-        }
-        public enum Axis { Horizontal, Vertical }
     }
 
     public class Behaviour : Component
@@ -348,7 +326,6 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public class WaitForSeconds : YieldInstruction
     {
         internal float seconds;
@@ -358,11 +335,6 @@ namespace UnityEngine
     {
         internal float seconds;
         public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-    }
-    public class WaitUntil : YieldInstruction
-    {
-        internal Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
     }
     public class AsyncOperation : YieldInstruction
     {
@@ -382,15 +354,11 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)Host.FindMessage(GetType(), method).Invoke(this, null));
         public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines) if (c.root == routine) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
 
         public void Invoke(string method, float time) => Host.Invoke(this, method, time, -1);
-        public void InvokeRepeating(string method, float time, float repeatRate) => Host.Invoke(this, method, time, repeatRate);
         public void CancelInvoke() => Host.CancelInvoke(this, null);
         public void CancelInvoke(string method) => Host.CancelInvoke(this, method);
         public bool IsInvoking(string method) => Host.IsInvoking(this, method);
         public static void print(object message) => Debug.Log(message);
     }
-
-    public class ScriptableObject : Object { }
 }

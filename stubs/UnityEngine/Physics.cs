@@ -30,9 +30,7 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
         public float gravityScale = 1;
-        public bool isKinematic;
         public bool simulated = true;
     }
 
@@ -113,7 +111,6 @@ namespace UnityEngine
     {
         public float speed = 1;
         public void Play(string state) { }
-        public void SetTrigger(string name) { }
         public void SetBool(string name, bool v) { }
     }
 }

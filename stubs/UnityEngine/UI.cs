@@ -6,22 +6,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        public bool overrideSorting;
         public Camera worldCamera;
-        public float scaleFactor = 1;
     }
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
     }
     public class SpriteRenderer : Behaviour
     {
@@ -102,14 +96,10 @@ namespace UnityEngine.EventSystems
         public Vector2 position;
         public Vector2 delta;
         public Vector2 pressPosition;
-        public int pointerId;
-        public int clickCount = 1;
         public GameObject pointerPress;
         public GameObject rawPointerPress;
         public GameObject pointerDrag;
         public GameObject pointerEnter;
-        public Camera pressEventCamera => null;
-        public Camera enterEventCamera => null;
     }
 }
 
@@ -123,33 +113,22 @@ namespace UnityEngine.UI
         [SerializeField] Color graphicColor = Color.white;
         public virtual Color color { get => graphicColor; set => graphicColor = value; }
         public bool raycastTarget = true;
-        public Material material;
         public RectTransform rectTransform => (RectTransform)transform;
         public void SetNativeSize() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
     }
     public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite;
-        public Sprite overrideSprite;
         public Type type;
-        public FillMethod fillMethod;
-        public float fillAmount = 1;
-        public bool preserveAspect;
-        public bool fillClockwise = true;
-        public int fillOrigin;
         public float alphaHitTestMinimumThreshold;
     }
     public class RawImage : MaskableGraphic { public Texture texture; }
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
-        public Font font;
     }
 
     public class Selectable : UIBehaviour
@@ -157,7 +136,6 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public Graphic targetGraphic;
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-        public bool IsInteractable() => interactable;
     }
 
     public class Button : Selectable, IPointerClickHandler
