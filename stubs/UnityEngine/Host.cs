@@ -483,9 +483,9 @@ namespace UnityEngine
         }
 
         /// <summary>Enter/exit go to every object from the one under the pointer up to the root.</summary>
-        static void Hover<T>(GameObject go, PointerEventData data, Action<T, PointerEventData> call) where T : IEventSystemHandler
+        static void Hover<T>(GameObject go, PointerEventData data, Action<T, PointerEventData> call, bool upTheChain = true) where T : IEventSystemHandler
         {
-            for (var t = go.transform; t != null; t = t.parentTr)
+            for (var t = go.transform; t != null && (upTheChain || t == go.transform); t = t.parentTr)
                 if (t.gameObject.activeInHierarchy)
                     foreach (var c in t.gameObject.components.OfType<T>().ToList())
                         if (!(c is Behaviour b) || b.isActiveAndEnabled) call(c, data);
@@ -498,6 +498,8 @@ namespace UnityEngine
             Vector2 from = ScreenPos(go);
             var data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from, pointerPress = go, rawPointerPress = go, pointerDrag = go };
             Input.Press(from);
+            GameObject over = null;
+            MoveOver(ref over, HitAt(from), data); // a touch enters what it presses on
             Execute<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
             Step();
             Execute<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag(d));
@@ -507,13 +509,38 @@ namespace UnityEngine
                 data.delta = p - data.position;
                 data.position = p;
                 Input.Move(p);
+                MoveOver(ref over, HitAt(p), data);
                 Execute<IDragHandler>(go, data, (h, d) => h.OnDrag(d));
                 Step();
             }
-            Execute<IEndDragHandler>(go, data, (h, d) => h.OnEndDrag(d));
+            // As Unity's input module releases a touch: up to the pressed object, drop to the one under the
+            // pointer, end drag to the dragged one, then the touch exits what it was over.
             Execute<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp(d));
+            Execute<IDropHandler>(HitAt(to), data, (h, d) => h.OnDrop(d));
+            Execute<IEndDragHandler>(go, data, (h, d) => h.OnEndDrag(d));
+            MoveOver(ref over, null, data);
             Input.Release(to);
             Step();
+        }
+
+        /// <summary>The raycast: the last-drawn (hierarchy order) active raycast-target Graphic whose rect holds the screen point.</summary>
+        public static GameObject HitAt(Vector2 point) =>
+            AllObjects().LastOrDefault(g => g.activeInHierarchy && g.components.Any(c => c is UI.Graphic gr && !gr.destroyed && gr.isActiveAndEnabled && gr.raycastTarget)
+                                            && ((RectTransform)g.transform).rect.Contains(g.transform.InverseTransformPoint(point)));
+
+        /// <summary>Exit from the old hovered chain and enter to the new one, up to their common parent (Unity's HandlePointerExitAndEnter).</summary>
+        static void MoveOver(ref GameObject over, GameObject next, PointerEventData data)
+        {
+            if (over == next) return;
+            Transform common = null;
+            for (var t = next?.transform; t != null && common == null; t = t.parentTr)
+                for (var u = over?.transform; u != null; u = u.parentTr) if (u == t) { common = t; break; }
+            for (var t = over?.transform; t != null && t != common; t = t.parentTr)
+                Hover<IPointerExitHandler>(t.gameObject, data, (h, d) => h.OnPointerExit(d), false);
+            data.pointerEnter = next;
+            for (var t = next?.transform; t != null && t != common; t = t.parentTr)
+                Hover<IPointerEnterHandler>(t.gameObject, data, (h, d) => h.OnPointerEnter(d), false);
+            over = next;
         }
 
         public static void PressKey(KeyCode key) => Input.PressKey(key);
