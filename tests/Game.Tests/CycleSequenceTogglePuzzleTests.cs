@@ -12,28 +12,12 @@ namespace Game.Tests
     /// <summary>J4 sprite cycles, J5 sequences, J6 toggle sets: panels built as their prefabs hold them.</summary>
     public class CycleSequenceTogglePuzzleTests : EngineTest
     {
-        int wins;
-        readonly EventListener onWin;
-
-        public CycleSequenceTogglePuzzleTests()
-        {
-            onWin = e => wins++;
-            Reg.EventDispatcher.AddEventListener(AppEventType.GAME_WIN, onWin);
-        }
-
-        public override void Dispose()
-        {
-            Reg.EventDispatcher.RemoveEventListener(AppEventType.GAME_WIN, onWin);
-            base.Dispose();
-        }
+        public CycleSequenceTogglePuzzleTests() => LevelSetUp();
 
         /// <summary>The level prefab under the "GameController" canvas, not yet woken: its stage (fields filled,
         /// no door) is the returned root; Play() wakes it with what the test put under it.</summary>
         static Transform Level<T>(out T stage) where T : StageBase
         {
-            Make<StrengthController>();
-            Make<AudioController>();
-            GameData.Init();
             var canvas = Make("GameController", null, typeof(Canvas));
             var rt = (RectTransform)canvas.transform;
             rt.sizeDelta = new Vector2(720, 1280);
@@ -42,8 +26,7 @@ namespace Game.Tests
             holder.transform.SetParent(canvas.transform, false);
             holder.SetActive(false);
             stage = Make<T>(holder.transform, "Level");
-            Host.DestroyNow(Get<Door>(stage, "door").gameObject);   // the door is the items-and-doors job's
-            Set(stage, "door", null);
+            Empty(stage, "door");   // the door is the items-and-doors job's
             return stage.transform;
         }
 
@@ -188,7 +171,7 @@ namespace Game.Tests
             Host.Step();
 
             Click(p53[0], 3); Click(p53[1]); Click(p53[2], 2);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
 
             var confirm = Get<Button>(m41, "confirm");
             Click(b41[0]); Click(b41[1]); Click(b41[2]); Click(confirm);
@@ -197,10 +180,10 @@ namespace Game.Tests
             Assert.Same(tips[1], Get<Image>(m41, "tips_1").sprite);
             Click(b41[0]); Click(b41[2]); Click(confirm);
             Click(b41[0]); Click(b41[1]); Click(confirm);
-            Assert.Equal(2, wins);
+            Assert.Equal(2, Wins);
 
             Click(pics[0], 2); Click(pics[1], 2);
-            Assert.Equal(3, wins);
+            Assert.Equal(3, Wins);
             Assert.Same(picSprites[1], shown[1].sprite);
 
             var open68 = Get<Button>(m68, "openBtn").gameObject;
@@ -352,7 +335,7 @@ namespace Game.Tests
             Press(b88, 0, 1);
             Assert.Same(redGreen[0], l88[0].sprite);
             Press(b88, 4, 5, 7, 6, 0, 2, 1, 3);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
 
             Press(tb, 1, 3, 0, 1, 3, 2, 0);
             Host.Wait(0.5f);
@@ -365,12 +348,12 @@ namespace Game.Tests
 
             void Note(int i) => Click(Get<Button>(notes[i], "selfBtn"));
             Note(2); Note(0); Note(1);                           // board still shut: not heard
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Click(buckles[0]); Click(buckles[1]);
             Host.Wait(0.4f);
             Assert.False(Get<Image>(fork, "board").gameObject.activeSelf);
             Note(1); Note(2); Note(0); Note(1);
-            Assert.Equal(2, wins);
+            Assert.Equal(2, Wins);
 
             Click(Get<Button>(keys[6], "triggerBtn"));
             foreach (var k in new[] { 0, 6, 4, 2 }) Click(Get<Button>(keys[k], "triggerBtn"));
@@ -432,7 +415,7 @@ namespace Game.Tests
             Assert.False(open2.gameObject.activeSelf);
 
             Click(dials[0].btn, 4); Click(dials[1].btn, 9); Click(dials[2].btn, 5);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -472,9 +455,9 @@ namespace Game.Tests
             Host.Step();
 
             Press(db, 0, 1, 3);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Press(db, 0);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
 
             foreach (var k in new[] { 1, 3, 4, 8 }) Click(Get<Button>(keys[k], "triggerBtn"));
             Host.Wait(1.6f);
@@ -482,19 +465,19 @@ namespace Game.Tests
 
             Press(dr, 1, 2, 0);
             maskAction.PlayElementAction();
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Press(dr, 0);
-            Assert.Equal(2, wins);
+            Assert.Equal(2, Wins);
 
             Click(Get<Button>(bx[1], "myButton"), 4);      // 0, 1, 2, back to 0
             Click(Get<Button>(bx[0], "myButton"), 2);
             Host.Wait(0.5f);
-            Assert.Equal(3, wins);
+            Assert.Equal(3, Wins);
 
             Click(Get<Button>(stacks[0], "addButton"));
             Click(Get<Button>(stacks[1], "addButton"), 2);
             Host.Wait(1.1f);
-            Assert.Equal(4, wins);
+            Assert.Equal(4, Wins);
             Click(openD);
             Assert.True(drawer.activeSelf && closeD.gameObject.activeSelf && !openD.gameObject.activeSelf);
             Click(closeD);

@@ -12,18 +12,13 @@ namespace Game.Tests
     /// <summary>J10 dragged objects, J11 drawing, J12 word input, J13 arcade panels, each on a level layout built in code.</summary>
     public class DragDrawWordArcadeTests : EngineTest
     {
-        int wins;
-        readonly EventListener onWin;
         readonly Transform level;   // the level prefab, inactive until Play
         readonly Transform prefabs; // templates the level's fields point at, never woken
         StageBase stage;
 
         public DragDrawWordArcadeTests()
         {
-            Make("Singletons", null, typeof(StrengthController), typeof(AudioController));
-            GameData.Init();
-            onWin = e => wins++;
-            Reg.EventDispatcher.AddEventListener(AppEventType.GAME_WIN, onWin);
+            LevelSetUp();
             var root = new GameObject("Level");
             root.SetActive(false);
             root.transform.SetParent(GameCanvas().transform, false);
@@ -33,17 +28,10 @@ namespace Game.Tests
             prefabs = holder.transform;
         }
 
-        public override void Dispose()
-        {
-            Reg.EventDispatcher.RemoveEventListener(AppEventType.GAME_WIN, onWin);
-            base.Dispose();
-        }
-
         T Stage<T>() where T : StageBase
         {
             var s = Make<T>(level, "Stage");
-            Host.DestroyNow(Get<Door>(s, "door").gameObject);   // the win comes from the puzzle here, not a door
-            Set(s, "door", null);
+            Empty(s, "door");   // the win comes from the puzzle here, not a door
             stage = s;
             return s;
         }
@@ -52,14 +40,6 @@ namespace Game.Tests
 
         static T At<T>(T c, float x, float y) where T : Component { ((RectTransform)c.transform).anchoredPosition = new Vector2(x, y); return c; }
         static GameObject At(GameObject g, float x, float y) { At(g.transform, x, y); return g; }
-        /// <summary>Points a field at a layout object, dropping the blank placeholder the field held.</summary>
-        static void Put(Component target, string field, Object value)
-        {
-            var old = Get<Object>(target, field);
-            var g = old as GameObject ?? (old as Component)?.gameObject;
-            if (g != null && g.transform.parent == target.transform) Host.DestroyNow(g);
-            Set(target, field, value);
-        }
 
         static void Click(Component c, int times = 1) { for (int i = 0; i < times; i++) Host.Click(c.gameObject); }
         static void DragTo(Component c, Component target, float dx = 0) { Host.Drag(c.gameObject, target.transform.position + new Vector3(dx, 0)); Host.Wait(0.5f); }
@@ -71,10 +51,10 @@ namespace Game.Tests
             var cup = At(Make<T>(room, name), x, 0);
             Set(cup, "rectTransform", cup.transform);
             Set(cup, "maxCount", max);
-            Put(cup, "fishbowl", bowl);
-            Put(cup, "cupParent", parent);
-            Put(cup, "waterPipe", pipe);
-            Put(cup, "waterChannel", channel);
+            Replace(cup, "fishbowl", bowl);
+            Replace(cup, "cupParent", parent);
+            Replace(cup, "waterPipe", pipe);
+            Replace(cup, "waterChannel", channel);
             return cup;
         }
 
@@ -114,7 +94,7 @@ namespace Game.Tests
             var crank = Make("Crank", level).transform;
             // the handle turns about the crank's centre; its grip (the collider) sits 150 below it
             var handle = Make<HandShank>(crank, "Handle");
-            Put(handle, "rectTransform", handle.transform);
+            Replace(handle, "rectTransform", handle.transform);
             Set(handle, "myId", answer);
             var grip = handle.gameObject.AddComponent<BoxCollider2D>();
             grip.size = new Vector2(20, 100);
@@ -156,16 +136,16 @@ namespace Game.Tests
             var room = Make("Room", level).transform;
             var parent = Make<ClubAndShadowParent>(room, "Clubs");
             var clubs = Enumerable.Range(0, 3).Select(i => Make<ClubAndShadow>(parent.transform, "Club" + i)).ToArray();
-            foreach (var c in clubs) Put(c, "myParent", parent);
+            foreach (var c in clubs) Replace(c, "myParent", parent);
             var light = Make("Light", room, typeof(Image), typeof(LightMove)).GetComponent<LightMove>();
-            Put(light, "rectTransform", light.transform);
+            Replace(light, "rectTransform", light.transform);
             Set(light, "type", NailMoveType.Vertical);
             At(light.transform, 0, 200);
             At(Get<RectTransform>(light, "startRectTransform"), 0, 200);
             Set(light, "clubAndShadows", clubs);
-            Put(light, "clubAndShadowParent", parent);
+            Replace(light, "clubAndShadowParent", parent);
             Set(parent, "clubAndShadows", clubs);
-            Put(parent, "lightMove", light);
+            Replace(parent, "lightMove", light);
             Play();
             return (light, clubs);
         }
@@ -185,7 +165,7 @@ namespace Game.Tests
             Press(clubs[0], 1); Press(clubs[1], 1); Press(clubs[2], 2);   // 2 0 2
             Host.Wait(0.5f);
 
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -210,7 +190,7 @@ namespace Game.Tests
             var game = Make<MiniGame43_1>(level, "Scale");
             Set(stage, "_miniGames", new List<MiniGame> { game });
             var weight = Make<MiniGame43_1_Weight>(prefabs, "Weight");
-            Put(game, "weightPre", weight);
+            Replace(game, "weightPre", weight);
             At(Get<RectTransform>(game, "waitingAreaContent"), 0, -400);
             At(Get<RectTransform>(game, "leftFrayContent"), -250, 0);
             At(Get<RectTransform>(game, "rightFrayContent"), 250, 0);
@@ -275,15 +255,15 @@ namespace Game.Tests
             {
                 var pt = At(Make<MiniGame29_point>(game.transform, "P" + i), p.Item1, p.Item2);
                 pt.rect = (RectTransform)pt.transform;
-                Put(pt, "center", center);
-                Put(pt, "_miniGame293", game);
+                Replace(pt, "center", center);
+                Replace(pt, "_miniGame293", game);
                 return pt;
             }).ToArray();
             var lines = new[] { (0, 1), (2, 3) }.Select(l =>
             {
                 var line = Make<MiniGame29_line>(game.transform, "Line");
-                Put(line, "point1", pts[l.Item1]);
-                Put(line, "point2", pts[l.Item2]);
+                Replace(line, "point1", pts[l.Item1]);
+                Replace(line, "point2", pts[l.Item2]);
                 return line;
             }).ToList();
             Set(game, "points", pts.ToList());
@@ -293,11 +273,11 @@ namespace Game.Tests
             Host.Wait(0.6f);
 
             Host.Drag(pts[1].gameObject, pts[1].transform.position + new Vector3(50, 50));   // still crossed
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Host.Drag(pts[1].gameObject, pts[0].transform.position + new Vector3(-100, -100));
 
             Assert.Equal(new Vector2(-200, -200), pts[1].ancPos);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -305,7 +285,7 @@ namespace Game.Tests
         {
             Stage<StageBase>();
             var item = Make<InteractiveElement>(level, "Item");
-            Put(item, "dragItem", item.transform);
+            Replace(item, "dragItem", item.transform);
             ((RectTransform)At(Get<RectTransform>(item, "area"), 0, 0)).sizeDelta = new Vector2(400, 400);
             var snake = Make<MiniGame72_SnakeCover>(level, "Snake");
             Set(stage, "_miniGames", new List<MiniGame> { snake });
@@ -348,9 +328,9 @@ namespace Game.Tests
             foreach (var p in points) Click(p);
 
             Assert.All(lines, l => Assert.True(l.isDraw));
-            Assert.Equal(0, wins);   // the win comes once the panel has closed
+            Assert.Equal(0, Wins);   // the win comes once the panel has closed
             Host.Wait(0.6f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.False(draw.MaskGameObject.activeSelf);
         }
 
@@ -368,7 +348,7 @@ namespace Game.Tests
             Click(points[1]);
             Click(points[0]);
             Host.Wait(0.6f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -380,7 +360,7 @@ namespace Game.Tests
             {
                 var d = At(Make<DrawLineButton>(board.transform, "Dot" + i), 100 * i, 0);
                 Set(d, "myId", i);
-                Put(d, "drawLine", board);
+                Replace(d, "drawLine", board);
                 return d;
             }).ToArray();
             Set(board, "drawLineButtons", dots);
@@ -408,24 +388,7 @@ namespace Game.Tests
             var s = Stage<PassWordStageBase>();
             Set(s, "answer", answer);
             var room = Make("Room", level).transform;
-            var cell = Make<PreviewLetterCell>(prefabs, "Cell");
-            Put(cell, "myRectTransform", cell.transform);
-            var box = Make<LetterBox>(prefabs, "Box");
-            Put(box, "myRectTransform", box.transform);
-            var lockPanel = Make("Lock", prefabs, typeof(Image), typeof(InputDevicePanel));
-            var preview = Make<WordPreviewer>(lockPanel.transform, "Preview");
-            Put(preview, "myRectTransform", preview.transform);
-            Put(preview, "letterCellPrefab", cell);
-            Put(preview, "inputDevicePanel", lockPanel.GetComponent<InputDevicePanel>());
-            Put(lockPanel.GetComponent<InputDevicePanel>(), "wordPreviewer", preview);
-            var zone = Make<OperatingZone>(lockPanel.transform, "Keys");
-            Put(zone, "letterBoxPrefab", box);
-            Set(zone, "showLetters", "ABC");
-            Put(zone, "wordPreviewer", preview);
-            var input = Make<PassWordInput>(room, "Input");
-            Put(input, "passwordLock", lockPanel);
-            Put(input, "passwordLockParent", room);
-            Put(s, "passWordInput", input);
+            var input = PasswordInput<PassWordInput>(s, room, "Input", prefabs, "ABC");
             Play();
             Click(Get<Button>(input, "inputButton"));
             Host.Wait(0.7f);
@@ -455,7 +418,7 @@ namespace Game.Tests
             }
             finally { Reg.EventDispatcher.RemoveEventListener(AppEventType.MiniGame_Succeed_CallBack, onSolved); }
 
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.Null(room.Find("Lock(Clone)"));
         }
 
@@ -467,12 +430,12 @@ namespace Game.Tests
             Type(room, "ABC");
             Host.Wait(0.5f);
 
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Assert.All(room.Find("Lock(Clone)/Preview").GetComponentsInChildren<PreviewLetterCell>(),
                 c => Assert.Equal(" ", Get<Text>(c, "letterText").text));
             Type(room, "CAB");
             Host.Wait(1f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -490,8 +453,8 @@ namespace Game.Tests
                 Set(game, "answer", "1");
                 games.Add(game);
                 var pic = Make<Level_72Pic>(level, "Pic" + i);
-                Put(pic, "_passWordInput", game);
-                Put(pic, "view", view);
+                Replace(pic, "_passWordInput", game);
+                Replace(pic, "view", view);
                 Get<Image>(pic, "highlight").gameObject.SetActive(false);
                 return pic;
             }).ToArray();
@@ -502,9 +465,9 @@ namespace Game.Tests
             Click(Get<List<Button>>(games[1], "buttons")[0]);
             Assert.True(Get<Image>(pics[1], "highlight").gameObject.activeSelf);
             Assert.False(Get<Image>(pics[2], "highlight").gameObject.activeSelf);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Click(Get<List<Button>>(games[2], "buttons")[0]);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         // ---------- J13 arcade ----------
@@ -545,7 +508,7 @@ namespace Game.Tests
             Host.Wait(2f);
 
             Assert.Same(gift, platforms[1].Gift);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -580,12 +543,12 @@ namespace Game.Tests
             ((RectTransform)Get<RectTransform>(game, "carArea")).sizeDelta = new Vector2(600, 100);
             At(Get<RectTransform>(game, "maskArea"), 0, 400);
             var flag = At(Get<MiniGame30_Flag>(game, "flag"), 250, 0);
-            Put(flag, "_miniGame303", game);
-            Put(flag, "car", car.gameObject);
+            Replace(flag, "_miniGame303", game);
+            Replace(flag, "car", car.gameObject);
             flag.gameObject.AddComponent<BoxCollider2D>();
             var hinder = At(Make<MiniGame30_Hinder>(game.transform, "Rock"), 0, hinderY);
-            Put(hinder, "_miniGame303", game);
-            Put(hinder, "car", car.gameObject);
+            Replace(hinder, "_miniGame303", game);
+            Replace(hinder, "car", car.gameObject);
             Set(hinder, "moveOffset", new Vector3(0, 10, 0));
             hinder.gameObject.AddComponent<BoxCollider2D>();
             Set(game, "hinders", new List<MiniGame30_Hinder> { hinder });
@@ -606,7 +569,7 @@ namespace Game.Tests
             Tap(250, 0);
             Host.Wait(0.6f);
 
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.False(game.Open);
         }
 
@@ -618,7 +581,7 @@ namespace Game.Tests
             Tap(250, 0);
             Host.Wait(0.6f);
 
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Assert.Equal(-250, ((RectTransform)car.transform).anchoredPosition.x, 1);
             Assert.True(game.Open);
         }
@@ -629,7 +592,7 @@ namespace Game.Tests
             Stage<StageBase>();
             var parent = Make<RingParent_039>(level, "Rings");
             var rings = Enumerable.Range(0, 3).Select(i => At(Make<Ring_039>(parent.transform, "Ring" + i), -200 + 200 * i, 0)).ToArray();
-            foreach (var r in rings) { Put(r, "myRectTransform", r.transform); Put(r, "ringParent", parent); }
+            foreach (var r in rings) { Replace(r, "myRectTransform", r.transform); Replace(r, "ringParent", parent); }
             Set(parent, "rings", rings);
             Play();
             Ring_039 Target() => Get<List<Ring_039>>(parent, "ringList")[Get<int>(parent, "index")];   // the ring all others point at
@@ -637,10 +600,10 @@ namespace Game.Tests
             Click(Get<Button>(Target(), "myButton"));
             Click(Get<Button>(rings.First(r => Get<List<Ring_039>>(parent, "ringList").Contains(r) && r != Target()), "myButton"));
             Assert.Equal(3, Get<List<Ring_039>>(parent, "ringList").Count);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             for (int i = 0; i < 3; i++) Click(Get<Button>(Target(), "myButton"));
 
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -651,7 +614,7 @@ namespace Game.Tests
             {
                 var a = Make<Arrow>(parent.transform, "Arrow" + i);
                 Set(a, "selfIndex", i);
-                Put(a, "arrowParent", parent);
+                Replace(a, "arrowParent", parent);
                 return a;
             }).ToList();
             Set(parent, "arrows", arrows);
@@ -696,7 +659,7 @@ namespace Game.Tests
             var bubbles = Enumerable.Range(0, 3).Select(i =>
             {
                 var b = At(Make<MiniGame31_GetBubbleItem>(game.transform, "Bubble" + i), -200 + 200 * i, 300);
-                Put(b, "selfRectTransform", b.transform);
+                Replace(b, "selfRectTransform", b.transform);
                 return b;
             }).ToList();
             Set(game, "bubblesList", bubbles.ToList());

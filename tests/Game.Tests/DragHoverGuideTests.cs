@@ -13,40 +13,20 @@ namespace Game.Tests
     /// the guide level (level 0) moved on by its own parts: its items, its jigsaw and its password lock.</summary>
     public class DragHoverGuideTests : EngineTest
     {
-        int wins;
         readonly List<int> guideSteps = new List<int>();
-        readonly EventListener onWin, onGuide;
+        readonly EventListener onGuide;
         readonly Transform level, prefabs;
 
         public DragHoverGuideTests()
         {
-            new GameObject("StrengthController").AddComponent<StrengthController>();
-            Make<AudioController>();
-            GameData.Init();
-            onWin = e => wins++;
+            LevelSetUp();
             onGuide = e => guideSteps.Add(e.GetValue<int>());
-            Reg.EventDispatcher.AddEventListener(AppEventType.GAME_WIN, onWin);
             Reg.EventDispatcher.AddEventListener(AppEventType.GuideLevel, onGuide);
             var canvas = GameCanvas().transform;
             level = Make("Level", canvas).transform;
             level.gameObject.SetActive(false);
             prefabs = Make("Prefabs", canvas).transform;
             prefabs.gameObject.SetActive(false);
-        }
-
-        public override void Dispose()
-        {
-            Reg.EventDispatcher.RemoveEventListener(AppEventType.GAME_WIN, onWin);
-            Reg.EventDispatcher.RemoveEventListener(AppEventType.GuideLevel, onGuide);
-            base.Dispose();
-        }
-
-        /// <summary>Points a field at another object of the layout, dropping the blank placeholder it had.</summary>
-        static void Replace(object target, string field, Object value)
-        {
-            var old = Get<Object>(target, field);
-            if (old != null) Host.DestroyNow(old as GameObject ?? ((Component)old).gameObject);
-            Set(target, field, value);
         }
 
         void Play() { level.gameObject.SetActive(true); Host.Step(); }
@@ -106,7 +86,7 @@ namespace Game.Tests
             Assert.Equal(At(tiles[1]), At(pics[0]));
             Assert.True(key.activeSelf);
             Assert.Equal(-175f, Get<Image>(call, "door").transform.localPosition.x, 1);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
         }
 
         [Fact]
@@ -129,11 +109,11 @@ namespace Game.Tests
             Host.Wait(0.7f);
             Assert.Same(pics[1], tiles[0].target);
             Assert.Equal(3, tiles[1].RotateIndex);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
 
             Host.Click(tiles[1].gameObject);
             Host.Wait(0.7f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -178,7 +158,7 @@ namespace Game.Tests
             Assert.True(GameData.TryGotoLevel(0)); // entered from the level list, which saves level 0 as current
             var stage = Layout.Build<PassWordStageBase>(level, "Stage", s =>
             {
-                Layout.Empty(s, "door");
+                Empty(s, "door");
                 Set(s, "answer", "2364");
                 var bar = s.BaseItemBar;
                 bar.transform.localPosition = new Vector3(0, -500);
@@ -223,24 +203,7 @@ namespace Game.Tests
 
             // the password lock, as PasswordLevel in DragDrawWordArcadeTests builds it
             var room = Make("Room", level).transform;
-            var letter = Make<PreviewLetterCell>(prefabs, "Cell");
-            letter.myRectTransform = (RectTransform)letter.transform;
-            var box = Make<LetterBox>(prefabs, "Box");
-            box.myRectTransform = (RectTransform)box.transform;
-            var lockPanel = Make("Lock", prefabs, typeof(Image), typeof(InputDevicePanel));
-            var preview = Make<WordPreviewer>(lockPanel.transform, "Preview");
-            Replace(preview, "myRectTransform", preview.transform);
-            Replace(preview, "letterCellPrefab", letter);
-            Replace(preview, "inputDevicePanel", lockPanel.GetComponent<InputDevicePanel>());
-            Replace(lockPanel.GetComponent<InputDevicePanel>(), "wordPreviewer", preview);
-            var zone = Make<OperatingZone>(lockPanel.transform, "Keys");
-            zone.letterBoxPrefab = box;
-            Set(zone, "showLetters", "2346");
-            Replace(zone, "wordPreviewer", preview);
-            var password = Make<GuideLevelPassword>(room, "Password");
-            Replace(password, "passwordLock", lockPanel);
-            Replace(password, "passwordLockParent", room);
-            Replace(stage, "passWordInput", password);
+            var password = PasswordInput<GuideLevelPassword>(stage, room, "Password", prefabs, "2346");
 
             var guide = Layout.Build<GuideLevel>(level, "guide", g =>
             {
@@ -299,7 +262,7 @@ namespace Game.Tests
             Host.Wait(1.1f);
             Assert.Equal(11, Step());
             Assert.Equal(Get<Transform>(guide, "arrow").position, Hand());
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.Equal("2,3,4,5,6,7,8,9,10,11", string.Join(",", guideSteps.Distinct())); // using the knob reports 4 from the click and the combine
         }
     }

@@ -71,7 +71,7 @@ namespace Game.Tests
         {
             PlayFromHome();
             var levelView = Host.FindPath("GameController/levelViewContainer").transform.GetChild(0);
-            var stage = Layout.Build<StageBase>(levelView, "Stage", s => Layout.Empty(s, "door"));
+            var stage = Layout.Build<StageBase>(levelView, "Stage", s => Empty(s, "door"));
             Assert.False(Hud("nextButton").activeSelf);
 
             stage.Win();

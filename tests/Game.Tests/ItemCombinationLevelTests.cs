@@ -13,23 +13,17 @@ namespace Game.Tests
     /// <summary>J14 item-combination levels on layouts built as their prefabs hold them.</summary>
     public class ItemCombinationLevelTests : EngineTest
     {
-        int wins;
-        readonly EventListener onWin;
         readonly StageBase stage;
         readonly Transform room;
 
         /// <summary>The stage with a six-cell item bar and an inactive room woken by Play().</summary>
         public ItemCombinationLevelTests()
         {
-            onWin = e => wins++;
-            Reg.EventDispatcher.AddEventListener(AppEventType.GAME_WIN, onWin);
-            Make("Singletons", null, typeof(StrengthController), typeof(AudioController));
-            GameData.Init();
+            LevelSetUp();
             var view = Make("GameView", GameCanvas().transform);
             view.SetActive(false);
             stage = Make<StageBase>(view.transform, "Stage");
-            Host.DestroyNow(Get<Door>(stage, "door").gameObject);
-            Set(stage, "door", null);
+            Empty(stage, "door");
             for (int i = 0; i < 6; i++)
             {
                 var cell = Make("Cell" + i, stage.BaseItemBar.transform, typeof(Image)).GetComponent<Image>();
@@ -42,12 +36,6 @@ namespace Game.Tests
             view.SetActive(true);
         }
 
-        public override void Dispose()
-        {
-            Reg.EventDispatcher.RemoveEventListener(AppEventType.GAME_WIN, onWin);
-            base.Dispose();
-        }
-
         T Piece<T>(string name, int id = 0, ElementType type = ElementType.Affected, params Type[] more) where T : Component
         {
             var go = Make(name, room, new[] { typeof(Image), typeof(BoxCollider2D), typeof(T) }.Concat(more).ToArray());
@@ -55,8 +43,7 @@ namespace Game.Tests
             var c = go.GetComponent<T>();
             if (c is Element e)
             {
-                Host.DestroyNow(Get<GameObject>(e, "openObj"));   // unset in the prefab
-                Set(e, "openObj", null);
+                Empty(e, "openObj");   // unset in the prefab
                 e.id = id; e.elementType = type; e.isCollectible = type == ElementType.Affect;
             }
             return c;
@@ -112,9 +99,9 @@ namespace Game.Tests
                 Host.Wait(6f);
             }
             Round(new[] { 0, 0, 0, 0, 1 });   // wrong holes
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Round(new[] { 0, 1, 2, 0, 1 });
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
 
             for (int i = 0; i < 3; i++) { Press(pile); Host.Wait(1.7f); }   // four sheets in all, then none
             Assert.Equal(2, Bar("Sheet").Count());
@@ -214,10 +201,10 @@ namespace Game.Tests
             Assert.Equal("CodePre(Clone)", Get<Element>(machine, "target").name);
 
             Give(wall, coin);
-            Assert.True(slots[0].color == Color.white && wins == 0);
+            Assert.True(slots[0].color == Color.white && Wins == 0);
             Give(wall, held);
             Assert.Equal(Color.white, slots[1].color);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -277,16 +264,16 @@ namespace Game.Tests
 
             for (int i = 0; i < 4; i++) Give(parts[i].t, items[i][0]);
             Host.Wait(0.5f);
-            Assert.True(mask.activeSelf && !Shown(cup, "cup") && !Shown(lk, "key") && wins == 0);
+            Assert.True(mask.activeSelf && !Shown(cup, "cup") && !Shown(lk, "key") && Wins == 0);
             for (int i = 0; i < 4; i++) Give(parts[i].t, items[i][1]);
             Host.Wait(0.5f);
             Assert.Same(red, Get<Image>(mech, "light2").sprite);
-            Assert.True(!mask.activeSelf && Shown(cup, "cup") && Shown(lk, "key") && wins == 1);
+            Assert.True(!mask.activeSelf && Shown(cup, "cup") && Shown(lk, "key") && Wins == 1);
 
             Give(m95, blocks);
-            Assert.True(Shown(m95, "block3_open") && wins == 1);
+            Assert.True(Shown(m95, "block3_open") && Wins == 1);
             Press(Get<Button>(line, "line"));
-            Assert.Equal(2, wins);
+            Assert.Equal(2, Wins);
         }
 
         [Fact]
@@ -337,7 +324,7 @@ namespace Game.Tests
             Assert.NotSame(pic, screen.sprite);
             for (int i = 0; i < 3; i++) Give(t[i], Item("Part" + i, 20 + i));
             Watch();
-            Assert.True(group.alpha == 1f && screen.sprite == pic && wins == 1);
+            Assert.True(group.alpha == 1f && screen.sprite == pic && Wins == 1);
         }
     }
 }

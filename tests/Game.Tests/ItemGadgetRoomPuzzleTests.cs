@@ -13,22 +13,7 @@ namespace Game.Tests
     /// <summary>J14 item-combination levels, J15 scene gadgets, J16 levels 1002-1004.</summary>
     public class ItemGadgetRoomPuzzleTests : EngineTest
     {
-        int wins;
-        readonly EventListener onWin;
-
-        public ItemGadgetRoomPuzzleTests()
-        {
-            onWin = e => wins++;
-            Reg.EventDispatcher.AddEventListener(AppEventType.GAME_WIN, onWin);
-            Make("Singletons", null, typeof(StrengthController), typeof(AudioController));
-            GameData.Init();
-        }
-
-        public override void Dispose()
-        {
-            Reg.EventDispatcher.RemoveEventListener(AppEventType.GAME_WIN, onWin);
-            base.Dispose();
-        }
+        public ItemGadgetRoomPuzzleTests() => LevelSetUp();
 
         /// <summary>The level framework as a level prefab sits in it: the "GameController" canvas, a
         /// "GameView" and the stage with an item bar; the room is built inactive under the stage
@@ -40,8 +25,7 @@ namespace Game.Tests
             view.SetActive(false);
             var stage = Make<TStage>(view.transform, "Stage");
             // the level's win comes from its own puzzle here, not from a door
-            Host.DestroyNow(Get<Door>(stage, "door").gameObject);
-            Set(stage, "door", null);
+            Empty(stage, "door");
             var bar = stage.BaseItemBar;
             var cells = new List<Transform>();
             var images = new List<Image>();
@@ -74,8 +58,7 @@ namespace Game.Tests
             if (piece is Element e)
             {
                 // a prefab leaves openObj unset: no placeholder child
-                Host.DestroyNow(Get<GameObject>(e, "openObj"));
-                Set(e, "openObj", null);
+                Empty(e, "openObj");
             }
             return piece;
         }
@@ -108,13 +91,13 @@ namespace Game.Tests
             Host.Click(coin.gameObject);
             Host.Click(box.gameObject);
             Host.Step();
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Assert.False(box.transform.GetChild(0).gameObject.activeSelf);
 
             Host.Click(key.gameObject);
             Host.Click(box.gameObject);
             Host.Step();
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.True(box.transform.GetChild(0).gameObject.activeSelf);
             Assert.True(key == null);
         }
@@ -226,14 +209,14 @@ namespace Game.Tests
 
             Use(key, lockEl);
             Use(hammer, lockEl);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Assert.Equal(1, lockEl.id);
 
             Use(nitrogen, lockEl);
             Assert.Same(frozen, Get<Image>(lockEl, "chains").sprite);
             Use(hammer, lockEl);
             Use(key, lockEl);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -278,14 +261,14 @@ namespace Game.Tests
 
             Use(card, reader);
             Host.Wait(2f);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             var back = stage.BaseItemBar.cellPositions[0].GetComponentInChildren<ElectronicElement>();
             Assert.NotNull(back);
             Assert.True(back.isCollected);
 
             door.Electrify();
             Host.Wait(1f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.Equal(-150f, Get<Image>(door, "doorLeft").rectTransform.localPosition.x, 2);
         }
     
@@ -440,13 +423,13 @@ namespace Game.Tests
             Host.Click(Get<Button>(palm, "palmPrintBtn").gameObject);
             Assert.Same(Get<Sprite>(palm, "redHandSprite"), hand.sprite);
             Host.Wait(3f);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Assert.Equal(0f, hand.color.a, 3);
 
             trigger.gameObject.SetActive(true);   // as the plate shows it when the tape is used there
             Host.Wait(3f);
             Assert.Same(Get<Sprite>(palm, "greenHandSprite"), hand.sprite);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
 
             var number = Get<Text>(photo, "showNumText");
             Assert.Equal(0f, number.color.a, 3);

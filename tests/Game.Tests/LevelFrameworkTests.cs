@@ -26,28 +26,15 @@ namespace Game.Tests
             return c;
         }
 
-        /// <summary>Fields the prefab leaves empty: their placeholders go.</summary>
-        internal static void Empty(Component c, params string[] fields)
-        {
-            foreach (var name in fields)
-            {
-                var f = Field(c.GetType(), name);
-                var v = f.GetValue(c);
-                f.SetValue(c, null);
-                if (v is Component k) Host.DestroyNow(k.gameObject);
-                else if (v is GameObject g) Host.DestroyNow(g);
-            }
-        }
-
         /// <summary>A stage with an item bar of `cells` cells along the bottom.</summary>
         internal static StageBase Stage(Transform parent, int cells = 2, Action<StageBase> setup = null) =>
             Build<StageBase>(parent, "Stage", s =>
             {
-                Empty(s, "door");
+                EngineTest.Empty(s, "door");
                 var bar = s.BaseItemBar;
                 bar.transform.localPosition = new Vector3(0, -500);
-                Field(typeof(ItemBar), "cellSprite").SetValue(bar, Resources.Load<Sprite>("Art/cell"));
-                Field(typeof(ItemBar), "activeCellSprite").SetValue(bar, Resources.Load<Sprite>("Art/cell_active"));
+                EngineTest.Set(bar, "cellSprite", Resources.Load<Sprite>("Art/cell"));
+                EngineTest.Set(bar, "activeCellSprite", Resources.Load<Sprite>("Art/cell_active"));
                 for (int i = 0; i < cells; i++)
                 {
                     var cell = Host.CreateObject("cell" + i, bar.transform, typeof(Image));
@@ -62,7 +49,7 @@ namespace Game.Tests
         internal static T Item<T>(Transform parent, string name, ElementType type, int id, float x, float y, Action<T> setup = null) where T : Element =>
             Build<T>(parent, name, e =>
             {
-                Empty(e, "openObj");
+                EngineTest.Empty(e, "openObj");
                 e.elementType = type;
                 e.id = id;
                 e.isCollectible = type == ElementType.Affect || type == ElementType.Key;
@@ -71,36 +58,17 @@ namespace Game.Tests
                 e.GetComponent<BoxCollider2D>().size = new Vector2(200, 200);
                 setup?.Invoke(e);
             }, typeof(Image), typeof(BoxCollider2D));
-
-        static System.Reflection.FieldInfo Field(Type t, string name)
-        {
-            for (; t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(name);
-        }
     }
 
     public class LevelFrameworkTests : EngineTest
     {
         readonly Transform canvas;
-        int wins;
-        readonly EventListener onWin;
 
         public LevelFrameworkTests()
         {
             StartGame();
             canvas = GameCanvas().transform;
-            onWin = e => wins++;
-            Reg.EventDispatcher.AddEventListener(AppEventType.GAME_WIN, onWin);
-        }
-
-        public override void Dispose()
-        {
-            Reg.EventDispatcher.RemoveEventListener(AppEventType.GAME_WIN, onWin);
-            base.Dispose();
+            CountWins();
         }
 
         static Sprite CellSprite(StageBase stage, int i) => stage.BaseItemBar.cellImages[i].sprite;
@@ -199,7 +167,7 @@ namespace Game.Tests
             var stage = Layout.Stage(canvas, 3, s =>
             {
                 door = Host.CreateObject("door", s.transform, typeof(Image), typeof(Door)).GetComponent<Door>();
-                Layout.Empty(door, "gameChildRect", "arrow", "gameHud", "lightBg", "light");
+                Empty(door, "gameChildRect", "arrow", "gameHud", "lightBg", "light");
                 door.elementType = ElementType.Door;
                 door.id = 1;
                 Set(door, "openedSprite", Resources.Load<Sprite>("Art/door_open"));
@@ -217,11 +185,11 @@ namespace Game.Tests
                 Host.Click(door.gameObject);
                 Assert.Same(item, stage.BaseChooseItem);
             }
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
 
             Host.Click(key.gameObject);
             Host.Click(door.gameObject);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.True(door.IsSatisfied());
             Assert.Equal("door_open", Get<Image>(door, "doorImage").sprite.name);
         }
@@ -269,7 +237,7 @@ namespace Game.Tests
             Host.Click(key.gameObject);
             Host.Click(machine.gameObject);
             Assert.True(shown.activeSelf);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         MiniGamePassword mini;
@@ -292,8 +260,6 @@ namespace Game.Tests
             });
         }
 
-        static void Empty(Component c, params string[] f) => Layout.Empty(c, f);
-
         [Fact]
         public void MiniGamePanelOpensAndClosesWithItsButtonsAndWinningClosesItAndWinsTheLevel()
         {
@@ -313,7 +279,7 @@ namespace Game.Tests
             Host.Wait(0.6f);
             Host.Click(mini.transform.Find("dial").gameObject);
             Host.Wait(0.6f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.Equal((0f, 0f), (rect.localScale.x, group.alpha));
         }
 

@@ -12,30 +12,14 @@ namespace Game.Tests
     /// <summary>J15 gadgets, J16 room panels, J4 cycles, J5 sequences, J6 toggles not covered elsewhere.</summary>
     public class MoreGadgetRoomCycleTests : EngineTest
     {
-        int wins;
-        readonly EventListener onWin;
-
-        public MoreGadgetRoomCycleTests()
-        {
-            onWin = e => wins++;
-            Reg.EventDispatcher.AddEventListener(AppEventType.GAME_WIN, onWin);
-            Make("Singletons", null, typeof(StrengthController), typeof(AudioController));
-            GameData.Init();
-        }
-
-        public override void Dispose()
-        {
-            Reg.EventDispatcher.RemoveEventListener(AppEventType.GAME_WIN, onWin);
-            base.Dispose();
-        }
+        public MoreGadgetRoomCycleTests() => LevelSetUp();
 
         /// <summary>A level prefab under the "GameController" canvas, asleep until Play(): stage (no door), 3-cell item bar.</summary>
         static Transform Level<T>(out T stage) where T : StageBase
         {
             var holder = Hidden(Make("Level", GameCanvas().transform));
             stage = Make<T>(holder.transform, "Stage");
-            Host.DestroyNow(Get<Door>(stage, "door").gameObject);
-            Set(stage, "door", null);
+            Empty(stage, "door");
             var bar = stage.BaseItemBar;
             var cells = Enumerable.Range(0, 3).Select(i => Add<Image>(bar.transform, "Cell" + i)).ToList();
             foreach (var c in cells) c.rectTransform.sizeDelta = new Vector2(100, 100);
@@ -58,8 +42,7 @@ namespace Game.Tests
         {
             var e = Add<Element>(parent, name);
             e.isCollectible = true;
-            Host.DestroyNow(Get<GameObject>(e, "openObj")); // a prefab leaves openObj unset
-            Set(e, "openObj", null);
+            Empty(e, "openObj"); // a prefab leaves openObj unset
             return e;
         }
 
@@ -140,7 +123,7 @@ namespace Game.Tests
             Hidden(Obj(flower, "kettle"));
             var kettle = Item(level, "Kettle");
             var box = Get<L22_Box>(stage, "box");
-            Host.DestroyNow(Obj(box, "stage")); Set(box, "stage", stage); Hidden(box.gameObject);
+            Replace(box, "stage", stage); Hidden(box.gameObject);
             var moon = new Sprite(); Set(stage, "light_moon", moon);
             var panel = Get<RectTransform>(stage, "game1_Rect"); panel.localScale = Vector3.zero;
             Play(level);
@@ -251,19 +234,19 @@ namespace Game.Tests
             Click(eye); Assert.True(hint.activeSelf);
             Press(glass, 1, 1, 1); // 1, 2, back to 0
             Assert.Same(colours[0], glass[1].GetComponent<Image>().sprite);
-            Press(glass, 0, 0); Wait(0.5f); Assert.Equal(0, wins);
-            Press(glass, 2); Wait(0.5f); Assert.Equal(1, wins);
+            Press(glass, 0, 0); Wait(0.5f); Assert.Equal(0, Wins);
+            Press(glass, 2); Wait(0.5f); Assert.Equal(1, Wins);
 
             var enter = Obj(p81, "miniGameEnter");
             Press(pics, 2, 2, 2, 0, 1); // 3 buttons: 1, 2, 0
             Assert.True(enter.activeSelf);
             Press(pics, 1); Wait(0.5f);
-            Assert.True(!enter.activeSelf && wins == 2);
+            Assert.True(!enter.activeSelf && Wins == 2);
 
             Click(Get<Button>(m42, "btn_0"), 2);
             Click(Get<Button>(m42, "btn_1"), 3); // wraps back to its first
-            Click(Get<Button>(m42, "btn_2"), 2); Assert.Equal(2, wins);
-            Click(Get<Button>(m42, "btn_3")); Assert.Equal(3, wins);
+            Click(Get<Button>(m42, "btn_2"), 2); Assert.Equal(2, Wins);
+            Click(Get<Button>(m42, "btn_3")); Assert.Equal(3, Wins);
 
             Click(heads[0]); // s0: not its answer
             Click(heads[1]); // s0: its answer, but head0 is wrong
@@ -291,7 +274,7 @@ namespace Game.Tests
             var boxOpen = Hidden(Obj(m70, "boxOpen"));
             var (marimba, b57) = Keys<MiniGame57_1>(level, 5, "buttons", "024");
             var (tune, t57) = Keys<MiniGame57_1>(level, 5, "buttons", "024");
-            Host.DestroyNow(Obj(tune, "closeItem")); Set(tune, "closeItem", null);
+            Empty(tune, "closeItem");
             Play(level);
 
             Press(b68, 0, 3, 1, 3); Host.Step();
@@ -310,8 +293,8 @@ namespace Game.Tests
             Press(b57, 0, 2, 4); Wait(0.7f);
             Assert.False(Obj(marimba, "closeItem").activeSelf);
             Assert.Equal(600f, Obj(marimba, "openBtn").transform.localPosition.x, 2);
-            Assert.Equal(0, wins);
-            Press(t57, 4, 0, 2, 0, 2, 4); Assert.Equal(1, wins);
+            Assert.Equal(0, Wins);
+            Press(t57, 4, 0, 2, 0, 2, 4); Assert.Equal(1, Wins);
         }
 
         [Fact]

@@ -15,24 +15,19 @@ static class PosExt
 }
 public class MoreJigsawRotationTests : EngineTest
 {
-    int wins;
-    readonly EventListener onWin;
     readonly Transform level, prefabs;
     public MoreJigsawRotationTests()
     {
-        new GameObject("StrengthController").AddComponent<StrengthController>(); Make<AudioController>();
-        GameData.Init(); onWin = e => wins++; Reg.EventDispatcher.AddEventListener(AppEventType.GAME_WIN, onWin);
+        LevelSetUp();
         var canvas = GameCanvas().transform; level = Make("Level", canvas).transform;
         level.gameObject.SetActive(false); prefabs = Make("Prefabs", canvas).transform;
         prefabs.gameObject.SetActive(false);
     }
-    public override void Dispose() { Reg.EventDispatcher.RemoveEventListener(AppEventType.GAME_WIN, onWin); base.Dispose(); }
     T Stage<T>(params MiniGame[] games) where T : StageBase
     {
         var s = Make<T>(level, "Stage"); Replace(s, "door", null); Set(s, "_miniGames", games.ToList());
         return s;
     }
-    static void Replace(object t, string field, Object value) { var old = Get<Object>(t, field); Host.DestroyNow(old as GameObject ?? ((Component)old).gameObject); Set(t, field, value); }
     static void R(object t, params object[] p) { for (int i = 0; i < p.Length; i += 2) Replace(t, (string)p[i], (Object)p[i + 1]); }
     void Play() { level.gameObject.SetActive(true); Host.Step(); }
     static T Piece<T>(Transform parent, string name, float x, float y, params System.Type[] more) where T : Component
@@ -82,7 +77,7 @@ public class MoreJigsawRotationTests : EngineTest
             Host.Wait(0.3f); Assert.Equal(40f, ring.transform.eulerAngles.z, 2);
         }
         Press(grid, "rotateButton", 6);
-        Click(lightSwitch); Host.Wait(1); Assert.Equal(0, wins); Assert.False(showLight.Shown());
+        Click(lightSwitch); Host.Wait(1); Assert.Equal(0, Wins); Assert.False(showLight.Shown());
         var blocks = Get<RotatePuzzleBlock[,]>(grid, "currentPuzzleBlocks");
         var taps = new[] { (0, 0), (0, 1), (0, 2), (1, 2), (1, 3) }.Select(c => blocks[c.Item1, c.Item2]).SelectMany(b =>
         {
@@ -94,7 +89,7 @@ public class MoreJigsawRotationTests : EngineTest
         Assert.True(success.Shown()); Assert.Equal(180f, blocks[0, 0].endRotate.z, 1);
         Assert.Equal(180f, blocks[1, 3].endRotate.z, 1);
         Press(grid, "rotateButton");
-        Click(lightSwitch); Host.Wait(1.2f); Assert.True(showLight.Shown()); Assert.Equal(1, wins);
+        Click(lightSwitch); Host.Wait(1.2f); Assert.True(showLight.Shown()); Assert.Equal(1, Wins);
     }
 
 
@@ -113,9 +108,9 @@ public class MoreJigsawRotationTests : EngineTest
         Set(parent, "items", pieces); Play();
         DragTo(pieces[0], -100, 10);
         DragTo(pieces[1], -100, 0);
-        Host.Wait(0.6f); Assert.Equal(90f, pieces[0].transform.eulerAngles.z, 1); Assert.Equal(0, wins);
+        Host.Wait(0.6f); Assert.Equal(90f, pieces[0].transform.eulerAngles.z, 1); Assert.Equal(0, Wins);
         DragTo(pieces[1], -100, 0);
-        Host.Wait(0.6f); Assert.Equal(180f, pieces[1].transform.eulerAngles.z, 1); Assert.Equal(1, wins);
+        Host.Wait(0.6f); Assert.Equal(180f, pieces[1].transform.eulerAngles.z, 1); Assert.Equal(1, Wins);
     }
     Element Key(StageBase stage)
     {
@@ -171,8 +166,8 @@ public class MoreJigsawRotationTests : EngineTest
         Turn(3);
         Assert.Equal(0f, Z(Get<RectTransform>(game, "rect")), 1);
         Tap(0);
-        Assert.Equal(sprites[0], items[0].target.sprite); Assert.Equal(0, wins); Turn(); Tap(1); Host.Wait(0.5f);
-        Assert.Equal(sprites[1], items[1].target.sprite); Assert.Equal(1, wins);
+        Assert.Equal(sprites[0], items[0].target.sprite); Assert.Equal(0, Wins); Turn(); Tap(1); Host.Wait(0.5f);
+        Assert.Equal(sprites[1], items[1].target.sprite); Assert.Equal(1, Wins);
     }
 
 
@@ -242,9 +237,9 @@ public class MoreJigsawRotationTests : EngineTest
         Press(stage, "btn_left_1");
         Press(stage, "btn_left_1");  // the bar may not wrap round
         Assert.Equal(EGuideState.WoodHor, cells[4, 1].EGuideState);
-        Assert.Equal(EGuideState.Yellow, cells[2, 4].EGuideState); Host.Wait(0.5f); Assert.Equal(0, wins);
+        Assert.Equal(EGuideState.Yellow, cells[2, 4].EGuideState); Host.Wait(0.5f); Assert.Equal(0, Wins);
         Assert.Equal(cells[1, 4].Pos(), red.Pos()); Press(stage, "btn_down_3");
-        Host.Wait(0.5f); Assert.Equal(1, wins);
+        Host.Wait(0.5f); Assert.Equal(1, Wins);
         Assert.False(Get<Button>(stage, "MiniGameButton").Shown());
     }
 
@@ -271,8 +266,8 @@ public class MoreJigsawRotationTests : EngineTest
         Move(1, 1, 100);         // not onto a smaller box: back where it was
         Assert.Equal(bottom, boxes[1].Pos()); Move(1, 2); Move(0, 2, 200);
         Assert.Equal(columns[2].position.x, boxes[0].Pos().x, 1);
- Assert.Equal(0, wins);
-        Host.Wait(3.2f); Assert.Equal(1, wins); Assert.Equal(1f, red.color.a, 2);
+ Assert.Equal(0, Wins);
+        Host.Wait(3.2f); Assert.Equal(1, Wins); Assert.Equal(1f, red.color.a, 2);
     }
 
 
@@ -305,9 +300,9 @@ public class MoreJigsawRotationTests : EngineTest
         Assert.Same(slots[0].transform, books[0].transform.parent);
         Assert.Equal(-350f, Get<Image>(shelf, "door").transform.localPosition.x, 1); Assert.True(box.interactable);
         DragTo(circles[0], 0, 200);
-        Host.Wait(0.3f); Assert.Equal(homes[1].position, circles[0].Pos()); Assert.Equal(0, wins);
+        Host.Wait(0.3f); Assert.Equal(homes[1].position, circles[0].Pos()); Assert.Equal(0, Wins);
         DragOnto(circles[0], homes[0]); Host.Wait(0.3f);
-        Assert.Equal(homes[1].position, circles[1].Pos()); Assert.Equal(1, wins);
+        Assert.Equal(homes[1].position, circles[1].Pos()); Assert.Equal(1, Wins);
     }
 
 

@@ -13,22 +13,17 @@ namespace Game.Tests;
 /// <summary>J14 item-combination pieces and J13 bubble rotation on layouts built as their prefabs hold them.</summary>
 public class RemainingLevelMechanicsTests : EngineTest
 {
-    int wins;
-    readonly EventListener onWin;
     readonly StageBase stage;
     readonly GameObject view;
     readonly Transform room;
 
     public RemainingLevelMechanicsTests()
     {
-        onWin = e => wins++;
-        Reg.EventDispatcher.AddEventListener(AppEventType.GAME_WIN, onWin);
-        Make("Singletons", null, typeof(StrengthController), typeof(AudioController));
-        GameData.Init();
+        LevelSetUp();
         view = Make("GameView", GameCanvas().transform);
         view.SetActive(false);
         stage = Make<StageBase>(view.transform, "Stage");
-        Put(stage, "door", null);
+        Replace(stage, "door", null);
         var bar = stage.BaseItemBar;
         bar.transform.localPosition = new Vector3(0, -550);
         for (int i = 0; i < 8; i++)
@@ -41,19 +36,6 @@ public class RemainingLevelMechanicsTests : EngineTest
         room = Make("Room", stage.transform).transform;
     }
 
-    public override void Dispose()
-    {
-        Reg.EventDispatcher.RemoveEventListener(AppEventType.GAME_WIN, onWin);
-        base.Dispose();
-    }
-
-    static void Put(Component c, string field, object value)
-    {
-        var g = Get<object>(c, field) is Component k ? k.gameObject : Get<object>(c, field) as GameObject;
-        if (g != null && g.transform.parent == c.transform) Host.DestroyNow(g);
-        Set(c, field, value);
-    }
-
     T Piece<T>(string name, int id, ET type, float x = 0, float y = 0, Transform parent = null) where T : Component
     {
         var go = Make(name, parent ?? room, typeof(Image), typeof(BoxCollider2D), typeof(T));
@@ -61,7 +43,7 @@ public class RemainingLevelMechanicsTests : EngineTest
         go.transform.localPosition = new Vector3(x, y);
         if (go.GetComponent<T>() is Element e)
         {
-            Put(e, "openObj", null);
+            Replace(e, "openObj", null);
             e.id = id; e.elementType = type; e.isCollectible = type == ET.Affect;
             if (type == ET.Affected) Make(name + "Opened", go.transform).transform.SetAsFirstSibling();
         }
@@ -87,22 +69,22 @@ public class RemainingLevelMechanicsTests : EngineTest
     {
         var tap = Item("Tap", 7); var glass = Item("Glass", 7); var cube = Item("IceCube", 8);
         var fat = Slot<MiniGame104_Fat>("Fat", 7, 250, 300);
-        Put(fat, "tap", tap.gameObject); Put(fat, "wineGlass", glass.gameObject); Put(fat, "wineGlassElement", glass);
+        Replace(fat, "tap", tap.gameObject); Replace(fat, "wineGlass", glass.gameObject); Replace(fat, "wineGlassElement", glass);
         var tapOn = Hide(Get<GameObject>(fat, "tapOnFat"));
         var panel = Make("GlassGame", room, typeof(CanvasGroup), typeof(MiniGame104_WineGlass));
         var wg = panel.GetComponent<MiniGame104_WineGlass>();
-        Put(fat, "miniGame_wineGlass", wg); Put(fat, "miniGame_wineGlassGroup", panel.GetComponent<CanvasGroup>());
+        Replace(fat, "miniGame_wineGlass", wg); Replace(fat, "miniGame_wineGlassGroup", panel.GetComponent<CanvasGroup>());
         var iceSlot = Slot<Element>("IceSlot", 8, 0, 0);
         iceSlot.transform.SetParent(panel.transform, false);
         var lens = Piece<Element>("Lens", 9, ET.Affect, 0, 100, panel.transform);
         var to = Make("GlassSpot", room); to.transform.localPosition = new Vector3(-200, -200);
-        Put(wg, "IceTriggerElement", iceSlot); Put(wg, "iceTrigger", Opened(iceSlot).AddComponent<FluorescenceTrigger>());
-        Put(wg, "lens", lens.gameObject); Put(wg, "lensElement", lens); Put(wg, "targetMovePos", to.transform);
+        Replace(wg, "IceTriggerElement", iceSlot); Replace(wg, "iceTrigger", Opened(iceSlot).AddComponent<FluorescenceTrigger>());
+        Replace(wg, "lens", lens.gameObject); Replace(wg, "lensElement", lens); Replace(wg, "targetMovePos", to.transform);
         var ice = Hide(Get<Image>(wg, "Ice"));
         Hide(panel);
         var camSlot = Slot<Element>("CameraSlot", 9, -250, 0);
         var cam = Make<MiniGame104_Camera>(room, "Camera");
-        Put(cam, "trigger", Opened(camSlot).AddComponent<FluorescenceTrigger>());
+        Replace(cam, "trigger", Opened(camSlot).AddComponent<FluorescenceTrigger>());
         var mask = Get<GameObject>(cam, "picButtonMask"); var picBtn = Get<Button>(cam, "picBtn"); var photo = Get<Button>(cam, "takePhotoBtn");
         Play();
 
@@ -151,7 +133,7 @@ public class RemainingLevelMechanicsTests : EngineTest
         slider.isCollectible = handle.isCollectible = false;
         var mark = Make("Mark", room); mark.transform.localPosition = new Vector3(200, -300);
         var shown = Hide(Make("Shown", room));
-        Put(handle, "endTransform", mark.transform); Put(handle, "endShow", shown.transform);
+        Replace(handle, "endTransform", mark.transform); Replace(handle, "endShow", shown.transform);
         Play();
 
         Collect(tool, mag);
@@ -171,9 +153,9 @@ public class RemainingLevelMechanicsTests : EngineTest
 
         Host.Drag(handle.gameObject, handle.transform.position + new Vector3(150, 40));
         Assert.Equal(new Vector3(-50, -300), slider.transform.localPosition);
-        Assert.True(wins == 0 && !On(shown));
+        Assert.True(Wins == 0 && !On(shown));
         Host.Drag(handle.gameObject, mark.transform.position + new Vector3(20, 0));
-        Assert.True(wins == 1 && On(shown));
+        Assert.True(Wins == 1 && On(shown));
     }
 
     [Fact]
@@ -182,13 +164,13 @@ public class RemainingLevelMechanicsTests : EngineTest
         var scales = Slot<L21_Scales>("Scales", 0, 250, 300);
         var iron = Hide(Get<Image>(scales, "iron")); var point = Hide(Get<Image>(scales, "point"));
         var box = Slot<L22_BoxMission>("Box", 0, 250, 0);
-        Put(box, "stage", null);
+        Replace(box, "stage", null);
         var slots = new[] { "sun", "moon", "water", "flower" }.Select(s => Hide(Get<Image>(box, s))).ToArray();
         var opened = Hide(Get<CanvasGroup>(box, "openBoxGroup"));
         var sink = Slot<Element>("Sink", 11, 0, 0);
         var faucet = Make<L22_Faucet>(room);
         var full = Hide(Item("FullKettle", 60, 0, 0));
-        Set(sink, "affect", faucet); Put(faucet, "kettle", full.GetComponent<Image>());
+        Set(sink, "affect", faucet); Replace(faucet, "kettle", full.GetComponent<Image>());
         var it = "Pointer IronBall Sun Moon Stone Water Petal".Split(' ').ToDictionary(n => n, n => Item(n));
         var kettle = Item("Kettle", 11);
         Play();
@@ -219,17 +201,17 @@ public class RemainingLevelMechanicsTests : EngineTest
     {
         var pan = Slot<Pan_102>("Pan", 40, 250, 300);
         var copper = Item("Copper", 40);
-        Put(pan, "copperBlock", copper.gameObject); Put(pan, "iceBlock", Item("IceBlock", 40).gameObject);
+        Replace(pan, "copperBlock", copper.gameObject); Replace(pan, "iceBlock", Item("IceBlock", 40).gameObject);
         var cWater = Hide(Item("CopperWater", 41, 250, 100));
-        Put(pan, "copperWater", cWater); Put(pan, "water", Hide(Item("Water", 42, 250, 100)));
+        Replace(pan, "copperWater", cWater); Replace(pan, "water", Hide(Item("Water", 42, 250, 100)));
         var inner = Slot<Element>("Inner", 0, 0, 0);
         var chest = Slot<MoreItemElement>("Chest", 44, 0, 300);
-        Put(chest, "elementItem", inner);
+        Replace(chest, "elementItem", inner);
         var altar = Slot<ComposeElement>("Altar", 45, -250, 0);
         var more = new[] { Hide(Make("More1", room)), Hide(Make("More2", room)) };
         var cover = Make("Cover", room); var reward = Item("Reward", 46, -250, 300);
-        Put(altar, "showItem", null); Put(altar, "showItems", more); Put(altar, "closeItem", cover);
-        Put(altar, "clickScaleAnim", null); Put(altar, "collectItem", reward);
+        Replace(altar, "showItem", null); Replace(altar, "showItems", more); Replace(altar, "closeItem", cover);
+        Replace(altar, "clickScaleAnim", null); Replace(altar, "collectItem", reward);
         GameObject done = null;
         EventListener onDone = e => done = e.GetValue<GameObject>();
         Reg.EventDispatcher.AddEventListener(AppEventType.MiniGame_Succeed_CallBack, onDone);
@@ -261,7 +243,7 @@ public class RemainingLevelMechanicsTests : EngineTest
         var prefabs = Hide(Make("Prefabs", room)).transform;
         var bubble = Get<MiniGame31_BubbleRotateItem>(game, "bubblePre");
         bubble.transform.SetParent(prefabs, false);
-        Put(bubble, "rectTransform", bubble.transform);
+        Replace(bubble, "rectTransform", bubble.transform);
         var point = Get<MiniGame31_BubbleRotatePoint>(game, "pointPre");
         point.transform.SetParent(prefabs, false);
         var trigger = Hide(Get<FluorescenceTrigger>(game, "trigger"));
@@ -285,10 +267,10 @@ public class RemainingLevelMechanicsTests : EngineTest
         Assert.Same(first, At(0, 1).bubbleRotateItem);
         Assert.Equal(At(0, 1).Pos, first.transform.position);
         foreach (var (r, c) in new[] { (3, 1), (3, 2), (3, 1), (1, 2), (1, 1) }) Turn(r, c);
-        Assert.Equal(0, wins);
+        Assert.Equal(0, Wins);
         Turn(1, 2);
         Host.Wait(0.5f);
-        Assert.Equal(1, wins);
+        Assert.Equal(1, Wins);
         Assert.Equal(Vector3.zero, rect.localScale);
     }
 }

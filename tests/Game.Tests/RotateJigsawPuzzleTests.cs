@@ -12,20 +12,15 @@ namespace Game.Tests
     /// <summary>J7 click-step rotation, J8 jigsaws, J9 drag-rotate hands, each on a level layout built in code.</summary>
     public class RotateJigsawPuzzleTests : EngineTest
     {
-        int wins;
         readonly List<int> guideSteps = new List<int>();
-        readonly EventListener onWin, onGuide;
+        readonly EventListener onGuide;
         readonly Transform level;   // the level prefab, inactive until Play
         readonly Transform prefabs; // prefabs the puzzles instantiate, never shown
 
         public RotateJigsawPuzzleTests()
         {
-            new GameObject("StrengthController").AddComponent<StrengthController>();
-            Make<AudioController>();
-            GameData.Init();
-            onWin = e => wins++;
+            LevelSetUp();
             onGuide = e => guideSteps.Add(e.GetValue<int>());
-            Reg.EventDispatcher.AddEventListener(AppEventType.GAME_WIN, onWin);
             Reg.EventDispatcher.AddEventListener(AppEventType.GuideLevel, onGuide);
             var canvas = GameCanvas().transform;
             var root = new GameObject("Level");
@@ -38,27 +33,12 @@ namespace Game.Tests
             prefabs = holder.transform;
         }
 
-        public override void Dispose()
-        {
-            Reg.EventDispatcher.RemoveEventListener(AppEventType.GAME_WIN, onWin);
-            Reg.EventDispatcher.RemoveEventListener(AppEventType.GuideLevel, onGuide);
-            base.Dispose();
-        }
-
         /// <summary>The level's stage, with no door (its placeholder would drag a whole HUD in).</summary>
         T Stage<T>() where T : StageBase
         {
             var s = Make<T>(level, "Stage");
             Replace(s, "door", null);
             return s;
-        }
-
-        /// <summary>Points a field at another object of the layout, dropping the blank placeholder it had.</summary>
-        static void Replace(object target, string field, Object value)
-        {
-            var old = Get<Object>(target, field);
-            Host.DestroyNow(old as GameObject ?? ((Component)old).gameObject);
-            Set(target, field, value);
         }
 
         void Play() { level.gameObject.SetActive(true); Host.Step(); }
@@ -143,12 +123,12 @@ namespace Game.Tests
             Click(Get<Button>(hs[1], "myButton"), 2);
             Host.Wait(0.5f);
             Assert.True(light.gameObject.activeSelf);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
 
             Click(Get<Button>(hs[1], "myButton"));
             Host.Wait(0.8f);
             Assert.Equal(90f, Get<Image>(hs[1], "rotateImage").transform.eulerAngles.z, 1); // -270
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.Equal(Vector3.zero, Get<RectTransform>(Get<MiniGame>(handles, "miniGame"), "game_Rect").localScale);
         }
 
@@ -215,11 +195,11 @@ namespace Game.Tests
             foreach (var (ring, clicks) in new[] { (rings[0], 3), (rings[1], 2), (rings[2], 2) })
                 for (int i = 0; i < clicks; i++) { Click(Get<Button>(ring, "triggerBtn")); Host.Wait(0.4f); }
             Host.Wait(1);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
 
             Click(Get<Button>(rings[2], "triggerBtn"));
             Host.Wait(1.2f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.False(Get<Button>(door, "triggerBtn").interactable);
             Assert.False(Get<Image>(door, "panel").gameObject.activeSelf);
         }
@@ -315,13 +295,13 @@ namespace Game.Tests
             foreach (var b in toMark.Skip(1)) Click(Get<Button>(b, "myButton"));
             Click(Get<Button>(wrong, "myButton"));
             Host.Wait(1.5f);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Assert.Equal("X", Get<Text>(wrong, "myText").text);
 
             Click(Get<Button>(wrong, "myButton"));
             Click(Get<Button>(toMark[0], "myButton"));
             Host.Wait(1.5f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -346,11 +326,11 @@ namespace Game.Tests
             if (taps.Count == 0) taps.AddRange(Enumerable.Repeat(tiles[0], 4));
             foreach (var t in taps.Take(taps.Count - 1)) { Click(t); Host.Wait(0.55f); }
             Host.Wait(1.1f);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
 
             Click(taps.Last());
             Host.Wait(1.1f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.All(tiles, t => Assert.Equal(0f, t.endRotate.z));
         }
 
@@ -422,7 +402,7 @@ namespace Game.Tests
             Host.Wait(0.7f);
             Assert.True(key.activeSelf);
             Assert.Equal(-175f, Get<Image>(call, "door").transform.localPosition.x, 1);
-            Assert.Equal(0, wins); // the level call decides, not the board
+            Assert.Equal(0, Wins); // the level call decides, not the board
         }
 
         // ---------- J9 drag-rotate hands ----------
@@ -458,7 +438,7 @@ namespace Game.Tests
             Host.Wait(0.5f);
 
             Assert.Equal(90f, hour.transform.eulerAngles.z, 1);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.False(Get<RectTransform>(view, "viewRect").gameObject.activeSelf);
         }
 
@@ -473,11 +453,11 @@ namespace Game.Tests
             DragTo(hour, 100, 0);    // 3 o'clock, not 9
             DragTo(minute, 0, -100);
             Host.Wait(0.5f);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
 
             DragTo(hour, -100, 0);
             Host.Wait(0.5f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -500,12 +480,12 @@ namespace Game.Tests
             DragTo(keys[1], 100, 0);
             Host.Wait(0.5f);
             Assert.Equal(180f, keys[0].transform.eulerAngles.z, 1);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
 
             DragTo(keys[0], 100, 0);
             Host.Wait(0.5f);
             Assert.Equal(90f, keys[0].transform.eulerAngles.z, 1);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]

@@ -12,37 +12,18 @@ namespace Game.Tests
     /// <summary>J1 digit wheels, J2 click-change panels, J3 letter wheels, each on a level layout built in code.</summary>
     public class WheelPuzzleTests : EngineTest
     {
-        int wins;
-        readonly EventListener onWin;
         readonly Transform level;   // the level prefab, inactive until Play
         readonly StageBase stage;
 
         public WheelPuzzleTests()
         {
-            Make<StrengthController>();   // the Splash scene's singletons: hearts for GameData.Init, sounds
-            Make<AudioController>();
-            GameData.Init();
-            onWin = e => wins++;
-            Reg.EventDispatcher.AddEventListener(AppEventType.GAME_WIN, onWin);
+            LevelSetUp();
             var root = new GameObject("Level");
             root.SetActive(false);
             root.transform.SetParent(GameCanvas().transform, false);
             level = root.transform;
             stage = Make<StageBase>(level, "Stage");
-            Unset(stage, "door");   // these levels end without the exit door
-        }
-
-        public override void Dispose()
-        {
-            Reg.EventDispatcher.RemoveEventListener(AppEventType.GAME_WIN, onWin);
-            base.Dispose();
-        }
-
-        /// <summary>A field the prefab leaves empty: its placeholder goes.</summary>
-        static void Unset(Component owner, string field)
-        {
-            Host.DestroyNow(Get<Component>(owner, field).gameObject);
-            Set(owner, field, null);
+            Empty(stage, "door");   // these levels end without the exit door
         }
 
         void Play() { level.gameObject.SetActive(true); Host.Step(); }
@@ -83,7 +64,7 @@ namespace Game.Tests
         T ClickLock<T>(string name, params int[] answer) where T : Component
         {
             var codeLock = Make<T>(level, name);
-            if (codeLock is ClickChangePassword) Unset(codeLock, "door");
+            if (codeLock is ClickChangePassword) Empty(codeLock, "door");
             Set(codeLock, "changePasswordItems", Many<ClickChangePasswordItem>(codeLock.transform, "Item", answer.Length));
             Set(codeLock, "itemIdList", Enumerable.Range(0, answer.Length).ToList());
             Set(codeLock, "answerNumList", answer.ToList());
@@ -124,7 +105,7 @@ namespace Game.Tests
             Click(dials[0]);
             Click(dials[1], 2);
 
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.False(openBtn.enabled);
             Host.Wait(0.5f);
             Assert.Equal(Vector3.zero, panel.localScale);
@@ -142,9 +123,9 @@ namespace Game.Tests
             Assert.Equal("0", Get<List<Text>>(game, "numbers")[0].text);
             Assert.Equal("0", mini[0].text);
             Click(dials[1]);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Click(dials[0]);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -193,7 +174,7 @@ namespace Game.Tests
             Assert.True(item.gameObject.activeSelf);
             Assert.Equal(1f, item.alpha);
             Assert.False(Get<CanvasGroup>(input, "mask").gameObject.activeSelf);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
         }
 
         [Fact]
@@ -291,12 +272,12 @@ namespace Game.Tests
             Click(rotate, 3); Click(ok);          // 3: right
             Click(rotate); Click(ok);             // 0: wrong, input cleared
             Click(rotate); Click(ok);             // 1: first digit is 3, wrong again
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Click(rotate, 2); Click(ok);          // 3
             Host.Wait(0.4f);
             Assert.Equal(90f, Get<Image>(clock, "clockHand").transform.eulerAngles.z, 1);   // three steps of -90
             Click(rotate, 2); Click(ok);          // 1
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -318,9 +299,9 @@ namespace Game.Tests
             Assert.True(sheet.gameObject.activeSelf);
 
             Click(Get<Button>(calendar, "nextButton"));
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Host.Wait(0.45f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -367,10 +348,10 @@ namespace Game.Tests
             Click(ItemButton(items[0]));
             Click(ItemButton(items[2]), 2);
             Assert.Equal("2", ItemText(items[2]));
-            Assert.Equal(0, wins);   // the panel closes first
+            Assert.Equal(0, Wins);   // the panel closes first
             Host.Wait(0.8f);
 
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.False(panel.gameObject.activeSelf);
             Assert.False(items[0].gameObject.activeSelf);
         }
@@ -387,13 +368,13 @@ namespace Game.Tests
             Click(ItemButton(items[0]), 8);
             Host.Wait(1f);
             Assert.Equal("9", ItemText(items[0]));
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Click(ItemButton(items[0]));   // round to 0: solved
             Click(ItemButton(items[1]));
             Host.Wait(1f);
             Assert.Equal("0", ItemText(items[0]));
             Assert.Equal("1", ItemText(items[1]));
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
         }
 
         [Fact]
@@ -438,16 +419,16 @@ namespace Game.Tests
             var doorLock = Make<ChangeShowValueOnDoor>(level, "DoorValues");
             var items = Many<ChangeShowValueOnDoorItem>(doorLock.transform, "Value", 6);
             Set(doorLock, "valueOnDoorItems", items);
-            Unset(doorLock, "door");
+            Empty(doorLock, "door");
             Play();
 
             int[] code = { 1, 2, 1, 1, 6, 4 };
             for (int i = 5; i >= 0; i--) Click(ItemButton(items[i]), code[i]);
             Host.Wait(1f);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Click(ItemButton(items[5]), 9);   // 4 round to 3
             Host.Wait(1f);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.False(items[0].gameObject.activeSelf);
         }
 
@@ -470,10 +451,10 @@ namespace Game.Tests
             var door = Get<Door>(pic, "door");
             var opened = new Sprite { name = "Opened" };
             Set(door, "openedSprite", opened);
-            foreach (var f in new[] { "lightBg", "light", "gameChildRect", "gameHud" }) Unset(door, f);
+            foreach (var f in new[] { "lightBg", "light", "gameChildRect", "gameHud" }) Empty(door, f);
             var power = Get<Level1_gameController>(pic, "controller");
-            Unset(power, "gameHud");
-            Unset(pic, "gameHud");
+            Empty(power, "gameHud");
+            Empty(pic, "gameHud");
             var yellow = new Sprite { name = "Yellow" };
             Set(power, "light_yellow", yellow);
             Play();
@@ -510,9 +491,9 @@ namespace Game.Tests
 
             Click(Get<Button>(game, "openBtn"));
             Click(wheels[0], 2);
-            Assert.Equal(0, wins);
+            Assert.Equal(0, Wins);
             Click(wheels[1]);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
             Assert.False(Get<Button>(game, "openBtn").enabled);
             Host.Wait(1f);
             Assert.Equal(400f, Get<RectTransform>(game, "rect").localPosition.y, 3);
@@ -545,7 +526,7 @@ namespace Game.Tests
             Click(wheels[0], 2);
             Assert.Equal("A", letters[0].text);
             Click(wheels[1]);
-            Assert.Equal(1, wins);
+            Assert.Equal(1, Wins);
 
             foreach (var l in new[] { quiet, winning })
             {
@@ -556,7 +537,7 @@ namespace Game.Tests
                 Assert.False(Get<Image>(l, "lockImage").gameObject.activeSelf);
                 Host.Wait(0.5f);
             }
-            Assert.Equal(2, wins);
+            Assert.Equal(2, Wins);
         }
     }
 }
