@@ -29,8 +29,7 @@ public class Level88Password : ElectronicEffect
 
         this._sequence = this.ResetSequence(this._sequence);
         this._sequence.Append(this.card.DOFade(1, 0.3f));
-        // A local y value is used as the target for a world-space move.
-        this._sequence.Append(this.card.transform.DOMoveY(this.card.rectTransform.localPosition.y - 250f, 0.3f));
+        this._sequence.Append(this.card.transform.DOLocalMoveY(this.card.rectTransform.localPosition.y - 250f, 0.3f));
         this._sequence.Append(this.card.DOFade(0, 0.3f));
     }
 
