@@ -325,8 +325,6 @@ namespace DG.Tweening
             V3(t, () => t.position, v => t.position = v, end, d, snapping);
         public static Tweener DOMoveX(this Transform t, float end, float d, bool snapping = false) =>
             Float(t, () => t.position.x, x => { var p = t.position; p.x = x; t.position = p; }, end, d, snapping);
-        public static Tweener DOMoveY(this Transform t, float end, float d, bool snapping = false) =>
-            Float(t, () => t.position.y, y => { var p = t.position; p.y = y; t.position = p; }, end, d, snapping);
         public static Tweener DOLocalMove(this Transform t, Vector3 end, float d, bool snapping = false) =>
             V3(t, () => t.localPosition, v => t.localPosition = v, end, d, snapping);
         public static Tweener DOLocalMoveX(this Transform t, float end, float d, bool snapping = false) =>

@@ -94,9 +94,7 @@ namespace UnityEngine
         public Rect rect => new Rect(0, 0, texture.width, texture.height);
         public static Sprite Create(Texture2D t, Rect r, Vector2 pivot) => new Sprite { texture = t, name = t?.name ?? "" };
     }
-    public class AudioClip : Object { public float length => 1; }
-    public class Material : Object { public Color color = Color.white; }
-    public class Font : Object { }
+    public class AudioClip : Object { }
     public class TextAsset : Object
     {
         public string text { get; }
@@ -128,7 +126,6 @@ namespace UnityEngine
             else if (type == typeof(Sprite)) result = new Sprite();
             else if (type == typeof(Texture2D) || type == typeof(Texture)) result = new Texture2D(4, 4);
             else if (type == typeof(AudioClip) || (type == typeof(Object) && path.StartsWith("Sounds"))) result = new AudioClip();
-            else if (type == typeof(Material)) result = new Material();
             else
             {
                 var ct = ComponentType(last);
@@ -145,7 +142,6 @@ namespace UnityEngine
             return result;
         }
         public static void UnloadAsset(Object o) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 
     public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }

@@ -22,7 +22,6 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public int sortingOrder;
-        public bool flipX, flipY;
     }
 }
 
