@@ -27,6 +27,27 @@ public static class Player
 
     static GameObject Prefab(Type component) => Resources.Load<GameObject>("Prefabs/" + component.Name);
 
+    /// <summary>What the dialog prefabs hold beyond blank fields: a (placeholder) picture per chapter, coin
+    /// pack and heart pack, and the images their flying coins and hearts are made of.</summary>
+    static void DialogArt()
+    {
+        Set(Get(Resources.Load<ChapterListDialog>("Dialogs/ChapterListDialog"), "itemPre"), "itemSprites", Art(10));
+        Set(Get(Resources.Load<PayChapterDialog>("Dialogs/PayChapterDialog"), "itemPre"), "itemSprites", Art(10));
+        Set(Resources.Load<OpenChapterDialog>("Dialogs/OpenChapterDialog"), "itemSprites", Art(10));
+        var shop = Resources.Load<ShopDialog>("Dialogs/ShopDialog");
+        Set(Get(shop, "iapRowPrefab"), "coinSprites", Art(4));
+        Set(Get(shop, "heartPrefab"), "icons", Art(5));
+        ((GameObject)Get(Resources.Load<AddCreditsAction>("Dialogs/AddCreditsAction"), "coinPrefab")).AddComponent<UnityEngine.UI.Image>();
+        ((GameObject)Get(Resources.Load<AddHeartAction>("Dialogs/AddHeartAction"), "heartPrefab")).AddComponent<UnityEngine.UI.Image>();
+    }
+
+    static Sprite[] Art(int count)
+    {
+        var sprites = new Sprite[count];
+        for (int i = 0; i < count; i++) sprites[i] = new Sprite();
+        return sprites;
+    }
+
     /// <summary>A screen-space overlay canvas root: its rect is the screen.</summary>
     static GameObject Canvas(string name, Type controller)
     {
@@ -37,14 +58,16 @@ public static class Player
         return go;
     }
 
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    static void Set(object target, string field, object value) => target.GetType().GetField(field, Fields).SetValue(target, value);
+    static object Get(object target, string field) => target.GetType().GetField(field, Fields).GetValue(target);
 
     /// <summary>Starts the game as the phone would: a fresh engine over the data folder, the Splash scene, frames.</summary>
     public static void Start(string dataPath)
     {
         Host.Reset(dataPath);
         RegisterScenes();
+        DialogArt();
         Host.LoadScene("Splash");
         Host.Wait(2);
     }

@@ -40,28 +40,15 @@ namespace Game.Tests
         static T[] Items<T>(Component dialog, string parent = "content") where T : Component =>
             Get<Transform>(dialog, parent).GetComponentsInChildren<T>();
 
-        static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(_ => new Sprite()).ToArray();
 
         static int SavedCoins => PlayerPrefs.GetInt("user_coins", 100);
 
         void StartWithChapterArt()
         {
             StartGame();
-            var item = Get<ChapterListItem>(Prefab<ChapterListDialog>(), "itemPre");
-            Set(item, "itemSprites", Sprites(1));
-            ((RectTransform)item.transform).sizeDelta = new Vector2(600, 900);
-            var pay = Get<ChapterListItem>(Prefab<PayChapterDialog>(), "itemPre");
-            Set(pay, "itemSprites", Sprites(1));
-            ((RectTransform)pay.transform).sizeDelta = new Vector2(600, 900);
-            Set(Prefab<OpenChapterDialog>(), "itemSprites", Sprites(10));
-        }
-
-        void StartWithShopArt()
-        {
-            StartGame();
-            var shop = Prefab<ShopDialog>();
-            Set(Get<IapRow>(shop, "iapRowPrefab"), "coinSprites", Sprites(4));
-            Set(Get<HeartItem>(shop, "heartPrefab"), "icons", Sprites(5));
+            // The chapter cards are as wide as the prefab lays them out: a swipe pages by them.
+            ((RectTransform)Get<ChapterListItem>(Prefab<ChapterListDialog>(), "itemPre").transform).sizeDelta = new Vector2(600, 900);
+            ((RectTransform)Get<ChapterListItem>(Prefab<PayChapterDialog>(), "itemPre").transform).sizeDelta = new Vector2(600, 900);
         }
 
         // ---------- A3 chapter list -> level list -> level ----------
@@ -247,7 +234,7 @@ namespace Game.Tests
         [Fact]
         public void HintTooDearOpensTheShopAndNoAdMeansNoVideo()
         {
-            StartWithShopArt();
+            StartGame();
             var vo = HintManager.Instance.GetVO(5);
             int price = vo.Price;
             vo.Price = int.MaxValue;
@@ -278,7 +265,7 @@ namespace Game.Tests
         [Fact]
         public void CoinPackUnpaidEndsLoadingWithAToastPaidAddsCoinsAndRecordsIt()
         {
-            StartWithShopArt();
+            StartGame();
             Host.Click(Host.FindPath("Home/shopButton_1"));
             Host.Step();
             var rows = Rows(Open<ShopDialog>());
@@ -303,7 +290,7 @@ namespace Game.Tests
         [Fact]
         public void HeartsAreBoughtWithCoinsOnlyBelowTheMaximum()
         {
-            StartWithShopArt();
+            StartGame();
             var con = StrengthController.Instance;
             var shop = DialogManager.ShowDialog(DialogType.ShopDialog, new ShopDialogContext { shopType = ShopType.Heart });
             Assert.True(Get<GameObject>(shop, "heartView").activeSelf);
@@ -321,7 +308,7 @@ namespace Game.Tests
         [Fact]
         public void ShopVideoRowWaitsForAnAdThatNeverLoads()
         {
-            StartWithShopArt();
+            StartGame();
             ShopDialog.ShowDialog();
             var shop = Open<ShopDialog>();
             int coins = SavedCoins;

@@ -14,20 +14,10 @@ namespace Game.Tests
         static GameObject Hud(string child) => Host.FindPath("GameController/hud/" + child);
         static string LevelText() => Hud("levelText").GetComponent<Text>().text;
 
-        /// <summary>The sprite lists the dialog prefabs hold (the art itself is a placeholder).</summary>
-        static void DialogArt()
-        {
-            Set(Get<ChapterListItem>(Resources.Load<ChapterListDialog>("Dialogs/ChapterListDialog"), "itemPre"), "itemSprites", new Sprite[10]);
-            var shop = Resources.Load<ShopDialog>("Dialogs/ShopDialog");
-            Set(Get<IapRow>(shop, "iapRowPrefab"), "coinSprites", new Sprite[4]);
-            Set(Get<HeartItem>(shop, "heartPrefab"), "icons", new Sprite[5]);
-        }
-
         /// <summary>Home's play button, as the player starts a level.</summary>
         void PlayFromHome()
         {
             StartGame();
-            DialogArt();
             Host.Click(Host.FindPath("Home/playButton"));
             Host.Wait(3);
             Assert.Equal("Game", Host.ActiveScene);
@@ -105,7 +95,6 @@ namespace Game.Tests
         public void GotoNextOpensTheChapterListForALockedChapterAndAsksForHeartsWithoutThem()
         {
             StartGame();
-            DialogArt();
             int ran = 0;
             GameData.GotoNext(95, true, () => ran++);
             Assert.True(Showing<ChapterListDialog>());

@@ -11,13 +11,6 @@ namespace Game.Tests
     {
         static string TextOf(string path) => Host.FindPath(path).GetComponent<Text>().text;
 
-        /// <summary>The icon the fly-in prefabs copy holds an Image, as in the prefab.</summary>
-        static void FlyingIcons()
-        {
-            Get<GameObject>(Resources.Load<AddHeartAction>("Dialogs/AddHeartAction"), "heartPrefab").AddComponent<Image>();
-            Get<GameObject>(Resources.Load<AddCreditsAction>("Dialogs/AddCreditsAction"), "coinPrefab").AddComponent<Image>();
-        }
-
         static DialogBase Show(DialogType type, DialogShowOption option, DialogContext context = null) =>
             DialogManager.ShowDialog(type, context, option);
 
@@ -70,7 +63,6 @@ namespace Game.Tests
         {
             CPlayerPrefs.SetInt("user_coins", 500);
             StartGame();
-            FlyingIcons();
             StrengthController.Instance.SetHeartCount(0);
             // Play without hearts (A2) opens the dialog and stays home.
             Host.Click(Host.FindPath("Home/playButton"));
@@ -200,7 +192,6 @@ namespace Game.Tests
         public void AddCreditsAndAddHeartActionsFlyTheirIconsThenClose()
         {
             StartGame();
-            FlyingIcons();
 
             AddCreditsAction.AddCreaits(50, CoinManager.Instance.GetIcon(), Vector3.zero);
             AddHeartAction.AddHearts(3, Vector3.zero);

@@ -7,19 +7,8 @@ namespace Game.Tests
     /// <summary>A1 start, A2 home, A15 saved state.</summary>
     public class StartTests : EngineTest
     {
-        static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(i => new Sprite()).ToArray();
 
         static void Click(string path) => Host.Click(Host.FindPath(path));
-
-        /// <summary>The sprite lists the dialog prefabs hold (the art itself is a placeholder).</summary>
-        static void FillDialogArt()
-        {
-            Set(Get<ChapterListItem>(Resources.Load<ChapterListDialog>("Dialogs/ChapterListDialog"), "itemPre"), "itemSprites", Sprites(10));
-            Set(Get<ChapterListItem>(Resources.Load<PayChapterDialog>("Dialogs/PayChapterDialog"), "itemPre"), "itemSprites", Sprites(10));
-            var shop = Resources.Load<ShopDialog>("Dialogs/ShopDialog");
-            Set(Get<IapRow>(shop, "iapRowPrefab"), "coinSprites", Sprites(4));
-            Set(Get<HeartItem>(shop, "heartPrefab"), "icons", Sprites(5));
-        }
 
         [Fact]
         public void SecondStartReachesHomeWithTheProgressSavedByTheFirst()
@@ -55,7 +44,6 @@ namespace Game.Tests
         public void LevelListPauseShopAndPayButtonsOpenTheirDialogs()
         {
             StartGame();
-            FillDialogArt();
 
             foreach (var (button, dialog) in new[] {
                 ("levelListButton", DialogType.ChapterListDialog), ("pauseButton", DialogType.PauseDialog),
@@ -72,8 +60,6 @@ namespace Game.Tests
         public void PlayerPrefsAndThePurchaseStoreSurviveARestart()
         {
             StartGame();
-            // The coin pictures the AddCreditsAction prefab flies after a paid purchase.
-            Get<GameObject>(Resources.Load<AddCreditsAction>("Dialogs/AddCreditsAction"), "coinPrefab").AddComponent<UnityEngine.UI.Image>();
             CPlayerPrefs.SetBool("flag", true);
             CPlayerPrefs.SetDateTime("when", new System.DateTime(2020, 5, 6, 7, 8, 9));
             KVStorage.SetIntList("list", new System.Collections.Generic.List<int> { 3, 10, 7 });
