@@ -1,11 +1,9 @@
 // Stands in for PreviewLabs.PlayerPrefs, the file key-value store that KVStorage wraps. Values live
 // in memory until Flush writes them to a file under UnityEngine.Application.persistentDataPath.
-// Called members only.
-using System;
+// The file is kept plain: nothing here needs it obfuscated. Called members only.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
 using System.Text.Json;
 
 namespace PreviewLabs
@@ -13,31 +11,23 @@ namespace PreviewLabs
     public static class PlayerPrefs
     {
         private const string FileName = "PreviewLabs.PlayerPrefs.txt";
-        private const string EncryptedMark = "ENC:";
-        private static readonly byte[] Key = Encoding.UTF8.GetBytes("PreviewLabsPlayerPrefs");
 
-        private static readonly object sync = new object();
         private static Dictionary<string, object> values = new Dictionary<string, object>();
         private static bool loaded;
         private static string loadedDir;
-        private static bool encrypt;
 
-        /// <summary>When on, Flush writes the file obfuscated; reading takes either form.</summary>
-        public static void EnableEncryption(bool enabled)
-        {
-            lock (sync) encrypt = enabled;
-        }
+        public static void EnableEncryption(bool enabled) { }
 
         /// <summary>A restart of the program (Host.Reset): the next use reads the file again.</summary>
-        internal static void Reload() { lock (sync) loaded = false; }
+        internal static void Reload() { loaded = false; }
 
-        public static bool HasKey(string key) { lock (sync) return Store().ContainsKey(key); }
-        public static void DeleteKey(string key) { lock (sync) Store().Remove(key); }
+        public static bool HasKey(string key) { return Store().ContainsKey(key); }
+        public static void DeleteKey(string key) { Store().Remove(key); }
 
-        public static void SetString(string key, string value) { Set(key, value ?? ""); }
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetBool(string key, bool value) { Set(key, value); }
+        public static void SetString(string key, string value) { Store()[key] = value ?? ""; }
+        public static void SetInt(string key, int value) { Store()[key] = value; }
+        public static void SetFloat(string key, float value) { Store()[key] = value; }
+        public static void SetBool(string key, bool value) { Store()[key] = value; }
 
         public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
@@ -47,51 +37,27 @@ namespace PreviewLabs
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static bool GetBool(string key, bool defaultValue) { return Get(key, defaultValue); }
 
-        /// <summary>Writes every value to the file (nothing when persistentDataPath is unset).</summary>
+        /// <summary>Writes every value to the file.</summary>
         public static void Flush()
         {
-            lock (sync)
-            {
-                var store = Store();
-                if (string.IsNullOrEmpty(loadedDir)) return;
-                var lines = new Dictionary<string, string>();
-                foreach (var kv in store) lines[kv.Key] = Encode(kv.Value);
-                string text = JsonSerializer.Serialize(lines);
-                if (encrypt) text = EncryptedMark + Convert.ToBase64String(Xor(Encoding.UTF8.GetBytes(text)));
-                Directory.CreateDirectory(loadedDir);
-                string path = Path.Combine(loadedDir, FileName);
-                File.WriteAllText(path + ".tmp", text);
-                File.Move(path + ".tmp", path, true);
-            }
+            var lines = new Dictionary<string, string>();
+            foreach (var kv in Store()) lines[kv.Key] = Encode(kv.Value);
+            Directory.CreateDirectory(loadedDir);
+            File.WriteAllText(Path.Combine(loadedDir, FileName), JsonSerializer.Serialize(lines));
         }
 
         /// <summary>Drops every value and removes the file.</summary>
         public static void DeleteFile()
         {
-            lock (sync)
-            {
-                Store().Clear();
-                if (!string.IsNullOrEmpty(loadedDir))
-                {
-                    string path = Path.Combine(loadedDir, FileName);
-                    if (File.Exists(path)) File.Delete(path);
-                }
-            }
-        }
-
-        private static void Set(string key, object value)
-        {
-            lock (sync) Store()[key] = value;
+            Store().Clear();
+            File.Delete(Path.Combine(loadedDir, FileName));
         }
 
         // A value stored under another type reads as the default.
         private static T Get<T>(string key, T defaultValue)
         {
-            lock (sync)
-            {
-                object v;
-                return Store().TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
-            }
+            object v;
+            return Store().TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
         }
 
         // The values of the current persistentDataPath; loaded from its file on first use and again
@@ -103,13 +69,9 @@ namespace PreviewLabs
             values = new Dictionary<string, object>();
             loaded = true;
             loadedDir = dir;
-            if (string.IsNullOrEmpty(dir)) return values;
             string path = Path.Combine(dir, FileName);
             if (!File.Exists(path)) return values;
-            string text = File.ReadAllText(path);
-            if (text.StartsWith(EncryptedMark, StringComparison.Ordinal))
-                text = Encoding.UTF8.GetString(Xor(Convert.FromBase64String(text.Substring(EncryptedMark.Length))));
-            foreach (var kv in JsonSerializer.Deserialize<Dictionary<string, string>>(text))
+            foreach (var kv in JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)))
                 values[kv.Key] = Decode(kv.Value);
             return values;
         }
@@ -133,12 +95,6 @@ namespace PreviewLabs
                 case 'b': return text == "1";
                 default: return text;
             }
-        }
-
-        private static byte[] Xor(byte[] data)
-        {
-            for (int i = 0; i < data.Length; i++) data[i] ^= Key[i % Key.Length];
-            return data;
         }
     }
 }
