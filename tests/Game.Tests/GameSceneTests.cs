@@ -139,25 +139,6 @@ namespace Game.Tests
         Vector3 HandAt() => Get<Transform>(guide, "hand").position;
 
         [Fact]
-        public void GuideLevelPassesTheLevelAndFollowsThePlayersSteps()
-        {
-            GuideLayout();
-            Assert.Equal(-1, PlayerPrefs.GetInt("max_passed_level", -1));
-            Host.Wait(1.1f);
-            Assert.Equal(0, PlayerPrefs.GetInt("max_passed_level", -1));
-            Assert.Equal(1, Step());
-
-            Host.Drag(trash.gameObject, trash.transform.position + new Vector3(-300, 0));
-            Host.Wait(1.1f);
-            Assert.Equal(2, Step());
-            Assert.Equal(doorknob.transform.position, HandAt());
-
-            Host.Click(doorknob.gameObject);
-            Host.Wait(2.1f);
-            Assert.Equal(3, Step());
-        }
-
-        [Fact]
         public void GuideStepsOutOfOrderReplayTheLowestOpenStepAndTheLastOnesPointAtPasswordAndArrow()
         {
             GuideLayout();

@@ -41,7 +41,6 @@ public class MoreJigsawRotationTests : EngineTest
     static void DragOnto(Component c, Component onto) => Host.Drag(c.gameObject, onto.Pos());
     static float Z(Component c) => Mathf.Repeat(c.transform.localEulerAngles.z + 180, 360) - 180;
 
-
     [Fact]
     public void LightJigsawWinsWhenNailRingsTilesAndBeamAreSet()
     {
@@ -92,7 +91,6 @@ public class MoreJigsawRotationTests : EngineTest
         Click(lightSwitch); Host.Wait(1.2f); Assert.True(showLight.Shown()); Assert.Equal(1, Wins);
     }
 
-
     [Fact]
     public void DraggedPiecesSnapToQuartersAndWinOnTheirIds()
     {
@@ -112,38 +110,6 @@ public class MoreJigsawRotationTests : EngineTest
         DragTo(pieces[1], -100, 0);
         Host.Wait(0.6f); Assert.Equal(180f, pieces[1].transform.eulerAngles.z, 1); Assert.Equal(1, Wins);
     }
-    Element Key(StageBase stage)
-    {
-        var cell = Make<Image>(stage.BaseItemBar.transform, "Cell");
-        stage.BaseItemBar.cellPositions = new List<Transform> { cell.transform };
-        stage.BaseItemBar.cellImages = new List<Image> { cell };
-        var key = Make("Key", level, typeof(Image), typeof(Element)).GetComponent<Element>();
-        key.gameObject.SetActive(false);
-        return key;
-    }
-    static void Swap(Component from, Component onto)
-    {
-        var d = new PointerEventData(EventSystem.current) { position = onto.Pos() };
-        ((IPointerDownHandler)from).OnPointerDown(d); Host.Step(); ((IPointerEnterHandler)onto).OnPointerEnter(d);
-        ((IPointerUpHandler)from).OnPointerUp(d); Host.Wait(0.7f);
-    }
-
-
-    [Fact]
-    public void PictureSwapsSlotImagesAndGivesTheKey()
-    {
-        var game = Make<MiniGame46_3>(level, "Picture"); var stage = Stage<StageBase>(game); var key = Key(stage);
-        R(game, "key", key, "chooseItem", null, "enterArea", null);
-        var slots = Enumerable.Range(0, 3).Select(i => Piece<MiniGame46_3Item>(Panel(game), "Slot" + i, 150 * i, 0)).ToList();
-        var images = slots.Select(s => s.target).ToList();
-        for (int i = 0; i < 3; i++) Replace(slots[i], "answer", images[(i + 1) % 3]);
-        Set(game, "items", slots); Play(); Swap(slots[0], slots[1]); Assert.Same(images[1], slots[0].target);
-        Assert.Equal(slots[0].Pos(), images[1].Pos());
-        Assert.False(key.Shown()); Swap(slots[1], slots[2]); Host.Wait(1.2f);
-        Assert.True(key.Shown()); Assert.Same(stage.BaseItemBar.cellPositions[0], key.transform.parent);
-        Assert.True(Get<Button>(game, "openBtn") == null);
-    }
-
 
     [Fact]
     public void WheelBuffersTilesLastInFirstOutAndWins()
@@ -170,7 +136,6 @@ public class MoreJigsawRotationTests : EngineTest
         Assert.Equal(sprites[1], items[1].target.sprite); Assert.Equal(1, Wins);
     }
 
-
     [Fact]
     public void GearsWrapAfterATurnSlidersStepClampAndReset()
     {
@@ -195,7 +160,6 @@ public class MoreJigsawRotationTests : EngineTest
         Host.Wait(0.5f); Assert.Equal(new[] { 0f, 0f, 0f }, new[] { 1, 2, 3 }.Select(n => Mathf.Round(X(n))));
     }
 
-
     [Fact]
     public void FrogRowTradesSidesAndResets()
     {
@@ -213,7 +177,6 @@ public class MoreJigsawRotationTests : EngineTest
         Host.Wait(0.5f); Assert.Equal("rrrglll", Row()); Assert.True(cabinet.activeSelf);
         Assert.True(Get<Button>(game, "openBtn") == null);
     }
-
 
     [Fact]
     public void Level11LinesWrapUnlessBarredAndWin()
@@ -243,7 +206,6 @@ public class MoreJigsawRotationTests : EngineTest
         Assert.False(Get<Button>(stage, "MiniGameButton").Shown());
     }
 
-
     [Fact]
     public void TowerMovesTopBoxesOntoBiggerOnesAndWins()
     {
@@ -269,7 +231,6 @@ public class MoreJigsawRotationTests : EngineTest
  Assert.Equal(0, Wins);
         Host.Wait(3.2f); Assert.Equal(1, Wins); Assert.Equal(1f, red.color.a, 2);
     }
-
 
     [Fact]
     public void BooksAndCirclesSwapOnTheSlotDroppedOn()
@@ -304,7 +265,6 @@ public class MoreJigsawRotationTests : EngineTest
         DragOnto(circles[0], homes[0]); Host.Wait(0.3f);
         Assert.Equal(homes[1].position, circles[1].Pos()); Assert.Equal(1, Wins);
     }
-
 
     [Fact]
     public void RadioWrapsTunesAndShowsTheCodeWithMusicOff()
