@@ -10,7 +10,6 @@ public class LevelListDialog : DialogBase<LevelListDialogContext>
 {
     [SerializeField] private RectTransform content;
     [SerializeField] private LevelListItem itemPre;
-    [SerializeField] private Text chapterName;
     [SerializeField] private Button closeBtn;
 
     private List<LevelListItem> items;
@@ -25,7 +24,6 @@ public class LevelListDialog : DialogBase<LevelListDialogContext>
     {
         base.Initialize(context);
         chapterVo = dialogContext.ChapterVo;
-        chapterName.text = "Chapter " + chapterVo.ChapterId;
         InitItems();
         closeBtn.onClick.AddListener(OnClickCloseBtn);
     }

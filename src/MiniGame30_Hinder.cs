@@ -1,9 +1,7 @@
-using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// Obstacle that sways between its place and place + moveOffset while the game is open; touching
-/// the car sends it back to the start.
+/// Obstacle of MiniGame30_3: touching the car sends it back to the start.
 /// </summary>
 public class MiniGame30_Hinder : MonoBehaviour
 {
@@ -14,18 +12,10 @@ public class MiniGame30_Hinder : MonoBehaviour
 	{
 		_rigidbody2D = this.gameObject.AddComponent<Rigidbody2D>();
 		_rigidbody2D.gravityScale = 0;
-		oriPos = transform.localPosition;
-		moveTween = transform.DOLocalMove(oriPos + moveOffset, moveTime).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
 	}
 
 	public void StopGame()
 	{
-		if (moveTween != null)
-		{
-			moveTween.Kill();
-			moveTween = null;
-			transform.localPosition = oriPos;
-		}
 		if (_rigidbody2D != null)
 		{
 			Destroy(_rigidbody2D);
@@ -48,11 +38,5 @@ public class MiniGame30_Hinder : MonoBehaviour
 	private MiniGame30_3 _miniGame303;
 	[SerializeField]
 	private GameObject car;
-	[SerializeField]
-	private Vector3 moveOffset;
-	[SerializeField]
-	private float moveTime = 1f;
 	private Rigidbody2D _rigidbody2D;
-	private Tweener moveTween;
-	private Vector3 oriPos;
 }

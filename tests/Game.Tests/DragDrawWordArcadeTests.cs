@@ -549,7 +549,6 @@ namespace Game.Tests
             var hinder = At(Make<MiniGame30_Hinder>(game.transform, "Rock"), 0, hinderY);
             Replace(hinder, "_miniGame303", game);
             Replace(hinder, "car", car.gameObject);
-            Set(hinder, "moveOffset", new Vector3(0, 10, 0));
             hinder.gameObject.AddComponent<BoxCollider2D>();
             Set(game, "hinders", new List<MiniGame30_Hinder> { hinder });
             Play();
