@@ -438,6 +438,11 @@ namespace Game.Tests
             Set(drawers, "drawers", dr); Set(drawers, "drawerOpens", Imgs(drawers.transform, 4, "open")); Set(drawers, "answers", new[] { 1, 2 });
             var maskAction = Get<ElementAction_076>(drawers, "elementAction");
             Set(maskAction, "drawerParents", drawers);
+            var maskHook = Layout.Item<ActionElement>(level, "MaskHook", ElementType.Affected, 76, 200, 300, e => Replace(e, "elementAction", maskAction));
+            var hand = Layout.Item<Element>(level, "Hand", ElementType.Affect, 76, -200, 300);
+            var bar = level.GetComponent<StageBase>().BaseItemBar;
+            var cell = Img(bar.transform, "cell");
+            bar.cellPositions.Add(cell.transform); bar.cellImages.Add(cell);
             // ColorBoxParent: each box clicked round its sprites to its own id.
             var boxes = Add<ColorBoxParent>(level, "Boxes");
             var bx = Many<ColorBox>(boxes.transform, 2, "box");
@@ -453,6 +458,8 @@ namespace Game.Tests
             var (openD, closeD, drawer) = (Get<Button>(drawerOpen, "openButton"), Get<Button>(drawerOpen, "closeButton"), Get<Image>(drawerOpen, "drawer").gameObject);
             Play(level);
             Host.Step();
+            Click(hand);   // collected into the bar
+            Host.Wait(2);
 
             Press(db, 0, 1, 3);
             Assert.Equal(0, Wins);
@@ -464,7 +471,8 @@ namespace Game.Tests
             Assert.Equal(552.5f, safe.localPosition.y, 2);
 
             Press(dr, 1, 2, 0);
-            maskAction.PlayElementAction();
+            Click(hand); Click(maskHook);   // the item used on the mask's ActionElement
+            Host.Step();
             Assert.Equal(1, Wins);
             Press(dr, 0);
             Assert.Equal(2, Wins);

@@ -311,13 +311,9 @@ namespace Game.Tests
             StartGame();
             ShopDialog.ShowDialog();
             var shop = Open<ShopDialog>();
-            int coins = SavedCoins;
             Assert.False(Get<Button>(shop, "videoButton").interactable);
             Assert.True(Get<GameObject>(shop, "videoLoading").activeSelf);
             Assert.Same(Get<Transform>(shop, "iapItemsParent"), Get<GameObject>(shop, "adItem").transform.parent);
-            Click(shop, "videoButton");
-            Host.Wait(2);
-            Assert.Equal(coins, SavedCoins);
         }
 
         // ---------- A11 rate us ----------

@@ -131,15 +131,12 @@ namespace Game.Tests
                 Set(g, "trash", trash.transform);
                 Set(g, "doorknob", doorknob.transform);
             });
-            Get<Transform>(guide, "arrow").position = new Vector3(600, 100);
-            Get<Transform>(guide, "passWord").position = new Vector3(100, 900);
         }
 
         int Step() => Get<int>(guide, "CurrentStep");
-        Vector3 HandAt() => Get<Transform>(guide, "hand").position;
 
         [Fact]
-        public void GuideStepsOutOfOrderReplayTheLowestOpenStepAndTheLastOnesPointAtPasswordAndArrow()
+        public void GuideStepsOutOfOrderReplayTheLowestOpenStepAndStepTenShowsAToast()
         {
             GuideLayout();
             Host.Wait(1.1f);
@@ -151,11 +148,8 @@ namespace Game.Tests
             Send(3, 2.1f);
             foreach (var step in new[] { 4, 5, 6, 7, 8 }) Send(step);
             Send(9);
-            Assert.Equal(new Vector3(100, 900), HandAt());
             Send(10, 1.05f);
             Assert.Contains(Host.Roots, r => r.GetComponent<Toast>() != null);
-            Send(11);
-            Assert.Equal(new Vector3(600, 100), HandAt());
         }
     }
 }

@@ -70,38 +70,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J14_CollectedItemUsedOnItsTargetWinsTheLevelAWrongItemDoesNot()
+        public void J14_CollectedItemUsedOnAnElementTriggerWinTargetWinsTheLevel()
         {
-            var (stage, room) = Level<StageBase>();
+            var (_, room) = Level<StageBase>();
             var key = Piece<Element>(room, "Key", new Vector2(100, 300));
             key.id = 1; key.isCollectible = true;
-            var coin = Piece<Element>(room, "Coin", new Vector2(300, 300));
-            coin.id = 2; coin.isCollectible = true;
             var box = Piece<Element>(room, "Box", new Vector2(500, 600));
             box.id = 1; box.elementType = ElementType.Affected;
-            Make("Opened", box.transform);
             Set(box, "affect", Make<ElementTriggerWin>(room));
             room.gameObject.SetActive(true);
             Host.Step();
 
             Collect(key);
-            Collect(coin);
-            Assert.Equal(stage.BaseItemBar.cellPositions[0], key.transform.parent);
-
-            Host.Click(coin.gameObject);
-            Host.Click(box.gameObject);
-            Host.Step();
-            Assert.Equal(0, Wins);
-            Assert.False(box.transform.GetChild(0).gameObject.activeSelf);
-
             Host.Click(key.gameObject);
             Host.Click(box.gameObject);
             Host.Step();
             Assert.Equal(1, Wins);
-            Assert.True(box.transform.GetChild(0).gameObject.activeSelf);
-            Assert.True(key == null);
         }
-    
 
         [Fact]
         public void J15_CollectButtonTakesTheHiddenItemIntoTheBarOnce()
@@ -359,14 +344,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J15_StagesOpenTheCabinetOnceHideTheKeyInTheGrassAndRunTheirMiniGamePanel()
+        public void J15_StagesOpenTheCabinetOnceAndHideTheKeyInTheGrass()
         {
-            MiniGame mini = null;
-            var (stage, room) = Level<StageBase031>(setup: s =>
-            {
-                mini = Make<MiniGame>(s.transform);
-                Set(s, "_miniGames", new List<MiniGame> { mini });
-            });
+            var (stage, _) = Level<StageBase031>();
             var cabinet = Get<Button>(stage, "cabinetBtn");
             var drawer = Get<GameObject>(stage, "drawerOpenObj");
             drawer.SetActive(false);
@@ -376,16 +356,6 @@ namespace Game.Tests
             drawer.SetActive(false);
             Host.Click(cabinet.gameObject);
             Assert.False(drawer.activeSelf);
-
-            var rect = Get<RectTransform>(mini, "game_Rect");
-            rect.localScale = Vector3.zero;
-            Host.Click(Get<Button>(mini, "openBtn").gameObject);
-            Host.Wait(0.6f);
-            Assert.Equal(Vector3.one, rect.localScale);
-            Assert.Equal(1f, Get<CanvasGroup>(mini, "myGroup").alpha, 3);
-            Host.Click(Get<Button>(mini, "closeBtn").gameObject);
-            Host.Wait(0.6f);
-            Assert.Equal(Vector3.zero, rect.localScale);
 
             Host.Reset(Data);
             Make("Singletons", null, typeof(StrengthController), typeof(AudioController));

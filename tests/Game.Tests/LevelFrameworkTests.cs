@@ -280,6 +280,7 @@ namespace Game.Tests
             Host.Click(mini.transform.Find("dial").gameObject);
             Host.Wait(0.6f);
             Assert.Equal(1, Wins);
+            Assert.False(Get<Button>(mini, "openBtn").enabled);
             Assert.Equal((0f, 0f), (rect.localScale.x, group.alpha));
         }
 

@@ -12,14 +12,13 @@ public class LevelLeftoverTests : EngineTest
 {
     readonly StageBase stage;
     readonly GameObject view;
-    readonly Transform room, prefabs;
+    readonly Transform room;
 
     public LevelLeftoverTests()
     {
         LevelSetUp();
         var canvas = GameCanvas().transform;
         view = Hide(Make("GameView", canvas));
-        prefabs = Hide(Make("Prefabs", canvas)).transform;
         stage = Make<StageBase>(view.transform, "Stage");
         Empty(stage, "door");
         var bar = stage.BaseItemBar;
@@ -68,35 +67,19 @@ public class LevelLeftoverTests : EngineTest
     static Sprite Art(string n) => Resources.Load<Sprite>("Art/" + n);
 
     [Fact]
-    public void CopierPartsOpenPerItemAndThePoolShowsTheNumberOfTheSwitchedLight()
+    public void CopierPartsOpenPerItemAndShowThePaper()
     {
         var copier = Slot<Level94_Copier>("Copier", 20, 0, 300);
         var parts = Enumerable.Range(1, 3).Select(i => Item("Part" + i, 20)).ToArray();
         for (int i = 0; i < 3; i++) Set(copier, "item_" + (i + 1), parts[i].gameObject);
         var opened = parts.Select((_, i) => Hide(Get<GameObject>(copier, "openItem_" + (i + 1)))).ToArray();
         var paper = Hide(Get<GameObject>(copier, "paper"));
-        var pool = Slot<Level98_pool>("Pool", 30, -250, 0);
-        var note = Item("Note", 30); var medicine = Item("Medicine", 30);
-        Set(pool, "paper", note.gameObject); Set(pool, "liquidMedicine", medicine.gameObject);
-        var game = Get<MIniGame98_2>(pool, "miniGame");
-        foreach (var n in "paper2147 paper2890 lightOpen lightClose".Split(' ')) Set(game, n, Art(n));
-        var light = Get<Image>(game, "light"); var sheet = Hide(Get<Image>(game, "paper"));
-        var sw = Make<Level98_Switch>(room); Replace(sw, "pool", game);
         Play();
 
         Give(copier, parts[1]);
         Assert.True(On(opened[1]) && On(paper) && !On(opened[0]) && !On(opened[2]) && parts[1] == null);
         Give(copier, parts[2], parts[0]);
         Assert.True(opened.All(On));
-
-        Give(pool, note);
-        Assert.True(On(sheet));
-        Press(Get<Button>(sw, "switchBtn"));
-        Assert.True(light.sprite == Art("lightOpen") && Get<RectTransform>(sw, "switchRect").localScale.y == 1);
-        Give(pool, medicine);
-        Assert.Same(Art("paper2890"), sheet.sprite);
-        Press(Get<Button>(sw, "switchBtn"));         // the light off: the other number
-        Assert.Same(Art("paper2147"), sheet.sprite);
     }
 
     [Fact]
@@ -216,70 +199,6 @@ public class LevelLeftoverTests : EngineTest
         Assert.Equal(40f, items[0].transform.eulerAngles.z, 2);
         Assert.Equal(0, Wins);                       // the second ring is still at 0
         Turn(items[1]);
-        Assert.Equal(1, Wins);
-    }
-
-    [Fact]
-    public void JigsawMirrorShowsEachRowReversedBeforeAndAfterTheSolvingMove()
-    {
-        var block = Make<PuzzleBlock>(prefabs, "Block");
-        R(block, "myTransform", block.transform, "jiasaw", null);
-        var reverseItem = Make<JigsawReverseItem>(prefabs, "ReverseItem"); Replace(reverseItem, "selfRect", reverseItem.transform);
-        var controller = Make<JigsawController>(room, "JigsawPanel");
-        var jigsaw = Get<Jigsaw>(controller, "jigsaw");
-        ((RectTransform)jigsaw.transform).sizeDelta = new Vector2(400, 400);
-        var layout = jigsaw.gameObject.AddComponent<JigsawLayout_1>();
-        layout.jigsawX = layout.jigsawY = 4;
-        R(jigsaw, "myTransform", jigsaw.transform, "puzzleBlockPrefab", block, "jigsawLayout", layout);
-        var reverse = Get<JigsawReverse>(controller, "jigsawReverse");
-        Replace(reverse, "reverseItem", reverseItem);
-        var sprites = Enumerable.Range(0, 16).Select(i => Art("m" + i)).ToArray();
-        Set(reverse, "reverseItemSprites", sprites);
-        Play();
-        var blocks = jigsaw.GetComponentsInChildren<PuzzleBlock>();
-        PuzzleBlock At(int r, int c) => blocks.Single(b => b.arrayPos == new Vector2(r, c));
-        var slots = Enumerable.Range(0, 16).Select(i => At(i / 4, i % 4).transform.position).ToArray();
-        var reverseBtn = Get<Button>(controller, "reverseBtn");
-
-        void AssertMirrored()
-        {
-            var cells = reverse.GetComponentsInChildren<JigsawReverseItem>();
-            for (int i = 0; i < 16; i++)
-            {
-                var tile = At(i / 4, 3 - i % 4).id;
-                var cell = cells.Single(c => c.transform.position == slots[i]);
-                Assert.Same(sprites[(int)tile.x * 4 + (int)tile.y], Get<Image>(cell, "showImage").sprite);
-            }
-        }
-        Press(reverseBtn);
-        AssertMirrored();
-        Press(reverseBtn);
-        Host.Click(At(3, 3).gameObject); Host.Wait(0.6f);
-        Assert.True(jigsaw.IsSuccess);
-        Press(reverseBtn);
-        AssertMirrored();
-    }
-
-    [Fact]
-    public void NumJigsawResetClearsEveryMarkAndTheGridStillWins()
-    {
-        var cell = Make<NumPuzzleBlock>(prefabs, "Cell"); Replace(cell, "myTransform", cell.transform);
-        var grid = Make<NumJigsaw>(room, "NumJigsaw");
-        R(grid, "myTransform", grid.transform, "puzzleBlockPrefab", cell, "layout", grid.gameObject.AddComponent<NumJigsawLayout_1>());
-        Play();
-        var cells = grid.GetComponentsInChildren<NumPuzzleBlock>();
-        var toMark = cells.Where(b => Get<int>(b, "id") == 1).ToList();
-        var wrong = cells.First(b => Get<int>(b, "id") == 0);
-        void Mark(NumPuzzleBlock b) => Host.Click(Get<Button>(b, "myButton").gameObject);
-
-        Mark(wrong);
-        toMark.ForEach(Mark);
-        Host.Wait(1.5f);
-        Assert.Equal(0, Wins);                       // one cell too many
-        Press(Get<Button>(grid, "resetButton"));
-        Assert.True(toMark.Append(wrong).All(b => Get<Text>(b, "myText").text == ""));
-        toMark.ForEach(Mark);
-        Host.Wait(1.5f);
         Assert.Equal(1, Wins);
     }
 }

@@ -44,7 +44,7 @@ public class MoreJigsawRotationTests : EngineTest
     [Fact]
     public void LightJigsawWinsWhenNailRingsTilesAndBeamAreSet()
     {
-        var game = Make<MiniGame>(level, "RingPanel"); Stage<StageBase>(game);
+        var game = Make<MiniGame_051>(level, "RingPanel"); Stage<StageBase>(game);
         var tile = Make<RotatePuzzleBlock>(prefabs, "Tile");
         R(tile, "myTransform", tile.transform, "jiasaw", null, "normalJigsaw", null);
         var grid = Make<RotateNormalJigsaw>(level, "Grid");
@@ -53,6 +53,7 @@ public class MoreJigsawRotationTests : EngineTest
         Set(grid, "layoutCount", new Vector2(4, 4)); var success = Get<Image>(grid, "successImage");
         success.gameObject.SetActive(false);
         var rings = Make<CircleLightJigsaw>(Panel(game), "Rings"); R(rings, "normalJigsaw", grid, "minigame", game);
+        Replace(game, "jigsaw", rings);
         Set(rings, "rotate", 40); var showLight = Get<Image>(rings, "showLight");
         var slot = Rect(rings.transform, "Slot", 0, 0); var items = new CircleJigsawItem[2];
         for (int i = 0; i < 2; i++)
@@ -63,8 +64,6 @@ public class MoreJigsawRotationTests : EngineTest
         Set(rings, "items", items); var nail = Piece<Nail>(rings.transform, "Nail", -300, 300);
         R(nail, "rectTransform", nail.transform, "canvas", null, "startRectTransform", Rect(rings.transform, "NailStart", -300, 300), "endRectTransform", Rect(rings.transform, "NailEnd", -100, 300));
         Set(nail, "circleJigsawItems", items);
-        // the prefab's light switch calls ShowLight
-        var lightSwitch = Make<Button>(level, "LightSwitch"); lightSwitch.onClick.AddListener(rings.ShowLight);
         Random.InitState(0); // tiles (0,0) and (1,3) start at 180 and 90
         Play(); var ringStart = items[0].Pos();
         DragOnto(items[0], slot); // held by the nail
@@ -76,7 +75,7 @@ public class MoreJigsawRotationTests : EngineTest
             Host.Wait(0.3f); Assert.Equal(40f, ring.transform.eulerAngles.z, 2);
         }
         Press(grid, "rotateButton", 6);
-        Click(lightSwitch); Host.Wait(1); Assert.Equal(0, Wins); Assert.False(showLight.Shown());
+        Press(game, "openBtn"); Host.Wait(1); Assert.Equal(0, Wins); Assert.False(showLight.Shown()); // opening the panel rechecks the light
         var blocks = Get<RotatePuzzleBlock[,]>(grid, "currentPuzzleBlocks");
         var taps = new[] { (0, 0), (0, 1), (0, 2), (1, 2), (1, 3) }.Select(c => blocks[c.Item1, c.Item2]).SelectMany(b =>
         {
@@ -88,7 +87,7 @@ public class MoreJigsawRotationTests : EngineTest
         Assert.True(success.Shown()); Assert.Equal(180f, blocks[0, 0].endRotate.z, 1);
         Assert.Equal(180f, blocks[1, 3].endRotate.z, 1);
         Press(grid, "rotateButton");
-        Click(lightSwitch); Host.Wait(1.2f); Assert.True(showLight.Shown()); Assert.Equal(1, Wins);
+        Press(game, "closeBtn"); Host.Wait(0.6f); Press(game, "openBtn"); Host.Wait(1.2f); Assert.True(showLight.Shown()); Assert.Equal(1, Wins);
     }
 
     [Fact]

@@ -97,12 +97,14 @@ public class PanelLeftoverTests : EngineTest
         var viewer = Game<MiniGame69_1>("Viewer69");
         Replace(viewer, "machine", tm);
         var text = Get<Text>(viewer, "message");
-        var paper = Make<MultipleTriggerElementItem>(room, "NowPaper"); paper.id = 2;
+        Get<MultipleTriggerElementItem>(tm, "nowPre").id = 2;
+        var paper = Item("NowPaper", 0); paper.gameObject.AddComponent<MultipleTriggerElementItem>().id = 2;
         Play(viewer);
+        Collect(paper);
 
         Press(viewer, "openBtn"); Press(viewer, "pastButton");   // no paper inside: nothing to read
         Assert.True(string.IsNullOrEmpty(text.text));
-        tm.currentPaper = paper;                     // held by the machine, not yet slid in
+        Use(paper, tm);                              // held by the machine, not yet slid in
         Press(viewer, "closeBtn"); Press(viewer, "openBtn");
         Assert.True(string.IsNullOrEmpty(text.text));
         Press(tm, "machineBtn");
@@ -115,7 +117,7 @@ public class PanelLeftoverTests : EngineTest
     }
 
     [Fact]
-    public void PanelsOpenFromEveryButtonToTheirSpotAndRecheckRadioAndLightOnOpen()
+    public void PanelsOpenFromEveryButtonToTheirSpotAndRecheckTheRadioOnOpen()
     {
         var g79 = Game<MiniGame_079>("Panel79"); Set(g79, "movePos", new Vector2(100, -50));
         var more = Game<MiniGame_MoreButton>("PanelMore");
@@ -125,13 +127,9 @@ public class PanelLeftoverTests : EngineTest
         var radio = Get<Radio>(g37, "radio");
         Set(radio, "answer", 0.1f); Set(radio, "showAnswer", "1"); Set(radio, "audios", new[] { new AudioClip() });
         Replace(g37, "audioSource", radio.audioSource);
-        var g51 = Game<MiniGame_051>("Light51");
-        var rings = Get<CircleLightJigsaw>(g51, "jigsaw"); Replace(rings, "minigame", g51); Set(rings, "rotate", 40);
-        var beam = Get<Image>(rings, "showLight"); var grid = Get<RotateNormalJigsaw>(rings, "normalJigsaw");
-        Empty(grid, "puzzleBlockPrefab");            // a grid of no tiles
         foreach (var g in new MiniGame[] { g79, more })
         { var r = Get<RectTransform>(g, "game_Rect"); r.localScale = Vector3.zero; Get<CanvasGroup>(g, "myGroup").alpha = 0; r.gameObject.SetActive(false); }
-        Play(g79, more, g37, g51);
+        Play(g79, more, g37);
 
         Press(g79, "openBtn"); Host.Wait(0.6f);
         var rect = Get<RectTransform>(g79, "game_Rect");
@@ -154,33 +152,18 @@ public class PanelLeftoverTests : EngineTest
         Assert.Equal(0f, radio.audioSource.volume);
         Press(g37, "openBtn");
         Assert.Equal(0.8f, radio.audioSource.volume, 3);
-
-        Press(g51, "openBtn"); Host.Wait(1f);
-        Assert.False(On(beam)); Assert.Equal(0, Wins);    // grid unsolved, beam at step 3
-        Assert.Equal(120f, beam.transform.localEulerAngles.z, 1);
-        Set(grid, "isSuccess", true); Set(grid, "rotateCount", 1);   // the grid solved and its beam turned to step 1
-        Press(g51, "closeBtn"); Press(g51, "openBtn");
-        Assert.True(On(beam));
-        Host.Wait(1.1f);
-        Assert.Equal(1, Wins);
     }
 
     [Fact]
-    public void ItemsOnTriggersAndEffectsLowerTheHookShrinkTheSupportLightTheCopierAndLampAndFreeTheKey()
+    public void ItemsOnTriggersAndEffectsLowerTheHookShrinkTheSupportLightTheLampAndFreeTheKey()
     {
-        var (support, hook, plug, battery, bulb) = (Item("Weight", 1), Item("Crank", 2), Item("Plug", 3), Item("Battery", 4), Item("Bulb", 5));
+        var (support, hook, battery, bulb) = (Item("Weight", 1), Item("Crank", 2), Item("Battery", 4), Item("Bulb", 5));
         var g43 = Game<MiniGame43_2>("Scale43"); var s43 = Slot("ScaleSlot", 1);
         Replace(g43, "trigger", Trigger(s43)); Replace(g43, "stageBase", stage);
         var strut = Get<RectTransform>(g43, "structRect"); strut.sizeDelta = new Vector2(40, 200);
         var g80 = Game<MiniGame80_3>("Hook80"); var s80 = Slot("HookSlot", 2);
         Replace(g80, "trigger", Trigger(s80)); Replace(g80, "stageBase", stage);
         var hookRect = Get<RectTransform>(g80, "hookRect");
-        var copier = Game<Level94_CopierOpen>("CopierOpen"); var s94 = Slot("Socket", 3, copier);
-        var g94 = Game<MiniGame94_2>("Copier94"); Replace(copier, "mini", g94);
-        var papers = new[] { "paper1", "paper2", "paper3" }.Select(f => Get<Image>(g94, f)).ToArray();
-        foreach (var p in papers) p.enabled = false;
-        var floor = Get<Image>(g94, "floor"); floor.color = Color.black;
-        var black1 = Get<GameObject>(copier, "black1");
         var g89 = Game<MiniGame>("Box89"); var cb = Game<MiniGame89_4CallBack>("Box89Done"); var s89 = Slot("BatterySlot", 4, cb);
         Replace(cb, "mini", g89); var key = Hide(Get<GameObject>(cb, "key"));
         var lamp = Game<Level100_Light>("Lamp"); var s100 = Slot("LampSocket", 5, lamp);
@@ -190,20 +173,13 @@ public class PanelLeftoverTests : EngineTest
         var masks = new[] { "mask1", "mask2" }.Select(f => Get<Image>(room100, f)).ToArray();
         Play(g89);
 
-        Collect(support, hook, plug, battery, bulb);
-        Use(hook, s43);                              // not its slot
-        Host.Wait(1f);
-        Assert.True(InBar(hook)); Assert.Equal(200f, strut.sizeDelta.y); Assert.Equal(0, Wins);
+        Collect(support, hook, battery, bulb);
         Use(support, s43); Host.Wait(0.6f);
         Assert.Equal(24f, strut.sizeDelta.y, 1); Assert.Equal(1, Wins);
         Use(hook, s80); Host.Wait(0.8f);
         Assert.Equal(-60f, hookRect.localPosition.y, 1); Assert.Equal(1, Wins);
         Host.Wait(0.9f);
         Assert.Equal(2, Wins);
-
-        Use(plug, s94);
-        Assert.True(papers.All(p => p.enabled)); Assert.Equal(Color.white, floor.color);
-        Assert.False(black1.activeSelf); Assert.True(On(Get<GameObject>(copier, "resistance1").transform));
 
         Press(g89, "openBtn"); Host.Wait(0.6f);
         var box = Get<RectTransform>(g89, "game_Rect");

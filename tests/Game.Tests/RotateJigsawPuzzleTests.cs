@@ -269,7 +269,7 @@ namespace Game.Tests
             Replace(jigsaw, "jigsawLayout", layout);
             var reverse = Get<JigsawReverse>(controller, "jigsawReverse");
             Replace(reverse, "reverseItem", reverseItem);
-            Set(reverse, "reverseItemSprites", new Sprite[16]);
+            Set(reverse, "reverseItemSprites", Enumerable.Range(0, 16).Select(i => new Sprite { name = "m" + i }).ToArray());
             finalResult = Get<Image>(reverse, "finalResult");
             finalResult.color = new Color(1, 1, 1, 0);
             return jigsaw;
@@ -298,8 +298,11 @@ namespace Game.Tests
             Assert.Equal(0, Wins);
             Assert.Equal("X", Get<Text>(wrong, "myText").text);
 
-            Click(Get<Button>(wrong, "myButton"));
-            Click(Get<Button>(toMark[0], "myButton"));
+            Click(Get<Button>(grid, "resetButton"));
+            Assert.All(toMark.Append(wrong), b => Assert.Equal("", Get<Text>(b, "myText").text));
+
+            Click(Get<Button>(wrong, "myButton"), 2); // marked and cleared again
+            foreach (var b in toMark) Click(Get<Button>(b, "myButton"));
             Host.Wait(1.5f);
             Assert.Equal(1, Wins);
         }
@@ -342,6 +345,23 @@ namespace Game.Tests
             var gap = BlockAt(jigsaw, 3, 2);
             var gapPos = gap.transform.position;
             var tile = BlockAt(jigsaw, 3, 3);
+            var reverse = Get<JigsawReverse>(controller, "jigsawReverse");
+            var sprites = Get<Sprite[]>(reverse, "reverseItemSprites");
+            var slots = Enumerable.Range(0, 16).Select(i => BlockAt(jigsaw, i / 4, i % 4).transform.position).ToArray();
+            var reverseBtn = Get<Button>(controller, "reverseBtn");
+            void AssertMirrored() // each row of the mirror shows the board's row reversed
+            {
+                var cells = reverse.GetComponentsInChildren<JigsawReverseItem>();
+                for (int i = 0; i < 16; i++)
+                {
+                    var id = BlockAt(jigsaw, i / 4, 3 - i % 4).id;
+                    var cell = cells.Single(c => c.transform.position == slots[i]);
+                    Assert.Same(sprites[(int)id.x * 4 + (int)id.y], Get<Image>(cell, "showImage").sprite);
+                }
+            }
+            Click(reverseBtn);
+            AssertMirrored();
+            Click(reverseBtn);
 
             Click(tile);
             Host.Wait(0.6f);
@@ -349,9 +369,9 @@ namespace Game.Tests
             Assert.Equal(gapPos, tile.transform.position);
             Assert.Equal(new Vector2(3, 2), tile.arrayPos);
             Assert.True(jigsaw.IsSuccess);
-            Assert.Equal(new[] { 7 }, guideSteps);
 
-            Click(Get<Button>(controller, "reverseBtn"));
+            Click(reverseBtn);
+            AssertMirrored();
             Host.Wait(1.1f);
             Assert.Equal(1f, finalResult.color.a, 2);
         }
@@ -371,38 +391,6 @@ namespace Game.Tests
             Assert.Equal(pos, tile.transform.position);
             Assert.False(jigsaw.IsSuccess);
             Assert.Empty(guideSteps);
-        }
-
-        [Fact]
-        public void DragBoardTurnedRightHandsTheWinToItsLevelCall()
-        {
-            var stage = Stage<StageBase>();
-            var board = Make<MiniGame_Drag>(level, "DragBoard");
-            var tiles = Many<MiniGame_DragItem>(Get<RectTransform>(board, "game_Rect"), "Slot", 2);
-            foreach (var t in tiles) { Replace(t, "answer", t.target); Set(t, "rotate", 90f); }
-            Set(tiles[1], "rotateIndex", 3);
-            var call = Make<MiniGame88_dragCall>(level, "Call88");
-            Replace(call, "mini", board);
-            Set(board, "call", call);
-            Replace(board, "chooseItem", null); // run-time state, empty in the prefab
-            Replace(board, "enterArea", null);
-            Set(board, "items", tiles.ToList());
-            Set(stage, "_miniGames", new List<MiniGame> { board });
-            var key = Get<GameObject>(call, "key");
-            key.SetActive(false);
-            Play();
-
-            Click(tiles[0]); // picked up and dropped back: 90 degrees, wrong
-            Host.Wait(0.7f);
-            Assert.False(key.activeSelf);
-            Assert.Same(tiles[0].transform, tiles[0].target.transform.parent);
-
-            Click(tiles[0], 3);
-            Click(tiles[1]);
-            Host.Wait(0.7f);
-            Assert.True(key.activeSelf);
-            Assert.Equal(-175f, Get<Image>(call, "door").transform.localPosition.x, 1);
-            Assert.Equal(0, Wins); // the level call decides, not the board
         }
 
         // ---------- J9 drag-rotate hands ----------

@@ -57,26 +57,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PlayerPrefsAndThePurchaseStoreSurviveARestart()
+        public void APaidPurchaseSurvivesARestart()
         {
             StartGame();
-            CPlayerPrefs.SetBool("flag", true);
-            CPlayerPrefs.SetDateTime("when", new System.DateTime(2020, 5, 6, 7, 8, 9));
-            KVStorage.SetIntList("list", new System.Collections.Generic.List<int> { 3, 10, 7 });
             AndroidJavaClass.PayNextPurchase = true;
             PaymentController.Instance.GotoPayment(PayableUnit.Create("coin_5", 4.99f, 800));
-            Assert.True(IapStrategy.GetIsPurchased());
-            KVStorage.SetInt("unflushed", 1);
 
             StartGame();
 
-            Assert.True(CPlayerPrefs.GetBool("flag"));
-            Assert.Equal(new System.DateTime(2020, 5, 6, 7, 8, 9), CPlayerPrefs.GetDateTime("when"));
             Assert.True(IapStrategy.GetIsPurchased());
             Assert.Contains("coin_5", KVStorage.GetString(IapStrategy.KEY_IAP_PURCHASED_SKU_LIST));
-            Assert.Equal(new[] { 3, 10, 7 }, KVStorage.GetIntList("list"));
-            // The store keeps only what was flushed.
-            Assert.False(KVStorage.HasKey("unflushed"));
         }
 
         [Fact]

@@ -87,31 +87,6 @@ namespace Game.Tests
         // ---------- J1 digit wheels ----------
 
         [Fact]
-        public void MiniGamePasswordOpensAndWinsWhenTheDialsSpellTheAnswer()
-        {
-            var game = PasswordPanel("12", out var dials);
-            var panel = Get<RectTransform>(game, "game_Rect");
-            panel.localScale = Vector3.zero;   // the panel waits folded into its open button
-            panel.gameObject.SetActive(false);
-            Get<CanvasGroup>(game, "myGroup").alpha = 0;
-            Play();
-
-            var openBtn = Get<Button>(game, "openBtn");
-            Click(openBtn);
-            Host.Wait(0.5f);
-            Assert.True(panel.gameObject.activeSelf);
-            Assert.Equal(Vector3.one, panel.localScale);
-            Assert.Equal(1f, Get<CanvasGroup>(game, "myGroup").alpha);
-            Click(dials[0]);
-            Click(dials[1], 2);
-
-            Assert.Equal(1, Wins);
-            Assert.False(openBtn.enabled);
-            Host.Wait(0.5f);
-            Assert.Equal(Vector3.zero, panel.localScale);
-        }
-
-        [Fact]
         public void MiniGamePasswordDialsWrapAfterNineAndAWrongCodeDoesNotWin()
         {
             var game = PasswordPanel("11", out var dials);
