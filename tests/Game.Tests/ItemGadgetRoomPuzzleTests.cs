@@ -174,6 +174,26 @@ namespace Game.Tests
             Host.Step();
         }
 
+        /// <summary>The trigger as a level holds it: the hidden first child of an Affected element of this id.</summary>
+        static Element TriggerSlot(Transform room, FluorescenceTrigger trigger, int id)
+        {
+            var slot = Piece<Element>(room, trigger.name + "Slot", new Vector2(400, 800));
+            slot.id = id; slot.elementType = ElementType.Affected;
+            trigger.gameObject.SetActive(false);
+            trigger.transform.SetParent(slot.transform, false);
+            trigger.transform.SetAsFirstSibling();
+            return slot;
+        }
+
+        /// <summary>The item of the slot's id collected into the bar, chosen and used on the slot.</summary>
+        static void Give(Element slot)
+        {
+            var item = Item(slot.transform.parent, "ItemFor" + slot.name, slot.id, new Vector2(100, 300));
+            Host.Step();
+            Collect(item);
+            Use(item, slot);
+        }
+
         [Fact]
         public void J14_ChainedLockTakesNitrogenHammerKeyInThatOrderAndWinsOnce()
         {
@@ -383,11 +403,13 @@ namespace Game.Tests
                 Set(palm, "greenHandSprite", Sprite.Create(null, default, default));
                 Set(palm, "redHandSprite", Sprite.Create(null, default, default));
                 photo = Make<MiniGmae1003_PhotoShow>(s.transform);
-                Get<FluorescenceTrigger>(photo, "trigger").gameObject.SetActive(false);
             });
+            var trigger = Get<FluorescenceTrigger>(palm, "trigger");
+            var plate = TriggerSlot(room, trigger, 1);   // the tape is used on the plate
+            var photoSlot = TriggerSlot(room, Get<FluorescenceTrigger>(photo, "trigger"), 2);
+            room.gameObject.SetActive(true);
             Host.Step();
             var hand = Get<Image>(palm, "handColorImage");
-            var trigger = Get<FluorescenceTrigger>(palm, "trigger");
             Assert.False(trigger.gameObject.activeSelf);
 
             Host.Click(Get<Button>(palm, "palmPrintBtn").gameObject);
@@ -396,14 +418,14 @@ namespace Game.Tests
             Assert.Equal(0, Wins);
             Assert.Equal(0f, hand.color.a, 3);
 
-            trigger.gameObject.SetActive(true);   // as the plate shows it when the tape is used there
+            Give(plate);
             Host.Wait(3f);
             Assert.Same(Get<Sprite>(palm, "greenHandSprite"), hand.sprite);
             Assert.Equal(1, Wins);
 
             var number = Get<Text>(photo, "showNumText");
             Assert.Equal(0f, number.color.a, 3);
-            Get<FluorescenceTrigger>(photo, "trigger").gameObject.SetActive(true);
+            Give(photoSlot);
             Host.Wait(0.8f);
             Assert.Equal(1f, number.color.a, 3);
         }
@@ -411,10 +433,8 @@ namespace Game.Tests
         [Fact]
         public void J16_GameViewLetsIntoTheBasementAndSideRoomOnlyOnceTheirTriggersFired()
         {
-            var canvas = GameCanvas();
-            var holder = Make("Level", canvas.transform);
-            holder.SetActive(false);
-            var view = Make<GameView>(holder.transform);
+            var (_, room) = Level<StageBase>();
+            var view = Make<GameView>(room);
             var basement = Get<RoomProgress>(view, "basement");
             var left = Get<RoomProgress>(view, "leftRoom");
             var main = Get<GameObject>(view, "main");
@@ -426,19 +446,19 @@ namespace Game.Tests
             var curtain = Get<CurtainSwitch_L1004>(view, "curtainSwitch");
             var door = Get<Door_Right_L1004>(view, "doorLeft");
             var box = Get<ElectricBox_L1004>(view, "electricBox");
-            var triggers = new[] { hole, curtain, door, (Component)box }.Select(c => Get<FluorescenceTrigger>(c, "trigger").gameObject).ToArray();
-            foreach (var t in triggers) t.SetActive(false);   // each is shown when its item is used
-            holder.SetActive(true);
+            // each trigger is shown when its item is used on its slot
+            var slots = new[] { hole, curtain, door, (Component)box }.Select((c, i) => TriggerSlot(room, Get<FluorescenceTrigger>(c, "trigger"), i + 1)).ToArray();
+            room.gameObject.SetActive(true);
             Host.Step();
             void Press(string button) { Host.Click(Get<Button>(view, button).gameObject); Host.Wait(0.6f); }
 
-            triggers[0].SetActive(true);   // the ladder
+            Give(slots[0]);   // the ladder
             Press("enterBasement");
             Press("enterLeftRoom");
             Assert.True(main.activeSelf && !basement.gameObject.activeSelf && !left.gameObject.activeSelf);
 
-            triggers[1].SetActive(true);   // the curtain
-            triggers[3].SetActive(true);   // the resistance wire
+            Give(slots[1]);   // the curtain
+            Give(slots[3]);   // the resistance wire
             Press("enterBasement");
             Assert.True(!main.activeSelf && basement.gameObject.activeSelf);
             Assert.False(mask.activeSelf);
@@ -446,7 +466,7 @@ namespace Game.Tests
 
             Press("basementEnterMain");
             Assert.True(main.activeSelf && !basement.gameObject.activeSelf);
-            triggers[2].SetActive(true);   // the key
+            Give(slots[2]);   // the key
             Press("enterLeftRoom");
             Assert.True(!main.activeSelf && left.gameObject.activeSelf);
         }

@@ -46,6 +46,27 @@ namespace Game.Tests
             return e;
         }
 
+        /// <summary>The trigger as a level holds it: the hidden first child of an Affected element of this id.</summary>
+        static Element TriggerSlot(Transform parent, Component trigger, int id)
+        {
+            var slot = Add<Element>(parent, trigger.name + "Slot");
+            Empty(slot, "openObj");
+            slot.elementType = ElementType.Affected; slot.id = id;
+            Hidden(trigger.gameObject).transform.SetParent(slot.transform, false);
+            trigger.transform.SetAsFirstSibling();
+            return slot;
+        }
+
+        /// <summary>The item of the slot's id collected into the bar, chosen and used on the slot.</summary>
+        static void Give(Element slot, Transform parent)
+        {
+            var item = Item(parent, "ItemFor" + slot.name);
+            item.id = slot.id;
+            Host.Step();
+            Click(item); Wait(1.7f);
+            Click(item); Click(slot); Host.Step();
+        }
+
         static T Add<T>(Transform parent, string name) where T : Component => Make(name, parent, typeof(T)).GetComponent<T>();
         static Button[] Btns(Transform parent, int n, string name = "btn") =>
             Enumerable.Range(0, n).Select(i => Make(name + i, parent, typeof(Image), typeof(Button)).GetComponent<Button>()).ToArray();
@@ -164,9 +185,11 @@ namespace Game.Tests
             foreach (var f in new[] { "microwaveWorkLight", "bufferDisappear", "breadBarbecue", "microwaveDoorOpenBtn", "itemCollectBtn", "element_key", "element_toast" })
                 Hidden(Obj(mw, f));
             var key = Get<Element>(mw, "element_key"); key.isCollectible = true;
+            var jarSlot = TriggerSlot(mw.transform, Get<FluorescenceTrigger>(mw, "bufferFullTrigger"), 1);
+            Replace(mw, "bufferFullTriggerParent", jarSlot.gameObject);
             var stave = Add<StaveViewController>(level, "Stave");
             var wallNotes = Hidden(Obj(stave, "StaveWithNote_OnWall"));
-            var noteTrigger = Hidden(Obj(stave, "fluorescenceTrigger"));
+            var noteSlot = TriggerSlot(level, Get<FluorescenceTrigger>(stave, "fluorescenceTrigger"), 2);
             var mask = Btns(Add<RoomProgress>(level, "Room").transform, 1, "mask");
             Set(mask[0].GetComponentInParent<RoomProgress>(), "maskButtons", mask);
             Play(level);
@@ -177,7 +200,7 @@ namespace Game.Tests
             Assert.True(doorOpen.gameObject.activeSelf && !doorShut.gameObject.activeSelf);
             Click(launch);
             Assert.False(light.activeSelf); // no start with the door open
-            Obj(mw, "bufferFullTrigger").SetActive(true);
+            Give(jarSlot, level);   // the jar put in
             Assert.False(Obj(mw, "breadTriggerParent").activeSelf);
             Click(doorOpen);
             Click(launch);
@@ -196,7 +219,7 @@ namespace Game.Tests
 
             var notes = Get<CanvasGroup>(stave, "noteCanvasGroup");
             Assert.Equal(0f, notes.alpha);
-            noteTrigger.SetActive(true); Wait(0.8f);
+            Give(noteSlot, level); Wait(0.8f);
             Assert.True(wallNotes.activeSelf && notes.alpha == 1);
 
             Click(mask[0]); Host.Step();

@@ -246,7 +246,9 @@ public class RemainingLevelMechanicsTests : EngineTest
         Replace(bubble, "rectTransform", bubble.transform);
         var point = Get<MiniGame31_BubbleRotatePoint>(game, "pointPre");
         point.transform.SetParent(prefabs, false);
-        var trigger = Hide(Get<FluorescenceTrigger>(game, "trigger"));
+        var lamp = Slot<Element>("LampSlot", 3, 250, 300);   // the light shows the trigger when the torch is used there
+        Replace(game, "trigger", Opened(lamp).AddComponent<FluorescenceTrigger>());
+        var torch = Item("Torch", 3);
         var rect = Get<RectTransform>(game, "game_Rect"); rect.localScale = Vector3.zero;
         Play();
 
@@ -254,7 +256,7 @@ public class RemainingLevelMechanicsTests : EngineTest
         Host.Wait(0.6f);
         var points = Get<RectTransform>(game, "bubblesContent").GetComponentsInChildren<MiniGame31_BubbleRotatePoint>();
         Assert.Equal((19, 5, 5), (points.Length, points.Count(p => p.isBlackPoint), points.Count(p => !On(p.bubbleRotateItem))));
-        trigger.gameObject.SetActive(true);
+        Give(lamp, torch);
         Assert.True(points.All(p => On(p.bubbleRotateItem)) && !On(Get<GameObject>(game, "rayMask")));
 
         MiniGame31_BubbleRotatePoint At(int r, int c) => points.Single(p => p.row == r && p.column == c);

@@ -177,20 +177,21 @@ namespace Game.Tests
             key1.id = 7;
             var key2 = Make<Element>(level, "Key2");
             Set(multiLock, "key", key2.gameObject);
+            BarCells();
+            foreach (var k in new[] { key1, key2 }) k.isCollectible = true;
             Play();
             Image Door(Component c) => Get<Image>(c, "door");
+            foreach (var k in new[] { key1, key2 }) { Click(k); Host.Wait(2f); }   // into the item bar
 
             Click(plainDials[0]); Click(plainDials[1], 2);
             Click(actionDials[0]); Click(actionDials[1], 2);
-            stage.BaseChooseItem = key2;
-            Click(multiLock);
+            Click(key2); Click(multiLock);   // choose the key in the bar and use it on the lock
             Host.Wait(0.6f);
             Assert.Equal(300f, Door(plain).transform.localPosition.y, 3);
             Assert.Equal(0f, Door(actionLock).transform.localPosition.y, 3);   // code without key
             Assert.Equal(0f, Door(multiLock).transform.localPosition.y, 3);    // key without code
 
-            stage.BaseChooseItem = key1;
-            Click(keyhole);
+            Click(key1); Click(keyhole);
             Click(multiDials[0]); Click(multiDials[1], 2);
             Host.Wait(0.6f);
             Assert.Equal(300f, Door(actionLock).transform.localPosition.y, 3);
