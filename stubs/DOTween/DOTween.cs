@@ -182,7 +182,7 @@ namespace DG.Tweening
         public Sequence Append(Tween t) => Insert(duration, t);
         public Sequence Join(Tween t) => Insert(lastAt, t);
         public Sequence AppendCallback(TweenCallback cb) => InsertCallback(duration, cb);
-        public Sequence AppendInterval(float interval) { if (Open) duration += interval; return this; }
+        public Sequence AppendInterval(float interval) { if (Open) { lastAt = duration; duration += interval; } return this; }
 
         // Like DOTween, a sequence takes no more items once it has started or died; the tween then runs on its own.
         bool Open => alive && !started;
@@ -202,6 +202,7 @@ namespace DG.Tweening
         public Sequence InsertCallback(float at, TweenCallback cb)
         {
             if (!Open) return this;
+            lastAt = at;   // Join goes to the time of the last tween, callback or interval added
             Add(new Item { at = at, cb = cb });
             duration = Math.Max(duration, at);
             return this;
