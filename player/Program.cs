@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -28,7 +29,7 @@ public static class Player
     static GameObject Prefab(Type component) => Resources.Load<GameObject>("Prefabs/" + component.Name);
 
     /// <summary>What the dialog prefabs hold beyond blank fields: a (placeholder) picture per chapter, coin
-    /// pack and heart pack, and the images their flying coins and hearts are made of.</summary>
+    /// pack and heart pack, a coin pack's tap, and the images their flying coins and hearts are made of.</summary>
     static void DialogArt()
     {
         Set(Get(Resources.Load<ChapterListDialog>("Dialogs/ChapterListDialog"), "itemPre"), "itemSprites", Art(10));
@@ -36,6 +37,7 @@ public static class Player
         Set(Resources.Load<OpenChapterDialog>("Dialogs/OpenChapterDialog"), "itemSprites", Art(10));
         var shop = Resources.Load<ShopDialog>("Dialogs/ShopDialog");
         Set(Get(shop, "iapRowPrefab"), "coinSprites", Art(4));
+        ((Component)Get(shop, "iapRowPrefab")).gameObject.AddComponent<PrefabClick>().method = nameof(IapRow.OnPurchaseButtonPressed);
         Set(Get(shop, "heartPrefab"), "icons", Art(5));
         ((GameObject)Get(Resources.Load<AddCreditsAction>("Dialogs/AddCreditsAction"), "coinPrefab")).AddComponent<UnityEngine.UI.Image>();
         ((GameObject)Get(Resources.Load<AddHeartAction>("Dialogs/AddHeartAction"), "heartPrefab")).AddComponent<UnityEngine.UI.Image>();
@@ -106,5 +108,27 @@ public static class Player
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    static GameObject Find(string path) => Host.FindPath(path) ?? throw new ArgumentException($"no object at {path}");
+    /// <summary>An object by hierarchy path; a part "name#N" is the N-th (from 1) active child of that name.</summary>
+    static GameObject Find(string path)
+    {
+        var parts = path.Trim('/').Split('/');
+        int i = Array.FindIndex(parts, p => p.Contains('#'));
+        if (i < 0) i = parts.Length;
+        var go = Host.FindPath(string.Join("/", parts.Take(i)));
+        for (; i < parts.Length && go != null; i++)
+        {
+            var p = parts[i].Split('#');
+            go = p.Length == 1 ? go.transform.Find(p[0])?.gameObject
+                : go.transform.Cast<Transform>().Where(t => t.name == p[0] && t.gameObject.activeSelf).ElementAtOrDefault(int.Parse(p[1]) - 1)?.gameObject;
+        }
+        return go ?? throw new ArgumentException($"no object at {path}");
+    }
+}
+
+/// <summary>A prefab's click listener set in the editor: a tap calls the named method on its object, and a copy of the
+/// prefab calls its own.</summary>
+public class PrefabClick : MonoBehaviour, UnityEngine.EventSystems.IPointerClickHandler
+{
+    public string method;
+    public void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData) => SendMessage(method);
 }

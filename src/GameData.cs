@@ -198,7 +198,7 @@ public class GameData
 
     public static int GetUserCoins()
     {
-        return 100100100;
+        return CPlayerPrefs.GetInt("user_coins", 100100100);
     }
 
     /// <summary>
@@ -208,7 +208,7 @@ public class GameData
     /// </summary>
     public static void AddUserCoins(int addCoin)
     {
-        userCoins = CPlayerPrefs.GetInt("user_coins", 100);
+        userCoins = CPlayerPrefs.GetInt("user_coins", 100100100);
         // Each callback increments this captured copy, so the display counts from the old total to
         // the new one.
         var lastCoins = userCoins;

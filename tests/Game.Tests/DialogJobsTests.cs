@@ -41,7 +41,7 @@ namespace Game.Tests
             Get<Transform>(dialog, parent).GetComponentsInChildren<T>();
 
 
-        static int SavedCoins => PlayerPrefs.GetInt("user_coins", 100);
+        static int SavedCoins => PlayerPrefs.GetInt("user_coins", 100100100);
 
         void StartWithChapterArt()
         {
@@ -152,7 +152,6 @@ namespace Game.Tests
             Host.Click(Host.FindPath("Home/levelListButton"));
             Host.Wait(1);
             var chapters = Items<ChapterListItem>(Open<ChapterListDialog>());
-            int coins = SavedCoins;
 
             Click(chapters[8], "levelListButton");
             var open = Open<OpenChapterDialog>();
@@ -162,7 +161,7 @@ namespace Game.Tests
 
             Assert.True(GameData.GetChapterUnlockState(9));
             Assert.True(chapters[8].isUnLock);
-            Assert.Equal(coins - 200, SavedCoins);
+            Assert.Equal((100099900, "100099900"), (SavedCoins, Host.FindPath("CoinManager(Clone)/coinText").GetComponent<Text>().text));
             Assert.Null(Open<OpenChapterDialog>());
         }
 
@@ -234,33 +233,23 @@ namespace Game.Tests
         [Fact]
         public void HintTooDearOpensTheShopAndNoAdMeansNoVideo()
         {
+            PlayerPrefs.SetInt("user_coins", 10);
             StartGame();
-            var vo = HintManager.Instance.GetVO(5);
-            int price = vo.Price;
-            vo.Price = int.MaxValue;
-            try
-            {
-                var hint = DialogManager.ShowDialog(DialogType.HintDialog, new HintDialogContext(5));
-                Click(hint, "buyHintBtn");
-                Assert.NotNull(Open<ShopDialog>());
-                Assert.True(Get<CanvasGroup>(hint, "NotOwned").gameObject.activeSelf);
-                Assert.Equal("0_0", PlayerPrefs.GetString("hint_progress", "0_0"));
+            var hint = DialogManager.ShowDialog(DialogType.HintDialog, new HintDialogContext(5));
+            Click(hint, "buyHintBtn");
+            Assert.NotNull(Open<ShopDialog>());
+            Assert.True(Get<CanvasGroup>(hint, "NotOwned").gameObject.activeSelf);
+            Assert.Equal("0_0", PlayerPrefs.GetString("hint_progress", "0_0"));
+            Assert.Equal(("10", 10), (Host.FindPath("CoinManager(Clone)/coinText").GetComponent<Text>().text, SavedCoins));
 
-                int coins = SavedCoins;
-                Assert.False(Get<Button>(hint, "videoButton").interactable);
-                Assert.True(Get<GameObject>(hint, "videoLoading").activeSelf);
-                hint.GetComponent<HintDialog>().OnVideoClick();
-                Host.Wait(2);
-                Assert.Equal(coins, SavedCoins);
-            }
-            finally { vo.Price = price; }
+            Assert.False(Get<Button>(hint, "videoButton").interactable);
+            Assert.True(Get<GameObject>(hint, "videoLoading").activeSelf);
+            hint.GetComponent<HintDialog>().OnVideoClick();
+            Host.Wait(2);
+            Assert.Equal(10, SavedCoins);
         }
 
         // ---------- A8 shop ----------
-
-        /// <summary>Each coin row holds a button whose click calls the row, as the prefab wires it.</summary>
-        static IapRow[] Rows(ShopDialog shop) =>
-            Items<IapRow>(shop, "iapItemsParent").Select(r => { r.gameObject.AddComponent<Button>().onClick.AddListener(r.OnPurchaseButtonPressed); return r; }).ToArray();
 
         [Fact]
         public void CoinPackUnpaidEndsLoadingWithAToastPaidAddsCoinsAndRecordsIt()
@@ -268,7 +257,7 @@ namespace Game.Tests
             StartGame();
             Host.Click(Host.FindPath("Home/shopButton_1"));
             Host.Step();
-            var rows = Rows(Open<ShopDialog>());
+            var rows = Items<IapRow>(Open<ShopDialog>(), "iapItemsParent");
             Assert.Equal(new[] { "300  Coins", "$1.99" }, new[] { Get<Text>(rows[0], "numCoinsText").text, Get<Text>(rows[0], "priceText").text });
             int coins = SavedCoins;
 
