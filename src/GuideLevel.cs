@@ -372,6 +372,7 @@ public class GuideLevel : MonoBehaviour {
         if (0 >= GameData.GetMaxPassedLevel()) {       //默认解锁
             var max_passed_level = 0;
             CPlayerPrefs.SetInt("max_passed_level", max_passed_level);
+            CPlayerPrefs.SetInt("current_level", GameData.GetCurrentLevel());
             CPlayerPrefs.Save();
             GameData.UpdateLevel();
         }

@@ -136,7 +136,7 @@ namespace Game.Tests
         int Step() => Get<int>(guide, "CurrentStep");
 
         [Fact]
-        public void GuideStepsOutOfOrderReplayTheLowestOpenStepAndStepTenShowsAToast()
+        public void GuideStepsOutOfOrderReplayTheLowestOpenStepStepTenShowsAToastAndTheRightCodeStepEleven()
         {
             GuideLayout();
             Host.Wait(1.1f);
@@ -150,6 +150,16 @@ namespace Game.Tests
             Send(9);
             Send(10, 1.05f);
             Assert.Contains(Host.Roots, r => r.GetComponent<Toast>() != null);
+
+            // The right code typed on the lock's previewer, with level 0 still the current level.
+            var view = guide.transform.parent;
+            var cell = Make<PreviewLetterCell>(view, "Cell");
+            Replace(cell, "myRectTransform", cell.transform);
+            var preview = Make<WordPreviewer>(view, "Preview");
+            Replace(preview, "letterCellPrefab", cell);
+            preview.Init("2364");
+            foreach (var ch in "2364") preview.InputAnswer(ch.ToString());
+            Assert.Equal(11, Step());
         }
     }
 }
