@@ -27,6 +27,7 @@ public class RingParent_039 : MonoBehaviour
         ringList.Clear();
         // Rebuilding from rings also brings back rings removed by earlier correct taps.
         ringList = rings.ToList();
+        foreach (Ring_039 ring in rings) ring.SetIsClick(false);
         NextRing();
     }
 

@@ -22,6 +22,7 @@ public class Ring_039 : MonoBehaviour
     {
         ring.gameObject.SetActive(true);
         ring.rectTransform.DOAnchorPos(Vector2.zero, 0.2f);
+        ring.DOFade(1, 0.2f);
         // Dispose is called before every Init, so each ring keeps exactly one click listener.
         myButton.onClick.AddListener(OnMyButtonClick);
     }

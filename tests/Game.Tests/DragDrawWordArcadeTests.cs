@@ -586,7 +586,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TappingTheRingsOthersPointAtWinsAndAWrongTapBringsAllBack()
+        public void TappingTheRingsOthersPointAtWinsAndAWrongTapBringsAllBackAndClearsTheOldTarget()
         {
             Stage<StageBase>();
             var parent = Make<RingParent_039>(level, "Rings");
@@ -595,12 +595,20 @@ namespace Game.Tests
             Set(parent, "rings", rings);
             Play();
             Ring_039 Target() => Get<List<Ring_039>>(parent, "ringList")[Get<int>(parent, "index")];   // the ring all others point at
+            void Tap(Ring_039 r) => Click(Get<Button>(r, "myButton"));
 
-            Click(Get<Button>(Target(), "myButton"));
-            Click(Get<Button>(rings.First(r => Get<List<Ring_039>>(parent, "ringList").Contains(r) && r != Target()), "myButton"));
+            var faded = Target();
+            Tap(faded);
+            Host.Wait(1.1f);
+            var old = Target();
+            Tap(rings.First(r => r != faded && r != old));                          // a wrong tap restarts
+            Host.Wait(0.3f);
+            Assert.All(rings, r => Assert.True(Get<Image>(r, "ring").gameObject.activeSelf && Get<Image>(r, "ring").color.a == 1));
+            while (Target() == old) Tap(rings.First(r => r != old));                // restarts until another ring is the target
+            Tap(old);                                                               // the old target no longer counts
             Assert.Equal(3, Get<List<Ring_039>>(parent, "ringList").Count);
             Assert.Equal(0, Wins);
-            for (int i = 0; i < 3; i++) Click(Get<Button>(Target(), "myButton"));
+            for (int i = 0; i < 3; i++) Tap(Target());
 
             Assert.Equal(1, Wins);
         }
