@@ -29,7 +29,8 @@ public static class Player
     static GameObject Prefab(Type component) => Resources.Load<GameObject>("Prefabs/" + component.Name);
 
     /// <summary>What the dialog prefabs hold beyond blank fields: a (placeholder) picture per chapter, coin
-    /// pack and heart pack, a coin pack's tap, and the images their flying coins and hearts are made of.</summary>
+    /// pack and heart pack, a coin pack's tap, the five rating stars and the slider's release into the rating
+    /// dialog, and the images their flying coins and hearts are made of.</summary>
     static void DialogArt()
     {
         Set(Get(Resources.Load<ChapterListDialog>("Dialogs/ChapterListDialog"), "itemPre"), "itemSprites", Art(10));
@@ -39,6 +40,9 @@ public static class Player
         Set(Get(shop, "iapRowPrefab"), "coinSprites", Art(4));
         ((Component)Get(shop, "iapRowPrefab")).gameObject.AddComponent<PrefabClick>().method = nameof(IapRow.OnPurchaseButtonPressed);
         Set(Get(shop, "heartPrefab"), "icons", Art(5));
+        var rate = Resources.Load<RateUsDialog>("Dialogs/RateUsDialog");
+        Set(rate, "imageStar", new[] { 1, 2, 3, 4, 5 }.Select(i => Host.CreateObject("star" + i, rate.transform)).ToArray());
+        Set(((Component)Get(rate, "starSlider")).gameObject.AddComponent<ReturnPictureIndex>(), "rateUs", rate);
         ((GameObject)Get(Resources.Load<AddCreditsAction>("Dialogs/AddCreditsAction"), "coinPrefab")).AddComponent<UnityEngine.UI.Image>();
         ((GameObject)Get(Resources.Load<AddHeartAction>("Dialogs/AddHeartAction"), "heartPrefab")).AddComponent<UnityEngine.UI.Image>();
     }

@@ -307,18 +307,9 @@ namespace Game.Tests
 
         // ---------- A11 rate us ----------
 
-        /// <summary>The star area releases into the dialog (ReturnPictureIndex) and holds five stars, as in the prefab.</summary>
-        static void RateUsPrefab()
+        RateUsDialog Rate(float value, RateUsDialog dialog = null)
         {
-            var prefab = Prefab<RateUsDialog>();
-            Set(prefab, "imageStar", Enumerable.Range(1, 5).Select(i => Make("star" + i, prefab.transform)).ToArray());
-            var up = Get<Slider>(prefab, "starSlider").gameObject.AddComponent<ReturnPictureIndex>();
-            Set(up, "rateUs", prefab);
-        }
-
-        RateUsDialog Rate(float value)
-        {
-            var dialog = (RateUsDialog)DialogManager.ShowDialog(DialogType.RateUsDialog);
+            dialog ??= (RateUsDialog)DialogManager.ShowDialog(DialogType.RateUsDialog);
             var slider = Get<Slider>(dialog, "starSlider");
             slider.value = value;
             Host.Click(slider.gameObject);
@@ -327,11 +318,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FiveStarsLeadToTheStoreRating()
+        public void FirstWinOfLevelTwoAsksForARatingAndFiveStarsLeadToTheStoreRating()
         {
+            PlayerPrefs.SetInt("max_passed_level", 1);
             StartGame();
-            RateUsPrefab();
-            var dialog = Rate(1f);
+            Host.Click(Host.FindPath("Home/playButton"));
+            Host.Wait(3);
+            var levelView = Host.FindPath("GameController/levelViewContainer").transform.GetChild(0);
+            Layout.Build<Escape.Core.StageBase>(levelView, "Stage", s => Empty(s, "door")).Win();
+            Assert.Equal(2, PlayerPrefs.GetInt("max_passed_level", -1));
+            Assert.True(Host.FindPath("GameController/hud/nextButton").activeSelf);
+
+            var dialog = Rate(1f, Open<RateUsDialog>());
             Assert.All(Get<GameObject[]>(dialog, "imageStar"), s => Assert.True(s.activeSelf));
             var submit = Open<RateUsSubmitDialog>();
             Assert.NotNull(submit);
@@ -346,7 +344,6 @@ namespace Game.Tests
         public void FewerStarsOfferContactUs()
         {
             StartGame();
-            RateUsPrefab();
             var dialog = Rate(0.5f);
             Assert.Equal(new[] { true, true, true, false, false }, Get<GameObject[]>(dialog, "imageStar").Select(s => s.activeSelf));
             Assert.Null(Open<RateUsSubmitDialog>());
