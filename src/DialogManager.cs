@@ -113,10 +113,17 @@ public class DialogManager
                 if (dialogToClose.Closable())
                 {
                     // Removed here before OnEscapeClose, so the closed callback that follows finds
-                    // nothing and does not touch topIndex again.
+                    // nothing and does not touch topIndex again; the dialog now on top is restored
+                    // here instead.
                     dialogQueue.RemoveAt(dialogQueue.Count - 1);
                     topIndex--;
                     dialogToClose.OnEscapeClose();
+
+                    DialogBase top = GetCurrentDialog();
+                    if (null != top)
+                    {
+                        top.OnRestore();
+                    }
                 }
 
                 return true;

@@ -86,11 +86,12 @@ public class GameController : SceneBaseController
         }
 
         // Level 1 for a player who has not passed level 2 unloads every bundle and loaded asset,
-        // and clears the bundle cache, before loading.
+        // and clears the bundle and level caches, before loading.
         if(levelId == 1 && GameData.GetMaxPassedLevel() < 2)
         {
             AssetBundle.UnloadAllAssetBundles(true);
             GameData.assetBundleDics.Clear();
+            GameData.levelDics.Clear();
         }
 
         var assetbundle = AssetBundle.LoadFromFile(string.Format("{0}/AssetBundles/chapter_{1}.assetbundle", Application.streamingAssetsPath, chapter));

@@ -28,9 +28,9 @@ public class HintDialogItem : MonoBehaviour
             tem = painting.rectTransform.sizeDelta.x / (paintSize.x * 1f);
         }
 
-        // Scales by the native size over the frame along the longer side; a 400x200 texture in a
-        // 200x200 frame gives 400/200 = 2.
-        painting.rectTransform.sizeDelta *= tem;
+        // Divides by the native size over the frame along the longer side; a 400x200 texture in a
+        // 200x200 frame gives 400/200 = 2, so it shows at 200x100.
+        painting.rectTransform.sizeDelta /= tem;
 
         message.text = mess;
     }

@@ -35,11 +35,11 @@ public static class LevelProgressManager
     {
         LoadProgress();
 
-        // Rebuilds the list only when the cache is empty and maxPassedLevel is not 0. With -1 the
-        // loop adds nothing.
-        if (allLevelProgressInfo.LevelProgressInfos.Count == 0 && maxPassedLevel != 0)
+        // Rebuilds the list only when the cache is empty and some level is passed, maxPassedLevel
+        // itself included.
+        if (allLevelProgressInfo.LevelProgressInfos.Count == 0 && maxPassedLevel != -1)
         {
-            for (int i = 0; i < maxPassedLevel; i++)
+            for (int i = 0; i <= maxPassedLevel; i++)
             {
                 levelProgressInfo = GenerateLevelProgressInfo(i, true);
                 allLevelProgressInfo.AddProgressInfo(levelProgressInfo);
@@ -145,7 +145,7 @@ public static class LevelProgressManager
     public static void TryUpdateProgress(int levelOrder, bool isPass = false)
     {
         var isNew = true;
-        levelProgressInfo = GenerateLevelProgressInfo(currentLevel, isPass);;
+        levelProgressInfo = GenerateLevelProgressInfo(levelOrder, isPass);;
         if (allLevelProgressInfo.LevelProgressInfos.Count == 0)
         {
             allLevelProgressInfo.AddProgressInfo(levelProgressInfo);

@@ -15,7 +15,7 @@ public class LoadingDialog : DialogBase
     {
         get
         {
-            return DialogType.ShopDialog;
+            return DialogType.LoadingDialog;
         }
     }
 

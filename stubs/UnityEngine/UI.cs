@@ -113,7 +113,7 @@ namespace UnityEngine.UI
         public virtual Color color { get => graphicColor; set => graphicColor = value; }
         public bool raycastTarget = true;
         public RectTransform rectTransform => (RectTransform)transform;
-        public void SetNativeSize() { }
+        public virtual void SetNativeSize() { }
     }
     public abstract class MaskableGraphic : Graphic { }
 
@@ -124,7 +124,17 @@ namespace UnityEngine.UI
         public Type type;
         public float alphaHitTestMinimumThreshold;
     }
-    public class RawImage : MaskableGraphic { public Texture texture; }
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture;
+        /// <summary>As Unity's: the rect takes the texture's size, its anchors drawn together.</summary>
+        public override void SetNativeSize()
+        {
+            if (texture == null) return;
+            rectTransform.anchorMax = rectTransform.anchorMin;
+            rectTransform.sizeDelta = new Vector2(texture.width, texture.height);
+        }
+    }
     public class Text : MaskableGraphic
     {
         public string text = "";

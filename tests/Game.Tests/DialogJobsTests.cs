@@ -204,6 +204,7 @@ namespace Game.Tests
         public void HintIsBoughtWithCoinsThenPagedThrough()
         {
             StartGame();
+            ((RectTransform)Get<RawImage>(Get<HintDialogItem>(Prefab<HintDialog>(), "_itemPre"), "painting").transform).sizeDelta = new Vector2(300, 300);
             int coins = SavedCoins;
             var hint = DialogManager.ShowDialog(DialogType.HintDialog, new HintDialogContext(3));
             Host.Step();
@@ -216,6 +217,7 @@ namespace Game.Tests
             Assert.False(Get<CanvasGroup>(hint, "NotOwned").gameObject.activeSelf);
 
             var steps = Items<HintDialogItem>(hint, "itemParent");
+            Assert.Equal(new Vector2(300, 300), Get<RawImage>(steps[0], "painting").rectTransform.sizeDelta); // the picture fits its frame
             Click(hint, "nextStepBtn");
             Host.Wait(1);
             Assert.Equal(new[] { false, true }, steps.Select(s => s.gameObject.activeSelf));

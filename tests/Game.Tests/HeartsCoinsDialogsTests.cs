@@ -160,6 +160,7 @@ namespace Game.Tests
 
             var panel = LoadingDialog.StartLoading();
             Assert.Same(panel, LoadingDialog.StartLoading());
+            Assert.True(DialogManager.IsDialogShowing(DialogType.LoadingDialog) && !DialogManager.IsDialogShowing(DialogType.ShopDialog));
             LoadingDialog.EndLoading();
             Host.Wait(0.5f);
             Assert.True(panel == null);
