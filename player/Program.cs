@@ -29,12 +29,14 @@ public static class Player
     static GameObject Prefab(Type component) => Resources.Load<GameObject>("Prefabs/" + component.Name);
 
     /// <summary>What the dialog prefabs hold beyond blank fields: a (placeholder) picture per chapter, coin
-    /// pack and heart pack, a coin pack's tap, the five rating stars and the slider's release into the rating
-    /// dialog, and the images their flying coins and hearts are made of.</summary>
+    /// pack and heart pack, the chapter pagers' rings of page dots, a coin pack's tap, the five rating stars and
+    /// the slider's release into the rating dialog, and the images their flying coins and hearts are made of.</summary>
     static void DialogArt()
     {
         Set(Get(Resources.Load<ChapterListDialog>("Dialogs/ChapterListDialog"), "itemPre"), "itemSprites", Art(10));
         Set(Get(Resources.Load<PayChapterDialog>("Dialogs/PayChapterDialog"), "itemPre"), "itemSprites", Art(10));
+        Dots((Component)Get(Resources.Load<ChapterListDialog>("Dialogs/ChapterListDialog"), "chapterListDotAnim"), 7);
+        Dots((Component)Get(Resources.Load<PayChapterDialog>("Dialogs/PayChapterDialog"), "chapterListDotAnim"), 7);
         Set(Resources.Load<OpenChapterDialog>("Dialogs/OpenChapterDialog"), "itemSprites", Art(10));
         var shop = Resources.Load<ShopDialog>("Dialogs/ShopDialog");
         Set(Get(shop, "iapRowPrefab"), "coinSprites", Art(4));
@@ -46,6 +48,14 @@ public static class Player
         ((GameObject)Get(Resources.Load<AddCreditsAction>("Dialogs/AddCreditsAction"), "coinPrefab")).AddComponent<UnityEngine.UI.Image>();
         ((GameObject)Get(Resources.Load<AddHeartAction>("Dialogs/AddHeartAction"), "heartPrefab")).AddComponent<UnityEngine.UI.Image>();
     }
+
+    /// <summary>A ring of page dots, laid out left to right in slot order.</summary>
+    static void Dots(Component ring, int count) => Set(ring, "dotAnimItemsList", Enumerable.Range(0, count).Select(i =>
+    {
+        var dot = Host.CreateObject("dot" + i, ring.transform, typeof(UnityEngine.UI.Image), typeof(DotAnimItem));
+        dot.transform.localPosition = new Vector3(40 * (i - count / 2), 0, 0);
+        return dot.GetComponent<DotAnimItem>();
+    }).ToList());
 
     static Sprite[] Art(int count)
     {

@@ -34,19 +34,19 @@ public class AudioController : MonoSingleton<AudioController>
     {
         // A saved name is kept only if a clip of that name exists under Resources/Sounds/Music;
         // otherwise the default is restored and saved.
-        SoundConstants.BGM_HOME = PlayerPrefs.GetString(SoundConstants.BGM_HOME, SoundConstants.BGM_HOME_DEFAULT);
-        SoundConstants.BGM_GAME = PlayerPrefs.GetString(SoundConstants.BGM_GAME, SoundConstants.BGM_GAME_DEFAULT);
+        SoundConstants.BGM_HOME = PlayerPrefs.GetString(nameof(SoundConstants.BGM_HOME), SoundConstants.BGM_HOME_DEFAULT);
+        SoundConstants.BGM_GAME = PlayerPrefs.GetString(nameof(SoundConstants.BGM_GAME), SoundConstants.BGM_GAME_DEFAULT);
 
         if (!CheckBackgroundMusicIsExist(SoundConstants.BGM_HOME))
         {
             SoundConstants.BGM_HOME = SoundConstants.BGM_HOME_DEFAULT;
-            PlayerPrefs.SetString(SoundConstants.BGM_HOME, SoundConstants.BGM_HOME_DEFAULT);
+            PlayerPrefs.SetString(nameof(SoundConstants.BGM_HOME), SoundConstants.BGM_HOME_DEFAULT);
         }
 
         if (!CheckBackgroundMusicIsExist(SoundConstants.BGM_GAME))
         {
             SoundConstants.BGM_GAME = SoundConstants.BGM_GAME_DEFAULT;
-            PlayerPrefs.SetString(SoundConstants.BGM_GAME, SoundConstants.BGM_GAME_DEFAULT);
+            PlayerPrefs.SetString(nameof(SoundConstants.BGM_GAME), SoundConstants.BGM_GAME_DEFAULT);
         }
     }
 

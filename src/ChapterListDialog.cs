@@ -36,7 +36,7 @@ public class ChapterListDialog : DialogBase<ChapterListDialogContext> {
         base.Initialize(context);
         chapters = GameData.ChaptersVos;
         InitItems();
-        currentIndex = dialogContext.Index;
+        lastIndex = currentIndex = dialogContext.Index;
         // The page width comes from the prefab, so every item has to be the same width.
         moveLength = itemPre.GetComponent<RectTransform>().sizeDelta.x;
         // A duration of 0 snaps straight to the opening chapter.

@@ -69,6 +69,12 @@ public class ChapterListDotAnim : MonoBehaviour
 
     public void DoLeftMove()
     {
+        // Until Init runs at the end of the open fade there are no slots yet, and Init lays every
+        // dot out afresh.
+        if (posDict == null)
+        {
+            return;
+        }
         foreach(DotAnimItem dotAnimItem in dotAnimItemsList)
         {
             dotAnimItem.CurPosIndex--;
@@ -104,6 +110,10 @@ public class ChapterListDotAnim : MonoBehaviour
     /// </summary>
     public void DoRightMove()
     {
+        if (posDict == null)
+        {
+            return;
+        }
         foreach (DotAnimItem dotAnimItem in dotAnimItemsList)
         {
             dotAnimItem.CurPosIndex++;

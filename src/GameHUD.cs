@@ -185,7 +185,7 @@ public class GameHUD : MonoSingleton<GameHUD>
 		}
 
 		nextButton.gameObject.SetActive(isSuccess);
-		arrow.DOFade(1, 0.45f);
+		arrow.DOFade(0, 0);
 		arrow.gameObject.SetActive(isSuccess);
             
         // A zero scale hides the arrow until SetSuccess sets its scale again.

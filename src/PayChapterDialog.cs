@@ -50,7 +50,7 @@ public class PayChapterDialog : DialogBase<PayChapterDialogContext>
         // Only pay chapters are listed, in the order the returned collection enumerates them.
         chapters = CollectionHelper.FindAll(GameData.ChaptersVos, (x) => x.ChapterType == ChapterType.PAY);
         InitItems();
-        currentIndex = dialogContext.Index;
+        lastIndex = currentIndex = dialogContext.Index;
         // Page width is the prefab width, so items must sit edge to edge. Page i sits at content X
         // = -i * width; for example, width 600 and page 2 give -1200.
         moveLength = itemPre.GetComponent<RectTransform>().sizeDelta.x;

@@ -39,6 +39,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
     public override void Initialize(DialogContext context)
     {
         base.Initialize(context);
+        this.key = this.dialogContext?.Key;
 
         UpdateRateStars();
 

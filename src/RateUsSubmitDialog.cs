@@ -31,6 +31,7 @@ public class RateUsSubmitDialog : DialogBase<RateUsDialogContext>
     public override void Initialize(DialogContext context)
     {
         base.Initialize(context);
+        this.key = this.dialogContext?.Key;
         this.descriptionText.text = "Rate 5 Stars in Google Play?";
         this.submitButton.onClick.AddListener(OnSubmitButtonClicked);
         this.noThanksButton.onClick.AddListener(OnNoThanksClicked);

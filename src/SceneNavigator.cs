@@ -28,7 +28,7 @@ public class SceneNavigator : MonoBehaviour
 
     public static void GoGame(TransitionType transitionType = TransitionType.Flash)
     {
-        GotoScene(new SceneContext("game", "Game"));
+        GotoScene(new SceneContext("game", "Game"), transitionType);
     }
 
     public static void GotoScene(SceneContext context, TransitionType transitionType = TransitionType.Flash)

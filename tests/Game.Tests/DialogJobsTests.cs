@@ -86,6 +86,37 @@ namespace Game.Tests
             Assert.Equal((hearts - 1, "Game", 4), (StrengthController.Instance.GetHeartCount(), Host.ActiveScene, GameData.GetCurrentLevel()));
         }
 
+        /// <summary>The slot each of a pager's page dots stands in.</summary>
+        static int[] DotSlots(Component pager) =>
+            Get<System.Collections.Generic.List<DotAnimItem>>(Get<ChapterListDotAnim>(pager, "chapterListDotAnim"), "dotAnimItemsList").Select(d => d.CurPosIndex).ToArray();
+
+        [Fact]
+        public void ChapterListDotsFollowThePageFromTheOpeningChapterAndASwipeDuringTheFadeWaitsForThem()
+        {
+            PlayerPrefs.SetInt("max_passed_level", 12);     // playing level 13: the list opens at chapter 2
+            StartWithChapterArt();
+            Host.Click(Host.FindPath("Home/levelListButton"));
+            Host.Wait(1);
+            var list = Open<ChapterListDialog>();
+            var content = Get<RectTransform>(list, "content");
+            Assert.Equal(-600f, content.localPosition.x, 1);
+            Host.Drag(content.gameObject, (Vector2)content.position + new Vector2(300, 0));    // back to chapter 1
+            Host.Wait(1);
+            Assert.Equal(0f, content.localPosition.x, 1);
+            Assert.Equal(new[] { 6, 0, 1, 2, 3, 4, 5 }, DotSlots(list));
+
+            Click(list, "closeBtn");
+            Host.Wait(1);
+            Host.Click(Host.FindPath("Home/levelListButton"));
+            Host.Step();
+            list = Open<ChapterListDialog>();
+            content = Get<RectTransform>(list, "content");
+            Host.Drag(content.gameObject, (Vector2)content.position + new Vector2(-300, 0));   // on to chapter 3 while it fades in
+            Host.Wait(1);
+            Assert.Equal(-1200f, content.localPosition.x, 1);
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, DotSlots(list));
+        }
+
         [Fact]
         public void LevelStatesFollowFreeAndPaidProgress()
         {
@@ -196,6 +227,22 @@ namespace Game.Tests
             Host.Drag(content.gameObject, (Vector2)content.position + new Vector2(-300, 0));   // no page after the last
             Host.Wait(1);
             Assert.Equal(-600f, content.localPosition.x, 1);
+        }
+
+        [Fact]
+        public void PayChapterDotsStayAtTheLastPageWhenOpenedThere()
+        {
+            PlayerPrefs.SetInt("current_level", 108);       // chapter 10: the second paid chapter
+            StartWithChapterArt();
+            Host.Click(Host.FindPath("Home/payButton"));
+            Host.Wait(1);
+            var pay = Open<PayChapterDialog>();
+            var content = Get<RectTransform>(pay, "content");
+            Assert.Equal(-600f, content.localPosition.x, 1);
+            Host.Drag(content.gameObject, (Vector2)content.position + new Vector2(-300, 0));   // no page after the last
+            Host.Wait(1);
+            Assert.Equal(-600f, content.localPosition.x, 1);
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, DotSlots(pay));
         }
 
         // ---------- A7 hints ----------
@@ -352,6 +399,20 @@ namespace Game.Tests
             Host.Wait(1);
             Assert.Equal(new[] { "sendFeedback" }, AndroidJavaClass.Received.Where(m => m == "sendFeedback" || m == "rateUs"));
             Assert.Null(Open<RateUsDialog>());
+        }
+
+        [Fact]
+        public void EitherSubmitRecordsTheKeyTheRatingWasOpenedWith()
+        {
+            StartGame();
+            foreach (var stars in new[] { 0.5f, 1f })      // contact us, then the store rating
+            {
+                CPlayerPrefs.SetBool("ask_rating", true);
+                var dialog = Rate(stars, (RateUsDialog)DialogManager.ShowDialog(DialogType.RateUsDialog, new RateUsDialogContext("ask_rating")));
+                Click((Component)Open<RateUsSubmitDialog>() ?? dialog, "submitButton");
+                Host.Wait(1);
+                Assert.False(CPlayerPrefs.GetBool("ask_rating", true));
+            }
         }
 
         // ---------- A12 pause ----------
