@@ -52,9 +52,8 @@ public class ImageFader : MonoBehaviour
 
     private void OnBtnClick()
     {
-        // The check runs before counting and uses ">", so with maxTriggerTimes 2 the first three
-        // clicks still animate.
-        if ((maxTriggerTimes != -1 && curTriggerTimes > maxTriggerTimes) || maxTriggerTimes == 0)
+        // The check runs before counting, so with maxTriggerTimes 2 the first two clicks animate.
+        if ((maxTriggerTimes != -1 && curTriggerTimes >= maxTriggerTimes) || maxTriggerTimes == 0)
             return;
 
         // The flag starts false, so the first click is odd and fades to fadeInValue.
@@ -79,8 +78,8 @@ public class ImageFader : MonoBehaviour
         
         if (!CollectionHelper.IsNullOrEmpty(fadeOutImgList))
         {
-            // This uses the fadeInValue field, so both lists move to the same alpha on each click.
-            float fadeOut = isOddNumTrigger ? fadeInValue : fadeOutValue;
+            // The opposite of the first list, so the two lists swap on each click.
+            float fadeOut = isOddNumTrigger ? fadeOutValue : fadeInValue;
             foreach (var item in fadeOutImgList)
             {
                 fadeAnimSeq.Join(item.DOFade(fadeOut, animTime));

@@ -81,22 +81,22 @@ namespace Game.Tests
         static GameObject Hidden(GameObject g) { g.SetActive(false); return g; }
 
         [Fact]
-        public void J15_FaderWaitsItsDelayFlasherLoopsRotatorTurnsOnRealTime()
+        public void J15_FaderSwapsItsListsAfterItsDelayForItsMaxClicksFlasherLoopsRotatorTurnsOnRealTime()
         {
             var holder = Hidden(Make("Holder", null));
             var fader = Add<ImageFader>(holder.transform, "Fader");
             var (a, b) = (Add<Image>(fader.transform, "A"), Add<Image>(fader.transform, "B"));
             Set(fader, "fadeInImgList", new List<Image> { a }); Set(fader, "fadeOutImgList", new List<Image> { b });
-            fader.initOnAwake = true; fader.maxTriggerTimes = -1; fader.delayTime_oddTrigger = 0.5f;
+            fader.initOnAwake = true; fader.maxTriggerTimes = 2; fader.delayTime_unOddTrigger = 0.5f;
             var light = Get<Image>(Add<FlashedAnim>(holder.transform, "Flash"), "light");
             var fan = Add<RotateAnimation>(holder.transform, "F").transform;
             holder.SetActive(true);
             Assert.Equal(0f, b.color.a);
 
             var btn = Get<Button>(fader, "triggerBtn");
-            Click(btn); Wait(0.4f); Assert.Equal(0f, b.color.a); // odd click waits its 0.5 s first
-            Wait(0.6f); Assert.True(a.color.a == 1 && b.color.a == 1);
-            Click(btn); Wait(0.4f); Assert.True(a.color.a == 0 && b.color.a == 0);
+            Click(btn, 2); Wait(0.4f); Assert.True(a.color.a == 1 && b.color.a == 0); // the first click keeps the set-up, the even one waits its 0.5 s
+            Wait(0.6f); Assert.True(a.color.a == 0 && b.color.a == 1);
+            Click(btn); Wait(0.4f); Assert.True(a.color.a == 0 && b.color.a == 1);   // past its two clicks
             // at 2.6 s the flasher is in its long 0.7 s glow, at 3.6 s dark; the loop starts over at 10.7 s
             Wait(1.2f); Assert.Equal(1f, light.color.a, 3);
             Wait(1f); Assert.Equal(0f, light.color.a, 3);
