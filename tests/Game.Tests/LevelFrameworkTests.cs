@@ -161,6 +161,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFlagSliderSnapsBackUnderItsParentAndAHandleLeavesItsMovedParentAsItWas()
+        {
+            var stage = Layout.Stage(canvas);
+            var slider = Layout.Item<Element>(stage.transform, "slider", ElementType.Flag, 0, -200, 300, e =>
+            {
+                e.isDraggable = true;
+                e.dragType = DragType.Horizontal;
+                (e.dragMinPosition, e.dragMaxPosition) = (-300, 300);
+            });
+            var drawer = Layout.Item<Element>(stage.transform, "drawer", ElementType.Affect, 0, 200, 0, e => e.isCollectible = false);
+            var handle = Layout.Item<Element>(drawer.transform, "handle", ElementType.Affect, 0, 0, 0, e =>
+            {
+                e.isCollectible = false;
+                e.isMoveParent = e.isDraggable = true;
+            });
+            Host.Step();
+
+            Host.Drag(slider.gameObject, slider.transform.position + new Vector3(150, 0));
+            Host.Wait(0.6f);
+            Assert.Same(stage.transform, slider.transform.parent);
+            Assert.Equal(new Vector3(-200, 300), slider.transform.localPosition);
+
+            Host.Drag(handle.gameObject, handle.transform.position + new Vector3(-100, 50));
+            Host.Wait(0.6f);
+            Assert.Equal(new Vector3(100, 50), drawer.transform.localPosition);
+            Assert.Same(drawer.transform, handle.transform.parent);
+            Assert.Equal((Vector3.zero, Vector3.one), (handle.transform.localPosition, handle.transform.localScale));
+        }
+
+        [Fact]
         public void DoorOpensOnlyForAKeyWithItsIdAndWinsTheLevel()
         {
             Door door = null;

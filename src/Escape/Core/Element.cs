@@ -280,12 +280,12 @@ namespace Escape.Core
             // scales the item to 1.
             float chooseItemScaleX = rectTransform.localScale.x;
             chooseItemScale = chooseItemScaleX;
+            // CancelDrag restores this parent and position, for Free drags and Flags alike.
+            oldParentTransform = rectTransform.parent;
+            oldPosition = rectTransform.position;
             if (dragType == DragType.Free)
             {
-                // Free drags move under the canvas so the item is drawn above other objects;
-                // CancelDrag restores this parent and position.
-                oldParentTransform = rectTransform.parent;
-                oldPosition = rectTransform.position;
+                // Free drags move under the canvas so the item is drawn above other objects.
                 rectTransform.SetParent(canvas.transform);
             }
         }
@@ -328,9 +328,9 @@ namespace Escape.Core
             {
                 SoundHelper.PlaySound("item_click_up");
             }
-            // Constrained sliders simply stop where they are; only Free drags and Flags go on to
-            // hit testing and the snap-back.
-            if (dragType != DragType.Free && elementType != ElementType.Flag)
+            // Constrained sliders and handles that move their parent simply stop where they are;
+            // only Free drags and Flags go on to hit testing and the snap-back.
+            if ((dragType != DragType.Free && elementType != ElementType.Flag) || isMoveParent)
             {
                 isDragging = false;
                 return;
