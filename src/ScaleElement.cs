@@ -65,7 +65,7 @@ public class ScaleElement : Element {
             itemPos = rectTransform.position;
         }
 
-        float toScale = rectTransform.localScale.x;
+        float toScale = showImage.transform.localScale.x;
         Vector3 toPos = Vector3.zero;
         // Toggle: if already at maxScale go to 0 at the stored position, otherwise zoom to
         // maxScale at the origin.

@@ -126,6 +126,9 @@ public class RemainingLevelMechanicsTests : EngineTest
         var mag = Piece<ScaleElement>("Magnifier", 0, ET.Affect, -200, 300);
         Set(mag, "maxScale", 3f);
         var pic = Get<Image>(mag, "showImage").transform; pic.localScale = Vector3.zero;
+        var note = Piece<ScaleElement>("Note", 0, ET.Affect, 0, 300);   // fits its cell at its own size
+        Set(note, "maxScale", 1f); ((RectTransform)note.transform).sizeDelta = new Vector2(80, 80);
+        var notePic = Get<Image>(note, "showImage").transform; notePic.localScale = Vector3.zero;
         var slider = Piece<Element>("Slider", 0, ET.Affect, -200, -300);
         slider.dragType = DragType.Horizontal; slider.dragMinPosition = -300; slider.dragMaxPosition = 300;
         var handle = Piece<Element_079>("Handle", 0, ET.Affect, 0, 0, slider.transform);
@@ -136,7 +139,7 @@ public class RemainingLevelMechanicsTests : EngineTest
         Replace(handle, "endTransform", mark.transform); Replace(handle, "endShow", shown.transform);
         Play();
 
-        Collect(tool, mag);
+        Collect(tool, mag, note);
         DragOnto(tool, lockB);                       // not its lock: back to the bar
         Assert.True(!On(Opened(lockB)) && InBar(tool));
         DragOnto(tool, lockA);
@@ -150,6 +153,8 @@ public class RemainingLevelMechanicsTests : EngineTest
         Press(Get<Button>(mag, "closeButton")); Host.Wait(0.6f);   // a full-screen tap closes it
         Assert.Null(stage.BaseChooseItem);
         Assert.Equal((Vector3.zero, at), (pic.localScale, pic.position));
+        Host.Click(note.gameObject); Host.Wait(0.6f);
+        Assert.Equal(Vector3.one, notePic.localScale);
 
         Host.Drag(handle.gameObject, handle.transform.position + new Vector3(150, 40));
         Assert.Equal(new Vector3(-50, -300), slider.transform.localPosition);
