@@ -191,6 +191,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRoomScalesUpByTheLargerRatioToCoverItsContainer()
+        {
+            var stage = Layout.Stage(canvas, 2, s =>
+            {
+                Get<RectTransform>(s, "gameViewContainer").sizeDelta = new Vector2(1000, 2000);
+                Get<RectTransform>(s, "gameChildRect").sizeDelta = new Vector2(400, 1350);
+            });
+            stage.InitTouchTranslate();
+            Assert.Equal(2.5f, Get<RectTransform>(stage, "gameChildRect").localScale.x, 3);
+        }
+
+        [Fact]
         public void DoorOpensOnlyForAKeyWithItsIdAndWinsTheLevel()
         {
             Door door = null;

@@ -276,15 +276,15 @@ namespace Escape.Core
             {
                 var maxSize = gameViewContainer.rect.size;
                 var childSize = gameChildRect.rect.size;
-                // Scales the child up to fill the container along the side with the larger gap;
-                // for example, a child 500x800 in a container 1000x1000 gives a gap of 500 in x,
+                // Scales the child up to fill the container along the side with the larger ratio;
+                // for example, a child 500x800 in a container 1000x1000 gives a ratio of 2 in x,
                 // so the scale is 2.
                 if (childSize.y < maxSize.y || childSize.x < maxSize.x)
                 {
                     //需要放大如果组件比容器小的话
-                    float yscaleD = maxSize.y - childSize.y;
-                    float xscaleD = maxSize.x - childSize.x;
-                    float scale = yscaleD > xscaleD ? maxSize.y / childSize.y : maxSize.x / childSize.x;
+                    float yscaleD = maxSize.y / childSize.y;
+                    float xscaleD = maxSize.x / childSize.x;
+                    float scale = yscaleD > xscaleD ? yscaleD : xscaleD;
                     gameChildRect.localScale = Vector3.one * scale;
                 }
                 scaleAndTranslate.Init(gameChildRect, maxSize);
