@@ -42,12 +42,12 @@ public class InteractiveElement : MonoBehaviour, IDragHandler
 
     private Vector3 GetPos_Radius(Vector3 inputPos)
     {
-        // Moves the item a distance of radius toward the pointer, yet returns the raw pointer
-        // position, which OnDrag then assigns.
+        // A pointer farther than radius gives the point at radius from the item toward it; OnDrag
+        // assigns the result.
         if (Vector3.Distance(inputPos, dragItem.anchoredPosition) > this.radius)
         {
             Vector3 pos = UnityUtil.V2ToV3(dragItem.anchoredPosition);
-            dragItem.anchoredPosition = (inputPos - pos).normalized * this.radius + pos;
+            inputPos = (inputPos - pos).normalized * this.radius + pos;
         }
         return inputPos;
     }
