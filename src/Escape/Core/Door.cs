@@ -109,11 +109,11 @@ namespace Escape.Core {
             SetDragOffset(eventData);
             var itemScale = rectTransform.localScale.x;
             chooseItemScale = itemScale;
+            // The old parent and position are kept for CancelDrag, which copy-drags and flags use.
+            oldParentTransform = rectTransform.parent;
+            oldPosition = this.rectTransform.position;
             if (dragType == DragType.CopyDrag) {
-                oldParentTransform = rectTransform.parent;
-                oldPosition = this.rectTransform.position;
-                // Reparented to the canvas so the dragged copy draws above its siblings; the old
-                // parent and position are kept for CancelDrag.
+                // Reparented to the canvas so the dragged copy draws above its siblings.
                 rectTransform.SetParent(canvas.transform);
             }
         }
@@ -172,13 +172,20 @@ namespace Escape.Core {
             }
         }
 
+        private void OnDestroy() {
+            tweener.Kill();
+            lightSeq.Kill();
+        }
+
         private void NextAnim() {
+            tweener.Kill();
             tweener = DOTween.Sequence();
             tweener.Append(this.arrow.transform.DOScale(new Vector3(1.2f, 0.87f, 0f), 0.8f).SetEase(Ease.OutQuad));
             tweener.Append(this.arrow.transform.DOScale(new Vector3(0.8f, 1.3f, 0f), 0.8f).SetEase(Ease.InQuad));
             tweener.SetLoops(-1);
         }
         private void DoorLightAnim() {
+            lightSeq.Kill();
             lightSeq = DOTween.Sequence();
             lightSeq.Append(light.DOFade(0.8f, 1f));
             lightSeq.Join(lightBg.DOFade(0.8f, 1f));
