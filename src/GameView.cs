@@ -26,7 +26,8 @@ public class GameView : MonoBehaviour
     private void Start()
     {
         mask.DOFade(0, 0);
-        // With raycastTarget off, the transparent mask does not block clicks on the room below.
+        // With raycastTarget off, the transparent mask does not block clicks on the room below;
+        // each transition turns it on, so no door is clicked while the fade runs.
         mask.raycastTarget = false;
         basementEnterMain.onClick.AddListener(OnEnterMainClicked);
         leftRoomEnterMain.onClick.AddListener(OnEnterMainClicked);
@@ -45,6 +46,7 @@ public class GameView : MonoBehaviour
     private void OnEnterMainClicked()
     {
         mask.gameObject.SetActive(true);
+        mask.raycastTarget = true;
         // Each transition: 0.25s fade to black, swap rooms while hidden, 0.25s fade back, then
         // deactivate the mask; the swap is never visible.
         tweener = DOTween.Sequence();
@@ -67,6 +69,7 @@ public class GameView : MonoBehaviour
         if (holeOnGround.isGetLadder && curtainSwitch.isCurtainHide)
         {
             mask.gameObject.SetActive(true);
+            mask.raycastTarget = true;
             tweener = DOTween.Sequence();
             tweener.Append(mask.DOFade(1, 0.25f));
             tweener.AppendCallback(() =>
@@ -106,6 +109,7 @@ public class GameView : MonoBehaviour
         if (doorLeft.isGetKey)
         {
             mask.gameObject.SetActive(true);
+            mask.raycastTarget = true;
             tweener = DOTween.Sequence();
             tweener.Append(mask.DOFade(1, 0.25f));
             tweener.AppendCallback(() =>

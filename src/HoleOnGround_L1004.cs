@@ -28,7 +28,7 @@ public class HoleOnGround_L1004 : MonoBehaviour
             ladderUpSide.gameObject.SetActive(true);
             // On restore the board is placed straight at its moved position, with the same 195
             // drag limit the trigger sets.
-            woodBoardRect.DOAnchorPosX(19.0f, 0);
+            woodBoardRect.DOAnchorPosY(19.0f, 0);
             woodBoard.dragMaxPosition = 195f;
         }
 

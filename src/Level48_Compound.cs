@@ -111,6 +111,9 @@ public class Level48_Compound : MultipleTriggerElement
                 continue;
             if (element.GetComponent<Level48_fruit>()._type == kv.Key.GetComponent<Level48_fruit>()._type)
             {
+                // With all three grids full the fruit is not placed, so it stays in the item bar.
+                if (CollectionHelper.IsNullOrEmpty(HaveFruitEmptyGrid()))
+                    break;
                 kv.Value();
                 // The used fruit is consumed and the selection in the item bar is cleared.
                 Destroy(element.gameObject);

@@ -31,10 +31,14 @@ public class Level69_inputPaper : Element
         // Clicking returns a fresh copy to the inventory and clears the paper on both this slot
         // and the machine, so another paper can be inserted.
         if (currentElement == null) return;
+        // A slide still running is stopped, so its ShowMessage never reads the cleared paper.
+        paperSequence.Kill();
+        HideMessage();
         inputPaper.gameObject.SetActive(false);
         var element = Instantiate(currentElement, timeMachine.transform.parent).GetComponent<Element>();
         element.transform.position = inputPaper.transform.position;
         timeMachine.currentPaper = null;
+        timeMachine.containsPaper = false;
         currentElement = null;
         element.gameObject.SetActive(true);
         element.StageCollect();

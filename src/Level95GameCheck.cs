@@ -16,9 +16,10 @@ public class Level95GameCheck : MonoBehaviour
 
     private void CheckWin()
     {
-        // At or past four, each further call wins again, since the win flag is never set.
-        if(reachMission>=4)
+        // The win flag makes the fourth call win once; further calls do nothing.
+        if(reachMission>=4 && !win)
         {
+            win = true;
             Escape.Core.StageBase.Instance.Win();
         }
     }

@@ -22,6 +22,8 @@ public class Level95Line : MonoBehaviour
 
     private void OnClickLine()
     {
+        // A line is repaired once, so it counts as one task.
+        line.onClick.RemoveListener(OnClickLine);
         fixLine.gameObject.SetActive(true);
         lightMask.rectTransform.DOSizeDelta(new Vector2(220, 220), 0.5f);
         light.DOFade(1, 0.5f);

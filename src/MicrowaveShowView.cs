@@ -278,6 +278,7 @@ public class MicrowaveShowView : MonoBehaviour
         viewRect.position = triggerBtn.transform.position;
 
         panel.gameObject.SetActive(true);
+        panel.raycastTarget = true;
 
         panel.DOFade(0f, 0f);
         viewCanvasGroup.DOFade(0f, 0f);

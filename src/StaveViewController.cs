@@ -81,6 +81,7 @@ public class StaveViewController : MonoBehaviour
         this.viewRect.position = this.triggerBtn.transform.position;
 
         this.panel.gameObject.SetActive(true);
+        this.panel.raycastTarget = true;
         this.panel.DOFade(0f, 0f);
         this.viewCanvasGroup.DOFade(0f, 0f);
         this.showAnimSeq?.Kill();
@@ -112,7 +113,7 @@ public class StaveViewController : MonoBehaviour
             if (endCallback != null)
                 endCallback();
 
-            // raycastTarget is cleared on close and never set again in this class.
+            // raycastTarget is cleared on close and set again when the panel opens.
             panel.raycastTarget = false;
             this.panel.gameObject.SetActive(false);
         });

@@ -123,6 +123,9 @@ namespace EscapeHotfix
         /// </summary>
         private void OnOpenClicked()
         {
+            // A close still running is stopped, so its completion cannot hide the close button again.
+            myPanel.transform.DOKill();
+            myGroup.DOKill();
             closeButton.gameObject.SetActive(true); //展开的时候可以点击关闭按钮
             myPanel.transform.position = openButton.transform.position; //从拉起处出现
             // A scale of (0,0,1) collapses the panel to a point at the open button while keeping z

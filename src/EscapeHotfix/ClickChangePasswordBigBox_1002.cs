@@ -232,6 +232,7 @@ namespace EscapeHotfix
             this.viewRect.position = this.triggerBtn.transform.position;
 
             this.panel.gameObject.SetActive(true);
+            this.panel.raycastTarget = true;
             // A zero-duration fade sets alpha to 0 right away, so the fade-in starts from fully
             // transparent.
             this.panel.DOFade(0f, 0f);
@@ -247,9 +248,10 @@ namespace EscapeHotfix
 
         protected virtual void ClosePanelAnim(Action endCallback = null)
         {
-            // Stops a second close (close button plus a win) from replaying the sound and
-            // restarting the tween. OpenPanelAnim clears this flag.
-            if (isClose == true)
+            // Stops a second close from the close button from replaying the sound and restarting
+            // the tween; a win's close still runs, so its callback opens the box. OpenPanelAnim
+            // clears this flag.
+            if (isClose == true && endCallback == null)
                 return;
             isClose = true;
             
@@ -270,7 +272,7 @@ namespace EscapeHotfix
                 if (endCallback != null)
                     endCallback();
 
-                // raycastTarget is cleared here and never set again in this class.
+                // raycastTarget is cleared here and set again when the panel opens.
                 panel.raycastTarget = false;
                 this.panel.gameObject.SetActive(false);
             });

@@ -32,6 +32,15 @@ namespace DG.Tweening
             tweens.RemoveAll(t => !t.alive || t.parent != null);
         }
 
+        /// <summary>Kills the tweens of a target (not those nested in a sequence) and gives how many it killed.</summary>
+        public static int Kill(object target, bool complete = false)
+        {
+            int n = 0;
+            foreach (var t in tweens.ToArray())
+                if (t.alive && t.parent == null && t is Tweener tw && tw.target == target) { t.Kill(complete); n++; }
+            return n;
+        }
+
         /// <summary>Drops every tween (used between tests).</summary>
         public static void Clear() { foreach (var t in tweens.ToArray()) t.Kill(); tweens.Clear(); }
 
@@ -144,7 +153,7 @@ namespace DG.Tweening
     /// <summary>A tween on one target's value; the init function captures the start value and returns the setter of the eased fraction.</summary>
     public class Tweener : Tween
     {
-        readonly UnityEngine.Object target;
+        internal readonly UnityEngine.Object target;
         readonly Func<Action<float>> init;
         Action<float> apply;
 
@@ -314,6 +323,8 @@ namespace DG.Tweening
             });
 
         static Vector3 Round(Vector3 v) => new Vector3(MathF.Round(v.x), MathF.Round(v.y), MathF.Round(v.z));
+
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
 
         // Fades (alpha only)
         public static Tweener DOFade(this Graphic g, float end, float d) =>

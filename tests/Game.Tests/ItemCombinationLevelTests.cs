@@ -164,6 +164,10 @@ namespace Game.Tests
             Collect(fruitC);
             Assert.Same(stage.BaseItemBar.cellPositions[0], fruitC.transform.parent);
             Assert.False(c.gameObject.activeSelf || Get<Image>(c, "stem").gameObject.activeSelf);
+
+            for (int i = 0; i < 2; i++) { Press(spray); Host.Wait(1.1f); Give(mixer, a.GetComponentInChildren<Element>(), b.GetComponentInChildren<Element>()); }
+            Assert.All(grids, g => Assert.Equal(1, g.childCount));
+            Assert.NotNull(InBar("FruitB"));   // no grid left: the fourth fruit stays in the bar
         }
 
         [Fact]
@@ -242,6 +246,17 @@ namespace Game.Tests
             Use(InBar("nowPre"), tm);
             Press(button); Host.Wait(0.4f);
             Assert.Equal("____.2.29", text.text);
+
+            Press(slot); Host.Wait(1.7f);   // taken back while inside
+            Assert.Equal("", text.text);
+            Use(InBar("nowPre"), tm);
+            Press(button); Host.Wait(0.4f);
+            Assert.Equal("____.2.29", text.text);   // the next paper slides in
+            var log = new System.IO.StringWriter(); Debug.Output = log;
+            Press(button); Host.Wait(0.4f);
+            Press(button); Press(slot); Host.Wait(0.4f);   // taken back as it slides in
+            Debug.Output = null;
+            Assert.DoesNotContain("NullReferenceException", log.ToString());
         }
 
         [Fact]
@@ -270,10 +285,10 @@ namespace Game.Tests
             Assert.Same(red, Get<Image>(mech, "light2").sprite);
             Assert.True(!mask.activeSelf && Shown(cup, "cup") && Shown(lk, "key") && Wins == 1);
 
+            for (int i = 0; i < 4; i++) Press(Get<Button>(line, "line"));   // one line is one repair
+            Assert.Equal(1, Wins);
             Give(m95, blocks);
-            Assert.True(Shown(m95, "block3_open") && Wins == 1);
-            Press(Get<Button>(line, "line"));
-            Assert.Equal(2, Wins);
+            Assert.True(Shown(m95, "block3_open") && Wins == 2);
         }
 
         [Fact]

@@ -448,8 +448,13 @@ namespace Game.Tests
             var box = Get<ElectricBox_L1004>(view, "electricBox");
             // each trigger is shown when its item is used on its slot
             var slots = new[] { hole, curtain, door, (Component)box }.Select((c, i) => TriggerSlot(room, Get<FluorescenceTrigger>(c, "trigger"), i + 1)).ToArray();
+            var restored = Make<HoleOnGround_L1004>(room);   // saved with the ladder taken
+            restored.isGetLadder = true;
+            var board = Get<RectTransform>(restored, "woodBoardRect");
+            board.anchoredPosition = new Vector2(40, 150);
             room.gameObject.SetActive(true);
             Host.Step();
+            Assert.Equal(new Vector2(40, 19), board.anchoredPosition);
             void Press(string button) { Host.Click(Get<Button>(view, button).gameObject); Host.Wait(0.6f); }
 
             Give(slots[0]);   // the ladder
@@ -459,7 +464,9 @@ namespace Game.Tests
 
             Give(slots[1]);   // the curtain
             Give(slots[3]);   // the resistance wire
-            Press("enterBasement");
+            Host.Click(Get<Button>(view, "enterBasement").gameObject); Host.Wait(0.1f);
+            Assert.True(Get<Image>(view, "mask").raycastTarget);   // the fade keeps taps off the doors
+            Host.Wait(0.5f);
             Assert.True(!main.activeSelf && basement.gameObject.activeSelf);
             Assert.False(mask.activeSelf);
             Assert.False(Get<Image>(view, "mask").gameObject.activeSelf);

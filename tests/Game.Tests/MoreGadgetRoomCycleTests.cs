@@ -224,6 +224,14 @@ namespace Game.Tests
 
             Click(mask[0]); Host.Step();
             Assert.Contains("Plase Open Light!", Host.Dump());
+
+            foreach (var p in new Component[] { mw, stave })
+            {
+                Click(Get<Button>(p, "triggerBtn")); Wait(0.6f);
+                Click(Get<Button>(p, "closeBtn")); Wait(0.6f);
+                Click(Get<Button>(p, "triggerBtn")); Wait(0.6f);
+                Assert.True(Get<Image>(p, "panel").raycastTarget);   // the reopened backdrop catches taps
+            }
         }
 
         [Fact]

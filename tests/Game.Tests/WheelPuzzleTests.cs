@@ -304,6 +304,12 @@ namespace Game.Tests
             Host.Wait(2f);
             Assert.True(feather.isCollected);
             Assert.Equal(cells[0].transform, feather.transform.parent);
+
+            var (open, close) = (Get<Button>(cage, "openButton"), Get<Button>(cage, "closeButton"));
+            Click(open); Host.Wait(0.6f);
+            Click(close); Host.Wait(0.2f);
+            Click(open); Host.Wait(0.6f);   // opened again while it closed
+            Assert.True(close.gameObject.activeSelf);
         }
 
         // ---------- J2 click-change panels ----------
@@ -387,6 +393,25 @@ namespace Game.Tests
             Host.Wait(2f);
             Assert.True(tube.isCollected);
             Assert.Equal(cells[0].transform, tube.transform.parent);
+        }
+
+        [Fact]
+        public void BigBoxBackdropCatchesTapsWhenReopenedAndTheBoxOpensWhenSolvedWhileClosing()
+        {
+            var big = ClickLock<EscapeHotfix.ClickChangePasswordBigBox_1002>("BigBox", 3);
+            var open = Get<Image>(big, "bigBoxOpenImg");
+            open.gameObject.SetActive(false);
+            Play();
+            var (trigger, close, panel) = (Get<Button>(big, "triggerBtn"), Get<Button>(big, "closeBtn"), Get<Image>(big, "panel"));
+
+            Click(trigger); Host.Wait(0.6f);
+            Click(close); Host.Wait(0.6f);
+            Click(trigger); Host.Wait(0.6f);
+            Assert.True(panel.raycastTarget);
+            Click(close);
+            Click(ItemButton(Get<ClickChangePasswordItem[]>(big, "changePasswordItems")[0]), 3);   // solved as it closes
+            Host.Wait(1.5f);
+            Assert.True(open.gameObject.activeSelf && !trigger.interactable && !panel.gameObject.activeSelf);
         }
 
         [Fact]
