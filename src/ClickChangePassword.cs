@@ -124,6 +124,7 @@ public class ClickChangePassword : MonoBehaviour
         viewRect.localScale = Vector3.forward;
         viewRect.position = triggerBtn.transform.position;
         panel.gameObject.SetActive(true);
+        panel.raycastTarget = true;
         panel.DOFade(0, 0);
         viewCanvasGroup.DOFade(0, 0);
         // Kills any running open or close sequence so two tweens never fight over the same

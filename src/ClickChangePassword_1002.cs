@@ -168,6 +168,7 @@ public class ClickChangePassword_1002 : MonoBehaviour
         viewRect.position = triggerBtn.transform.position;
 
         panel.gameObject.SetActive(true);
+        panel.raycastTarget = true;
         // Zero-duration fades set alpha to 0 at once, so every open starts from transparent.
         panel.DOFade(0, 0);
         viewCanvasGroup.DOFade(0, 0);

@@ -48,17 +48,19 @@ public class ClockPasswordInput_073 : MonoBehaviour
     {
         currentAnswer += currentIndex.ToString();
 
-        // Each digit is checked as soon as it is entered; one wrong digit clears all input.
-        if (currentAnswer[currentAnswer.Length-1] != answer[currentAnswer.Length - 1])
+        // Each entry is checked against the answer as soon as it is entered, every digit of it (10 and
+        // 11 add two); one wrong digit clears all input.
+        if (!answer.StartsWith(currentAnswer))
         {
             currentAnswer = string.Empty;
         }
         else
         {
             // The lights array needs one entry per hand position.
+            int index = currentIndex;
             lights[currentIndex].DOFade(1, 0.15f).SetLoops(4, LoopType.Restart).OnComplete(() =>
             {
-                lights[currentIndex].DOFade(0, 0.15f);
+                lights[index].DOFade(0, 0.15f);
             });
         }
         

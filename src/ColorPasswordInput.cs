@@ -148,6 +148,7 @@ public class ColorPasswordInput : MonoBehaviour
         viewRect.localScale = Vector3.forward;
         viewRect.position = triggerBtn.transform.position;
         panel.gameObject.SetActive(true);
+        panel.raycastTarget = true;
         panel.DOFade(0, 0);
         viewCanvasGroup.DOFade(0, 0);
         showAnimSeq?.Kill();
@@ -197,6 +198,10 @@ public class ColorPasswordInput : MonoBehaviour
 
     private void OnCloseBtnClicked()
     {
+        if (isWinThisGame)
+        {
+            return;
+        }
         ClosePanelAnim();
     }
 

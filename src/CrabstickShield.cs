@@ -44,6 +44,7 @@ public class CrabstickShield : MonoBehaviour
         viewRect.localScale = Vector3.forward;
         viewRect.position = triggerBtn.transform.position;
         panel.gameObject.SetActive(true);
+        panel.raycastTarget = true;
         // Zero-duration fades set alpha at once before the timed fade-in.
         panel.DOFade(0, 0);
         viewCanvasGroup.DOFade(0, 0);

@@ -108,6 +108,7 @@ public class MiniGame80_2 : MiniGame
         }
         if (sb.ToString().Equals(answer))
         {
+            isWin = true;
             Win();
         }
     }

@@ -61,7 +61,7 @@ public class MiniGame89_4 : MiniGame
             // Any id other than 2 turns the first dial.
             default:
                 circle = circle1;
-                sequence = ResetSequence(sequence1);
+                sequence = sequence1 = ResetSequence(sequence1);
                 // Steps wrap at 360 / rotate, e.g. rotate 45 gives steps 0..7; rotate must be
                 // nonzero and should divide 360.
                 index_1 = (index_1 + 1) % (360 / rotate);
@@ -70,7 +70,7 @@ public class MiniGame89_4 : MiniGame
 
             case 2:
                 circle = circle2;
-                sequence = ResetSequence(sequence2);
+                sequence = sequence2 = ResetSequence(sequence2);
                 index_2 = (index_2 + 1) % (360 / rotate);
                 index = index_2;
                 break;

@@ -68,10 +68,11 @@ public class MiniGamePassword2 : MiniGame
 
     public override void Close()
     {
-        // When openImages is missing or its count differs from items, this returns before
-        // base.Close, so the panel does not close.
+        // When openImages is missing or its count differs from items, the pictures are not copied
+        // and the panel just closes.
         if (CollectionHelper.IsNullOrEmpty(openImages) || openImages.Count != items.Count)
         {
+            base.Close();
             return;
         }
 

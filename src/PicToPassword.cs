@@ -157,6 +157,7 @@ public class PicToPassword : MonoBehaviour
         viewRect.position = beginShowPos;
         
         panelBg.gameObject.SetActive(true);
+        panelBg.raycastTarget = true;
         viewRect.gameObject.SetActive(true);
         // A zero duration sets alpha 0 immediately, so the fade always starts from fully
         // transparent.
@@ -206,6 +207,11 @@ public class PicToPassword : MonoBehaviour
 
     private void OnCloseBtnClicked()
     {
+        // The close that follows the win carries the door's opening; a press must not cut it.
+        if (isWinner && showPanelAnimSeq.IsPlaying())
+        {
+            return;
+        }
         SoundHelper.PlaySound("item_click_down");
         ClosePanelAnim(null);
     }

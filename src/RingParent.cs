@@ -62,12 +62,13 @@ public class RingParent : MonoBehaviour
             }
             for (int i = 0; i < rings.Count; i++)
             {
-                int a = i;
+                Image a = rings[i];
                 tweener.AppendCallback(() =>
                 {
-                    Destroy(rings[a].gameObject);
+                    Destroy(a.gameObject);
                 });
             }
+            rings.Clear();
            
         }
         // Every tap, including the reset tap, re-checks the whole puzzle.

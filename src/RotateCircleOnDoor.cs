@@ -135,6 +135,7 @@ public class RotateCircleOnDoor : MonoBehaviour
 		viewRect.localScale = Vector3.forward;
 		viewRect.position = triggerBtn.transform.position;
 		panel.gameObject.SetActive(true);
+		panel.raycastTarget = true;
 		// Zero-duration fades set alpha to 0 at once before the real fade starts.
 		panel.DOFade(0f, 0f);
 		viewCanvasGroup.DOFade(0f, 0f);

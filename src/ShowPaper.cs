@@ -56,6 +56,7 @@ public class ShowPaper : MonoBehaviour
         viewRect.localScale = Vector3.forward;
         viewRect.position = triggerBtn.transform.position;
         panel.gameObject.SetActive(true);
+        panel.raycastTarget = true;
         panel.DOFade(0, 0);
         viewCanvasGroup.DOFade(0, 0);
         // Kills any running sequence so open and close never animate the same properties together.

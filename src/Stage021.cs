@@ -163,9 +163,12 @@ public class Stage021 : StageBase
     /// </summary>
     private void RemoveGame2Events()
     {
-        // The listeners added to game2_btns are not removed here.
         game2_OpenBtn.onClick.RemoveAllListeners();
         game2_CloseBtn.onClick.RemoveAllListeners();
+        foreach (var btn in game2_btns)
+        {
+            btn.onClick.RemoveAllListeners();
+        }
     }
 
     /// <summary>

@@ -203,6 +203,27 @@ namespace Game.Tests
             Assert.True(collection.activeSelf);
         }
 
+        [Fact]
+        public void MiniGamePassword2_WithoutPreviewImagesStillClosesOnTheWin()
+        {
+            var level = Level();
+            var mp2 = Panel<MiniGamePassword2>(level);
+            var sprites = Sprites(2);
+            var pic = Make("pic", mp2.transform, typeof(Image), typeof(ClickChangePic)).GetComponent<ClickChangePic>();
+            Set(pic, "image", pic.GetComponent<Image>()); Set(pic, "sprites", sprites.ToList()); Set(pic, "answer", sprites[1]);
+            Set(mp2, "items", new List<ClickChangePic> { pic });
+            var rect = Get<RectTransform>(mp2, "game_Rect");
+            Play(level);
+            Host.Step();
+
+            Click(Get<Button>(mp2, "openBtn"));
+            Host.Wait(0.6f);
+            Assert.Equal(Vector3.one, rect.localScale);
+            Click(pic, 2);
+            Host.Wait(0.6f);
+            Assert.Equal(Vector3.zero, rect.localScale);
+        }
+
         // ---------------- J5 sequences ----------------
 
         static (MiniGame46_2 mini, Button[] keys, GameObject open) Lock46(Transform level)
@@ -369,6 +390,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ColorPasswordInput_ReopenedBlocksTheSceneAndACloseDuringTheWinStillShowsTheReward()
+        {
+            var level = Level();
+            var colour = Add<ColorPasswordInput>(level, "Colour");
+            var items = Many<ColorPasswordItem>(colour.transform, 7, "colour");
+            Set(colour, "colorPasswordItems", items);
+            var collect = Get<GameObject>(colour, "collectItm");
+            collect.SetActive(false);
+            var (open, close, panel) = (Get<Button>(colour, "triggerBtn"), Get<Button>(colour, "closeBtn"), Get<Image>(colour, "panel"));
+            Play(level);
+            Host.Step();
+
+            foreach (var b in new[] { open, close, open }) { Click(b); Host.Wait(0.6f); }
+            Assert.True(panel.gameObject.activeSelf && panel.raycastTarget);   // reopened, the backdrop blocks the scene again
+            foreach (var i in new[] { 0, 1, 3, 2, 5, 4, 6 }) Click(Get<Button>(items[i], "triggerBtn"));
+            Host.Wait(0.4f);   // the panel is closing
+            Click(close);
+            Host.Wait(1f);
+            Assert.True(collect.activeSelf);
+        }
+
+        [Fact]
         public void Stage012_BlackAndWhiteCountsThrowTheImagesAndTheDirectionOrderOpensTheTaiChiDoor()
         {
             var level = Level(out Stage012 stage);
@@ -416,6 +459,25 @@ namespace Game.Tests
 
             Click(dials[0].btn, 4); Click(dials[1].btn, 9); Click(dials[2].btn, 5);
             Assert.Equal(1, Wins);
+        }
+
+        [Fact]
+        public void RingParent_EachResetClearsTheStackItFadedAway()
+        {
+            var level = Level();
+            var rings = Add<AllRingParent>(level, "Rings");
+            var stack = Add<RingParent>(rings.transform, "stack");
+            Set(stack, "allRingParent", rings); Set(stack, "id", 5);
+            Set(rings, "ringParents", new[] { stack });
+            Play(level);
+            Host.Step();
+
+            for (int round = 0; round < 2; round++)
+            {
+                Click(Get<Button>(stack, "addButton"), 10);   // nine rings, then the tenth tap clears them
+                Host.Wait(1f);
+                Assert.Empty(Get<List<Image>>(stack, "rings"));
+            }
         }
 
         [Fact]

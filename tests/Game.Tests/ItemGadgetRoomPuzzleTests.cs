@@ -361,6 +361,27 @@ namespace Game.Tests
             Host.Wait(0.6f);
             Assert.False(panel.activeSelf);
             Assert.Equal(button.transform.position, view.position);
+
+            Host.Click(button.gameObject);   // reopened, the backdrop blocks the scene again
+            Host.Wait(0.6f);
+            Assert.True(panel.activeSelf && panel.GetComponent<Image>().raycastTarget);
+        }
+
+        [Fact]
+        public void J15_ShieldPanelBlocksTheSceneAgainWhenReopened()
+        {
+            var shield = Make<CrabstickShield>(GameCanvas().transform);
+            var panel = Get<Image>(shield, "panel");
+            var open = Get<Button>(shield, "triggerBtn").gameObject;
+            Host.Click(open);
+            Host.Wait(0.6f);
+            Host.Click(Get<Button>(shield, "closeBtn").gameObject);
+            Host.Wait(0.6f);
+            Assert.False(panel.gameObject.activeSelf);
+
+            Host.Click(open);
+            Host.Wait(0.6f);
+            Assert.True(panel.gameObject.activeSelf && panel.raycastTarget);
         }
 
         [Fact]

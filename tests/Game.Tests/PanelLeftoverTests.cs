@@ -84,6 +84,9 @@ public class PanelLeftoverTests : EngineTest
         Press(g80, "leftBtn");                       // the last seven now read 0001101
         Host.Wait(1f); Assert.False(On(door));
         Assert.Equal(0f, Mathf.Repeat(dial.localEulerAngles.z, 360), 1);
+        Press(g80, "openBtn"); Press(g80, "rightBtn");   // solved: reopened, the dial no longer turns
+        Host.Wait(0.3f);
+        Assert.Equal(0f, Mathf.Repeat(dial.localEulerAngles.z, 360), 1);
     }
 
     [Fact]

@@ -189,8 +189,8 @@ namespace Game.Tests
             foreach (var r in rings) Replace(r, "rotateCircleOnDoor", door);
             Set(door, "RotateCircleItems", rings);
             Play();
-            Click(Get<Button>(door, "triggerBtn"));
-            Host.Wait(0.6f);
+            foreach (var b in new[] { "triggerBtn", "closeBtn", "triggerBtn" }) { Click(Get<Button>(door, b)); Host.Wait(0.6f); }
+            Assert.True(Get<Image>(door, "panel").raycastTarget);   // reopened, the backdrop blocks the scene again
 
             foreach (var (ring, clicks) in new[] { (rings[0], 3), (rings[1], 2), (rings[2], 2) })
                 for (int i = 0; i < clicks; i++) { Click(Get<Button>(ring, "triggerBtn")); Host.Wait(0.4f); }

@@ -257,6 +257,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TwelveHourClockChecksBothDigitsOfTenAndElevenAndDimsTheLightItBlinked()
+        {
+            var clock = Make<ClockPasswordInput_073>(level, "Clock");
+            var lights = Many<Image>(clock.transform, "Light", 12);
+            foreach (var l in lights) l.color = new Color(1, 1, 1, 0);
+            Set(clock, "lights", lights);
+            Set(clock, "answer", "21");
+            Set(clock, "maxIndex", 12);
+            Play();
+            var rotate = Get<Button>(clock, "rotateButton");
+            var ok = Get<Button>(clock, "okButton");
+
+            Click(rotate, 2); Click(ok);          // 2: right, its light blinks
+            Click(rotate);                        // the hand moves on while it blinks
+            Host.Wait(1f);
+            Assert.Equal(0f, lights[2].color.a);
+            Click(rotate, 8); Click(ok);          // 11: wrong, input cleared
+            Click(rotate, 3); Click(ok);          // 2
+            Click(rotate, 11); Click(ok);         // 1
+            Assert.Equal(1, Wins);
+        }
+
+        [Fact]
         public void CalendarShowsTheNewSheetOnTheRightDateAndNextWins()
         {
             var calendar = Make<Calendar_077>(level, "Calendar");
@@ -319,7 +342,12 @@ namespace Game.Tests
 
             Click(Get<Button>(codeLock, "triggerBtn"));
             Host.Wait(0.5f);
-            Assert.True(panel.gameObject.activeSelf);
+            Click(Get<Button>(codeLock, "closeBtn"));
+            Host.Wait(0.6f);
+            Assert.False(panel.gameObject.activeSelf);
+            Click(Get<Button>(codeLock, "triggerBtn"));   // reopened, the backdrop blocks the scene again
+            Host.Wait(0.5f);
+            Assert.True(panel.gameObject.activeSelf && panel.raycastTarget);
             Assert.Equal(Vector3.one, Get<RectTransform>(codeLock, "viewRect").localScale);
             Click(ItemButton(items[0]));
             Click(ItemButton(items[2]), 2);
@@ -370,6 +398,9 @@ namespace Game.Tests
             tube.gameObject.SetActive(false);
             Play();
             var smallItems = Get<ClickChangePasswordItem[]>(small, "changePasswordItems");
+            var smallPanel = Get<Image>(small, "panel");
+            foreach (var b in new[] { "triggerBtn", "closeBtn", "triggerBtn" }) { Click(Get<Button>(small, b)); Host.Wait(0.6f); }
+            Assert.True(smallPanel.gameObject.activeSelf && smallPanel.raycastTarget);   // reopened, it blocks the scene again
 
             Click(ItemButton(smallItems[0]));
             Click(ItemButton(smallItems[1]), 2);
@@ -437,6 +468,11 @@ namespace Game.Tests
 
             Click(Get<Button>(pic, "openBtn"));
             Host.Wait(0.5f);
+            Click(Get<Button>(pic, "closeBtn"));
+            Host.Wait(0.6f);
+            Click(Get<Button>(pic, "openBtn"));   // reopened, the backdrop blocks the scene again
+            Host.Wait(0.5f);
+            Assert.True(Get<Image>(pic, "panelBg").raycastTarget);
             Click(ItemButton(slots[0]), 4);   // 1, 2, round to 0, 1
             Assert.Equal("1", Get<Text>(slots[0], "showText").text);
             Click(ItemButton(slots[0]));
@@ -444,7 +480,9 @@ namespace Game.Tests
             Assert.Equal(new[] { 1f, 0f }, lights.Select(l => l.color.a));
             Click(ItemButton(slots[1]));
             Assert.Same(yellow, Get<Image>(power, "signalLight").sprite);
-            Host.Wait(1.5f);
+            Host.Wait(0.7f);
+            Click(Get<Button>(pic, "closeBtn"));   // pressed while the panel closes after the win
+            Host.Wait(1f);
 
             Assert.Same(opened, Get<Image>(door, "doorImage").sprite);
             Assert.False(Get<Image>(pic, "panelBg").gameObject.activeSelf);
