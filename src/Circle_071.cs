@@ -57,7 +57,7 @@ public class Circle_071 : MonoBehaviour,
             // swapped with itself.
             if (Vector3.Distance(parent.transform.position,transform.position) < 1.5f && parent != transform.parent)
             {
-                if (null != parent.GetChild(0))
+                if (parent.childCount > 0)
                 {
                     Transform target = parent.GetChild(0);
                     

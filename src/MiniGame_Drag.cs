@@ -67,8 +67,10 @@ public class MiniGame_Drag : MiniGame
         else if(enterArea != null && enterArea.target == null)
         {
             enterArea.target = chooseItem.target;
+            enterArea.RotateIndex = chooseItem.RotateIndex;
             chooseItem.target = null;
-            chooseItem.transform.SetParent(enterArea.transform);
+            chooseItem.RotateIndex = 0;
+            chooseItem = enterArea;
         }
         else
         {

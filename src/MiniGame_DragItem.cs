@@ -23,8 +23,8 @@ public class MiniGame_DragItem : MonoBehaviour, IPointerDownHandler, IPointerUpH
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        // Only one tile can be picked up at a time.
-        if (MiniGame_Drag.Instance.chooseItem != null)
+        // Only one tile can be picked up at a time, and an empty slot has none to pick up.
+        if (MiniGame_Drag.Instance.chooseItem != null || target == null)
         {
             return;
         }
@@ -62,8 +62,9 @@ public class MiniGame_DragItem : MonoBehaviour, IPointerDownHandler, IPointerUpH
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        // A rotate of 0 makes the tile non-rotatable. It also avoids dividing by zero below.
-        if (rotate == 0)
+        // A rotate of 0 makes the tile non-rotatable. It also avoids dividing by zero below. An
+        // empty slot has no image to turn.
+        if (rotate == 0 || target == null)
         {
             return;
         }
@@ -77,6 +78,6 @@ public class MiniGame_DragItem : MonoBehaviour, IPointerDownHandler, IPointerUpH
 
     public void  ResetPos()
     {
-        target.transform.localPosition = Vector3.zero;
+        if (target != null) target.transform.localPosition = Vector3.zero;
     }
 }

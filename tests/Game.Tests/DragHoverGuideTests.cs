@@ -117,6 +117,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DragBoardMovesAPictureAndItsTurnIntoAnEmptySlotWhichThenHasNothingToPickUpOrTurn()
+        {
+            var board = Make<MiniGame_Drag>(level, "DragBoard");
+            var tiles = Slots<MiniGame_DragItem>(Get<RectTransform>(board, "game_Rect"), 2);
+            var pic = tiles[0].target; pic.raycastTarget = false;
+            Replace(tiles[1], "target", null); // the empty slot
+            foreach (var t in tiles) { Set(t, "rotate", 90f); Replace(t, "answer", null); }
+            Replace(tiles[1], "answer", pic);
+            Set(tiles[0], "rotateIndex", 1); // the picture turned a quarter travels with it
+            Replace(board, "call", null); Replace(board, "chooseItem", null); Replace(board, "enterArea", null);
+            Set(board, "items", tiles.ToList());
+            Stage(board);
+            Play();
+
+            Host.Drag(tiles[0].gameObject, At(tiles[1]));
+            Host.Wait(0.7f);
+            Assert.Same(pic, tiles[1].target); Assert.Null(tiles[0].target);
+            Assert.Same(tiles[1].transform, pic.transform.parent); Assert.Equal(At(tiles[1]), At(pic));
+            Assert.Same(Get<RectTransform>(board, "game_Rect"), tiles[0].transform.parent);
+            Host.Drag(tiles[0].gameObject, At(tiles[1])); // the empty slot
+            Host.Click(tiles[0].gameObject);
+            Host.Click(Get<Button>(board, "openBtn").gameObject);
+            Assert.Null(board.chooseItem);
+            Assert.Equal(0, Wins);
+            for (int i = 0; i < 3; i++) { Host.Click(tiles[1].gameObject); Host.Wait(0.4f); }
+            Assert.Equal(1, Wins);
+        }
+
+        [Fact]
         public void PictureSwapsTheSlotsADragJoinsAndGivesTheKey()
         {
             var game = Make<MiniGame46_3>(level, "Picture");

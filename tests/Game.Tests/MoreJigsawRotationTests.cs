@@ -266,6 +266,22 @@ public class MoreJigsawRotationTests : EngineTest
     }
 
     [Fact]
+    public void ACircleDroppedOnAnEmptySlotTakesIt()
+    {
+        Stage<StageBase>();
+        var ring = Make("Ring", level); var tray = Rect(ring.transform, "Tray", 0, 0);
+        var homes = new[] { -200, 200 }.Select(x => Rect(ring.transform, "Home" + x, x, -400)).ToArray();
+        var circles = new[] { tray, homes[1] }.Select((p, i) => Piece<Circle_071>(p, "Circle" + i, 0, 0)).ToArray();
+        foreach (var c in circles)
+        {
+            R(c, "rectTransform", c.transform, "canvas", null); Set(c, "parents", homes);
+            Set(c, "circles", circles.Select(x => (RectTransform)x.transform).ToArray());
+        }
+        Play(); DragOnto(circles[0], homes[0]); Host.Wait(0.3f);
+        Assert.Same(homes[0].transform, circles[0].transform.parent); Assert.Equal(1, Wins);
+    }
+
+    [Fact]
     public void RadioWrapsTunesAndShowsTheCodeWithMusicOff()
     {
         var radio = Make<Radio>(level, "Radio"); Set(radio, "answer", 99.9f); Set(radio, "showAnswer", "12");
