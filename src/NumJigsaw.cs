@@ -64,9 +64,9 @@ public class NumJigsaw : MonoBehaviour
         {
             for (int x = 0; x < currentPuzzleBlocks.GetLength(1); x++)
             {
-                // Index compares against layoutCount.x as row width; it covers every cell only
-                // when the grid is square.
-                if (y * (int)layoutCount.x + x <= length)
+                // Row-major index with layoutCount.y, the column count, as row width; it covers
+                // every cell.
+                if (y * (int)layoutCount.y + x <= length)
                 {
                     var block = Instantiate(puzzleBlockPrefab, transform);
                     block.myTransform.sizeDelta = itemSize;
@@ -179,7 +179,7 @@ public class NumJigsaw : MonoBehaviour
         {
             for (int x = 0; x < currentPuzzleBlocks.GetLength(1); x++)
             {
-                if (y * (int)layoutCount.x + x <= length)
+                if (y * (int)layoutCount.y + x <= length)
                 {
                     currentPuzzleBlocks[y, x].SetId(layout.jigsawPlace[y, x]);
                     currentPuzzleBlocks[y, x].Init(layout.jigsawPlace[y, x] == 1 ? 0 : layout.jigsawPlace[y, x], this);

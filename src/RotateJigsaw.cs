@@ -42,10 +42,9 @@ public class RotateJigsaw : MonoBehaviour
         // Centre of the top-left cell relative to the panel centre; e.g. 300 wide over 3 columns
         // gives x = -100.
         Vector2 defaultInitPos = new Vector2(-(mySzie.x / 2 - itemSizeX / 2), (mySzie.y / 2) - (itemSizeY / 2));
-        // Arrays are sized [x, y] but indexed [y, x] below, so this only lines up when
-        // layoutCount.x equals layoutCount.y.
-        currentPuzzleBlocks = new RotatePuzzleBlock[(int)layoutCount.x, (int)layoutCount.y];
-        puzzleBlocksPos = new Vector3[(int)layoutCount.x, (int)layoutCount.y];
+        // Arrays are sized [rows, columns], as they are indexed [y, x] below.
+        currentPuzzleBlocks = new RotatePuzzleBlock[(int)layoutCount.y, (int)layoutCount.x];
+        puzzleBlocksPos = new Vector3[(int)layoutCount.y, (int)layoutCount.x];
         for (int y = 0; y < currentPuzzleBlocks.GetLength(0); y++)
         {
             for (int x = 0; x < currentPuzzleBlocks.GetLength(1); x++)

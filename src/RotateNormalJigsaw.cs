@@ -49,16 +49,15 @@ public class RotateNormalJigsaw : MonoBehaviour {
         itemSize = new Vector2(x, y);
         Vector2 firstPos = new Vector2(-(mySzie.x / 2 - x / 2), mySzie.y / 2 - y / 2);
 
-        currentPuzzleBlocks = new RotatePuzzleBlock[(int)layoutCount.x, (int)layoutCount.y];
-        puzzleBlocksPos = new Vector3[(int)layoutCount.x, (int)layoutCount.y];
+        currentPuzzleBlocks = new RotatePuzzleBlock[(int)layoutCount.y, (int)layoutCount.x];
+        puzzleBlocksPos = new Vector3[(int)layoutCount.y, (int)layoutCount.x];
 
         for (int i = 0; i < currentPuzzleBlocks.GetLength(0); i++) {
             for (int j = 0; j < currentPuzzleBlocks.GetLength(1); j++) {
                 if ((i * (int)layoutCount.x) + j <= length)
                 {
-                    // Row-major index, with the row times the column count plus the column. The
-                    // array's first dimension is sized by layoutCount.x but walked as rows, so
-                    // this only lines up for grids that fit both ways.
+                    // Row-major index, with the row times the column count plus the column; the
+                    // array's first dimension is the rows (layoutCount.y).
                     int k = i * (int)layoutCount.x + j; //i為第幾行，需乘以橫著有幾個，在加上第幾個由列
                     RotatePuzzleBlock tempBase = Instantiate(puzzleBlockPrefab, transform);
                     tempBase.myTransform.rotation = Quaternion.Euler(new Vector3(0, 0, UnityEngine.Random.Range(0, 4) * 90));

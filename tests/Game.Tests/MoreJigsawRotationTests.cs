@@ -91,6 +91,28 @@ public class MoreJigsawRotationTests : EngineTest
     }
 
     [Fact]
+    public void LightJigsawOfFourColumnsAndTwoRowsHasEveryTileAndIsSolved()
+    {
+        var tile = Make<RotatePuzzleBlock>(prefabs, "Tile");
+        R(tile, "myTransform", tile.transform, "jiasaw", null, "normalJigsaw", null);
+        var grid = Make<RotateNormalJigsaw>(level, "Grid");
+        ((RectTransform)grid.transform).sizeDelta = new Vector2(400, 200);
+        R(grid, "myTransform", grid.transform, "puzzleBlockPrefab", tile);
+        Set(grid, "layoutCount", new Vector2(4, 2)); var success = Get<Image>(grid, "successImage");
+        success.gameObject.SetActive(false);
+        Play(); Assert.Equal(8, grid.GetComponentsInChildren<RotatePuzzleBlock>().Length);
+        var blocks = Get<RotatePuzzleBlock[,]>(grid, "currentPuzzleBlocks");
+        Assert.Equal(new Vector2(150, -50), ((RectTransform)blocks[1, 3].transform).anchoredPosition);
+        var taps = new[] { (0, 0), (0, 1), (0, 2), (1, 2), (1, 3) }.Select(c => blocks[c.Item1, c.Item2]).SelectMany(b =>
+        {
+            int q = Mathf.RoundToInt(b.transform.eulerAngles.z / 90f) % 4;
+            return Enumerable.Repeat(b, b.isFree ? q % 2 : (4 - q) % 4);
+        }).Prepend(blocks[1, 0]);
+        foreach (var t in taps) { Click(t); Host.Wait(0.55f); }
+        Assert.True(success.Shown());
+    }
+
+    [Fact]
     public void DraggedPiecesSnapToQuartersAndWinOnTheirIds()
     {
         var game = Make<MiniGame>(level, "Panel74"); Stage<StageBase>(game);

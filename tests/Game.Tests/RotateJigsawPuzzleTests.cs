@@ -308,7 +308,33 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RotateJigsawWinsOnceEveryTileIsTurnedUpright()
+        public void NumJigsawOfMoreRowsThanColumnsFillsEveryCellWinsAndIsDestroyed()
+        {
+            Stage<StageBase>();
+            var cell = Make<NumPuzzleBlock>(prefabs, "Cell");
+            Replace(cell, "myTransform", cell.transform);
+            var grid = Make<NumJigsaw>(level, "NumJigsaw");
+            Replace(grid, "myTransform", grid.transform);
+            Replace(grid, "puzzleBlockPrefab", cell);
+            var layout = grid.gameObject.AddComponent<NumJigsawLayout>();
+            layout.jigsawPlace = new int[,] { { 1, 0 }, { 0, 1 }, { 1, 1 } }; // three rows of two
+            Replace(grid, "layout", layout);
+            Play();
+            var cells = grid.GetComponentsInChildren<NumPuzzleBlock>();
+            Assert.Equal(6, cells.Length);
+            Click(Get<Button>(cells[5], "myButton")); Click(Get<Button>(grid, "resetButton")); // the last row is reset too
+            Assert.Equal("", Get<Text>(cells[5], "myText").text);
+            foreach (var b in cells.Where(b => Get<int>(b, "id") == 1)) Click(Get<Button>(b, "myButton"));
+            Host.Wait(1.5f);
+            Assert.Equal(1, Wins);
+            Object.Destroy(grid.gameObject);
+            Host.Step();
+        }
+
+        [Theory]
+        [InlineData(2, 2)]
+        [InlineData(3, 2)] // three columns, two rows
+        public void RotateJigsawWinsOnceEveryTileIsTurnedUpright(int columns, int rows)
         {
             Stage<StageBase>();
             var tile = Make<RotatePuzzleBlock>(prefabs, "Tile");
@@ -320,10 +346,11 @@ namespace Game.Tests
             Replace(jigsaw, "puzzleBlockPrefab", tile);
             Replace(jigsaw, "door", null);
             Replace(jigsaw, "gameHud", null);
-            Set(jigsaw, "layoutCount", new Vector2(2, 2));
+            Set(jigsaw, "layoutCount", new Vector2(columns, rows));
             Play();
             Click(Get<Button>(jigsaw, "showButton"));
             var tiles = jigsaw.GetComponentsInChildren<RotatePuzzleBlock>();
+            Assert.Equal(columns * rows, tiles.Length);
 
             var taps = tiles.SelectMany(t => Enumerable.Repeat(t, (4 - Mathf.RoundToInt(t.transform.eulerAngles.z / 90f)) % 4)).ToList();
             if (taps.Count == 0) taps.AddRange(Enumerable.Repeat(tiles[0], 4));
