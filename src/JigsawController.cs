@@ -42,11 +42,13 @@ public class JigsawController : MonoBehaviour
     private void Start()
     {
         // Start and OpenJigsawPanel can both come first, so the initialized flag keeps the tiles
-        // from being created twice.
-        InitJigsaw();
+        // from being created twice, and an already opened panel keeps its pose and background.
+        bool opened = initialized;
+        if (!opened) InitJigsaw();
         initialized = true;
 
         AddButtonEvt();
+        if (opened) return;
         // The resting position and scale are captured from the scene layout so open and close can
         // tween between them and the tap origin.
         origViewPos = viewRect.position;
@@ -61,6 +63,8 @@ public class JigsawController : MonoBehaviour
         {
             InitJigsaw();
             initialized = true;
+            origViewPos = viewRect.position;
+            origViewScale = viewRect.localScale;
         }
 
         isJigsawReverseOpen = false;
@@ -89,6 +93,7 @@ public class JigsawController : MonoBehaviour
         viewRect.localScale = Vector3.forward;
         viewRect.position = beginShowPos;
         jigsawPanelBg.gameObject.SetActive(true);
+        jigsawPanelBg.raycastTarget = true;
         
         jigsawPanelBg.DOFade(0, 0);
         viewCanvasGroup.DOFade(0, 0);
@@ -117,7 +122,7 @@ public class JigsawController : MonoBehaviour
         showAnimSeq.Join(viewRect.DOScale(Vector3.forward, 0.5f).SetEase(Ease.InQuad));
         showAnimSeq.OnComplete(()=>
         {
-            // raycastTarget is set false here and never set back to true in the shown code.
+            // raycastTarget is set false here and back to true when the panel opens again.
             jigsawPanelBg.raycastTarget = false;
             jigsawPanelBg.gameObject.SetActive(false);
         });

@@ -75,7 +75,7 @@ public class JigsawReverse : MonoBehaviour
         for (int i = 0; i < id.Count; i++)
         {
             // Converts (row, column) to a row-major index, then flips the column as in InitItems.
-            var temp = (int)(id[i].x * arrange.y + id[i].y);
+            var temp = (int)(id[i].x * arrange.x + id[i].y);
             temp = (temp / count) * count + count - 1 - temp % count;
             myId.Add(temp);
         }

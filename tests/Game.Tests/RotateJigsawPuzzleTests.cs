@@ -404,6 +404,54 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void JigsawPanelOpenedBeforeItStartsIsBuiltOnceGrowsToItsPoseAndBlocksTapsEachTimeItOpens()
+        {
+            var jigsaw = SlidingJigsaw(out var controller, out _);
+            var bg = Get<Image>(controller, "jigsawPanelBg");
+            ((RectTransform)bg.transform).sizeDelta = new Vector2(720, 1280);
+            var view = Get<RectTransform>(controller, "viewRect");
+            var pose = view.position;
+            controller.OpenJigsawPanel(new Vector3(100, 100));
+            Play();
+            Host.Wait(0.7f);
+            Assert.Equal(16, jigsaw.GetComponentsInChildren<PuzzleBlock>().Length);
+            Assert.Equal(pose, view.position);
+            Assert.Equal(Vector3.one, view.localScale);
+            Assert.Same(bg.gameObject, Host.HitAt(new Vector2(10, 10)));
+
+            Click(Get<Button>(controller, "closeBtn"));
+            Host.Wait(0.6f);
+            controller.OpenJigsawPanel(new Vector3(100, 100));
+            Host.Wait(0.7f);
+            Assert.Same(bg.gameObject, Host.HitAt(new Vector2(10, 10))); // taps stop at the reopened panel
+        }
+
+        [Fact]
+        public void MirrorOfFourColumnsAndThreeRowsShowsEachRowReversed()
+        {
+            var reverseItem = Make<JigsawReverseItem>(prefabs, "ReverseItem");
+            Replace(reverseItem, "selfRect", reverseItem.transform);
+            var reverse = Make<JigsawReverse>(level, "Mirror");
+            Replace(reverse, "reverseItem", reverseItem);
+            var sprites = Enumerable.Range(0, 12).Select(i => new Sprite { name = "m" + i }).ToArray();
+            Set(reverse, "reverseItemSprites", sprites);
+            Play();
+            var slots = Enumerable.Range(0, 12).Select(i => new Vector3(100 * (i % 4), -100 * (i / 4))).ToList();
+            reverse.InitReverse(new Vector2(4, 3), new Vector2(100, 100), slots);
+            var board = Enumerable.Range(0, 12).Select(i => new Vector2(i / 4, i % 4)).ToList();
+            (board[0], board[11]) = (board[11], board[0]); // two tiles swapped
+
+            reverse.ChangeReverseShow(board);
+
+            var cells = reverse.GetComponentsInChildren<JigsawReverseItem>();
+            for (int i = 0; i < 12; i++)
+            {
+                var id = board[i / 4 * 4 + 3 - i % 4];
+                Assert.Same(sprites[(int)id.x * 4 + (int)id.y], Get<Image>(cells.Single(c => c.transform.position == slots[i]), "showImage").sprite);
+            }
+        }
+
+        [Fact]
         public void JigsawLeavesATileAwayFromTheGapWhereItIs()
         {
             var jigsaw = SlidingJigsaw(out _, out _);
