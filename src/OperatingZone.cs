@@ -41,8 +41,9 @@ public class OperatingZone : MonoBehaviour
         letterBoxes.ForEach(x =>
         {
             x.Dispose();
-            Destroy(x);
+            Destroy(x.gameObject);
         });
+        letterBoxes.Clear();
     }
 
     public void SetInfo()
@@ -65,10 +66,9 @@ public class OperatingZone : MonoBehaviour
         #region Letter Positions
         rowCount = 4;
 
-        // Both counts are the same ceiling: with 9 letters plus clear and 4 rows, each is 3, so
-        // rows hold 3, 3, 3, 1.
+        // With 9 letters plus clear and 4 rows, rows hold 3, 3, 3 and the last row the 1 left.
         int letterCountPerRow = Mathf.CeilToInt(numLetters / (rowCount * 1.0f));
-        int letterCountInLastRow = Mathf.CeilToInt(numLetters / (rowCount * 1.0f));
+        int letterCountInLastRow = numLetters - (rowCount - 1) * letterCountPerRow;
         float nextX = CalcStartX(letterCountPerRow);
         float nextY = CalcStartY(rowCount);
         Vector3 firstLetterPosition = new Vector3(nextX, nextY);

@@ -423,6 +423,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NineKeysAndTheClearKeyLeaveTheClearKeyCentredInTheLastRow()
+        {
+            var s = Stage<PassWordStageBase>();
+            Set(s, "answer", "CAB");
+            var room = Make("Room", level).transform;
+            var input = PasswordInput<PassWordInput>(s, room, "Input", prefabs, "ABCDEFGHI");
+            Play();
+            Click(Get<Button>(input, "inputButton"));
+            Host.Wait(0.7f);
+            var boxes = room.Find("Lock(Clone)/Keys").GetComponent<OperatingZone>().letterBoxes;
+            Assert.Equal("C", boxes[9].GetLetter());
+            Assert.Equal(boxes[1].myRectTransform.anchoredPosition.x, boxes[9].myRectTransform.anchoredPosition.x, 2); // under the middle key
+        }
+
+        [Fact]
         public void AWrongWordIsWipedAfterAPauseAndDoesNotWin()
         {
             var (_, room) = PasswordLevel("CAB");
