@@ -17,9 +17,12 @@ public class Ring_039 : MonoBehaviour
     [SerializeField] private Button myButton;
     [SerializeField] private RingParent_039 ringParent;
     private bool isClick;
+    private Sequence sequence;
 
     public void Init()
     {
+        // A fade still running from a correct tap is stopped, or it would hide the ring again.
+        sequence?.Kill();
         ring.gameObject.SetActive(true);
         ring.rectTransform.DOAnchorPos(Vector2.zero, 0.2f);
         ring.DOFade(1, 0.2f);
@@ -52,7 +55,7 @@ public class Ring_039 : MonoBehaviour
         {
             isClick = false;
             ringParent.NextRing(true);
-            Sequence sequence = DOTween.Sequence();
+            sequence = DOTween.Sequence();
             sequence.Append(ring.rectTransform.DOShakePosition(1,10));
             sequence.Join(ring.DOFade(0,1));
             sequence.OnComplete(delegate { ring.gameObject.SetActive(false); });

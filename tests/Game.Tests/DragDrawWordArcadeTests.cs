@@ -629,6 +629,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWrongTapWhileARingFadesBringsItBackToStay()
+        {
+            Stage<StageBase>();
+            var parent = Make<RingParent_039>(level, "Rings");
+            var rings = Enumerable.Range(0, 3).Select(i => At(Make<Ring_039>(parent.transform, "Ring" + i), -200 + 200 * i, 0)).ToArray();
+            foreach (var r in rings) { Replace(r, "myRectTransform", r.transform); Replace(r, "ringParent", parent); }
+            Set(parent, "rings", rings);
+            Play();
+            Ring_039 Target() => Get<List<Ring_039>>(parent, "ringList")[Get<int>(parent, "index")];
+            var faded = Target();
+            Click(Get<Button>(faded, "myButton"));
+            Host.Wait(0.3f);
+            Click(Get<Button>(rings.First(r => r != faded && r != Target()), "myButton")); // a wrong tap restarts
+            Host.Wait(1.1f);
+            Assert.All(rings, r => Assert.True(Get<Image>(r, "ring").gameObject.activeSelf && Get<Image>(r, "ring").color.a == 1));
+        }
+
+        [Fact]
         public void ArrowsTappedInTheirOrderOpenTheDoorAndAStrayTapStartsOver()
         {
             var parent = Make<ArrowParent>(level, "Arrows");
