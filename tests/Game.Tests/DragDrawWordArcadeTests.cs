@@ -423,6 +423,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NineKeysAndTheClearKeyLeaveTheClearKeyCentredInTheLastRow()
+        {
+            var s = Stage<PassWordStageBase>();
+            Set(s, "answer", "CAB");
+            var room = Make("Room", level).transform;
+            var input = PasswordInput<PassWordInput>(s, room, "Input", prefabs, "ABCDEFGHI");
+            Play();
+            Click(Get<Button>(input, "inputButton"));
+            Host.Wait(0.7f);
+            var boxes = room.Find("Lock(Clone)/Keys").GetComponent<OperatingZone>().letterBoxes;
+            Assert.Equal("C", boxes[9].GetLetter());
+            Assert.Equal(boxes[1].myRectTransform.anchoredPosition.x, boxes[9].myRectTransform.anchoredPosition.x, 2); // under the middle key
+        }
+
+        [Fact]
         public void AWrongWordIsWipedAfterAPauseAndDoesNotWin()
         {
             var (_, room) = PasswordLevel("CAB");
@@ -611,6 +626,24 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++) Tap(Target());
 
             Assert.Equal(1, Wins);
+        }
+
+        [Fact]
+        public void AWrongTapWhileARingFadesBringsItBackToStay()
+        {
+            Stage<StageBase>();
+            var parent = Make<RingParent_039>(level, "Rings");
+            var rings = Enumerable.Range(0, 3).Select(i => At(Make<Ring_039>(parent.transform, "Ring" + i), -200 + 200 * i, 0)).ToArray();
+            foreach (var r in rings) { Replace(r, "myRectTransform", r.transform); Replace(r, "ringParent", parent); }
+            Set(parent, "rings", rings);
+            Play();
+            Ring_039 Target() => Get<List<Ring_039>>(parent, "ringList")[Get<int>(parent, "index")];
+            var faded = Target();
+            Click(Get<Button>(faded, "myButton"));
+            Host.Wait(0.3f);
+            Click(Get<Button>(rings.First(r => r != faded && r != Target()), "myButton")); // a wrong tap restarts
+            Host.Wait(1.1f);
+            Assert.All(rings, r => Assert.True(Get<Image>(r, "ring").gameObject.activeSelf && Get<Image>(r, "ring").color.a == 1));
         }
 
         [Fact]

@@ -91,6 +91,28 @@ public class MoreJigsawRotationTests : EngineTest
     }
 
     [Fact]
+    public void LightJigsawOfFourColumnsAndTwoRowsHasEveryTileAndIsSolved()
+    {
+        var tile = Make<RotatePuzzleBlock>(prefabs, "Tile");
+        R(tile, "myTransform", tile.transform, "jiasaw", null, "normalJigsaw", null);
+        var grid = Make<RotateNormalJigsaw>(level, "Grid");
+        ((RectTransform)grid.transform).sizeDelta = new Vector2(400, 200);
+        R(grid, "myTransform", grid.transform, "puzzleBlockPrefab", tile);
+        Set(grid, "layoutCount", new Vector2(4, 2)); var success = Get<Image>(grid, "successImage");
+        success.gameObject.SetActive(false);
+        Play(); Assert.Equal(8, grid.GetComponentsInChildren<RotatePuzzleBlock>().Length);
+        var blocks = Get<RotatePuzzleBlock[,]>(grid, "currentPuzzleBlocks");
+        Assert.Equal(new Vector2(150, -50), ((RectTransform)blocks[1, 3].transform).anchoredPosition);
+        var taps = new[] { (0, 0), (0, 1), (0, 2), (1, 2), (1, 3) }.Select(c => blocks[c.Item1, c.Item2]).SelectMany(b =>
+        {
+            int q = Mathf.RoundToInt(b.transform.eulerAngles.z / 90f) % 4;
+            return Enumerable.Repeat(b, b.isFree ? q % 2 : (4 - q) % 4);
+        }).Prepend(blocks[1, 0]);
+        foreach (var t in taps) { Click(t); Host.Wait(0.55f); }
+        Assert.True(success.Shown());
+    }
+
+    [Fact]
     public void DraggedPiecesSnapToQuartersAndWinOnTheirIds()
     {
         var game = Make<MiniGame>(level, "Panel74"); Stage<StageBase>(game);
@@ -263,6 +285,22 @@ public class MoreJigsawRotationTests : EngineTest
         Host.Wait(0.3f); Assert.Equal(homes[1].position, circles[0].Pos()); Assert.Equal(0, Wins);
         DragOnto(circles[0], homes[0]); Host.Wait(0.3f);
         Assert.Equal(homes[1].position, circles[1].Pos()); Assert.Equal(1, Wins);
+    }
+
+    [Fact]
+    public void ACircleDroppedOnAnEmptySlotTakesIt()
+    {
+        Stage<StageBase>();
+        var ring = Make("Ring", level); var tray = Rect(ring.transform, "Tray", 0, 0);
+        var homes = new[] { -200, 200 }.Select(x => Rect(ring.transform, "Home" + x, x, -400)).ToArray();
+        var circles = new[] { tray, homes[1] }.Select((p, i) => Piece<Circle_071>(p, "Circle" + i, 0, 0)).ToArray();
+        foreach (var c in circles)
+        {
+            R(c, "rectTransform", c.transform, "canvas", null); Set(c, "parents", homes);
+            Set(c, "circles", circles.Select(x => (RectTransform)x.transform).ToArray());
+        }
+        Play(); DragOnto(circles[0], homes[0]); Host.Wait(0.3f);
+        Assert.Same(homes[0].transform, circles[0].transform.parent); Assert.Equal(1, Wins);
     }
 
     [Fact]

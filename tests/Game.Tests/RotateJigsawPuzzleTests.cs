@@ -308,7 +308,33 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RotateJigsawWinsOnceEveryTileIsTurnedUpright()
+        public void NumJigsawOfMoreRowsThanColumnsFillsEveryCellWinsAndIsDestroyed()
+        {
+            Stage<StageBase>();
+            var cell = Make<NumPuzzleBlock>(prefabs, "Cell");
+            Replace(cell, "myTransform", cell.transform);
+            var grid = Make<NumJigsaw>(level, "NumJigsaw");
+            Replace(grid, "myTransform", grid.transform);
+            Replace(grid, "puzzleBlockPrefab", cell);
+            var layout = grid.gameObject.AddComponent<NumJigsawLayout>();
+            layout.jigsawPlace = new int[,] { { 1, 0 }, { 0, 1 }, { 1, 1 } }; // three rows of two
+            Replace(grid, "layout", layout);
+            Play();
+            var cells = grid.GetComponentsInChildren<NumPuzzleBlock>();
+            Assert.Equal(6, cells.Length);
+            Click(Get<Button>(cells[5], "myButton")); Click(Get<Button>(grid, "resetButton")); // the last row is reset too
+            Assert.Equal("", Get<Text>(cells[5], "myText").text);
+            foreach (var b in cells.Where(b => Get<int>(b, "id") == 1)) Click(Get<Button>(b, "myButton"));
+            Host.Wait(1.5f);
+            Assert.Equal(1, Wins);
+            Object.Destroy(grid.gameObject);
+            Host.Step();
+        }
+
+        [Theory]
+        [InlineData(2, 2)]
+        [InlineData(3, 2)] // three columns, two rows
+        public void RotateJigsawWinsOnceEveryTileIsTurnedUpright(int columns, int rows)
         {
             Stage<StageBase>();
             var tile = Make<RotatePuzzleBlock>(prefabs, "Tile");
@@ -320,10 +346,11 @@ namespace Game.Tests
             Replace(jigsaw, "puzzleBlockPrefab", tile);
             Replace(jigsaw, "door", null);
             Replace(jigsaw, "gameHud", null);
-            Set(jigsaw, "layoutCount", new Vector2(2, 2));
+            Set(jigsaw, "layoutCount", new Vector2(columns, rows));
             Play();
             Click(Get<Button>(jigsaw, "showButton"));
             var tiles = jigsaw.GetComponentsInChildren<RotatePuzzleBlock>();
+            Assert.Equal(columns * rows, tiles.Length);
 
             var taps = tiles.SelectMany(t => Enumerable.Repeat(t, (4 - Mathf.RoundToInt(t.transform.eulerAngles.z / 90f)) % 4)).ToList();
             if (taps.Count == 0) taps.AddRange(Enumerable.Repeat(tiles[0], 4));
@@ -374,6 +401,54 @@ namespace Game.Tests
             AssertMirrored();
             Host.Wait(1.1f);
             Assert.Equal(1f, finalResult.color.a, 2);
+        }
+
+        [Fact]
+        public void JigsawPanelOpenedBeforeItStartsIsBuiltOnceGrowsToItsPoseAndBlocksTapsEachTimeItOpens()
+        {
+            var jigsaw = SlidingJigsaw(out var controller, out _);
+            var bg = Get<Image>(controller, "jigsawPanelBg");
+            ((RectTransform)bg.transform).sizeDelta = new Vector2(720, 1280);
+            var view = Get<RectTransform>(controller, "viewRect");
+            var pose = view.position;
+            controller.OpenJigsawPanel(new Vector3(100, 100));
+            Play();
+            Host.Wait(0.7f);
+            Assert.Equal(16, jigsaw.GetComponentsInChildren<PuzzleBlock>().Length);
+            Assert.Equal(pose, view.position);
+            Assert.Equal(Vector3.one, view.localScale);
+            Assert.Same(bg.gameObject, Host.HitAt(new Vector2(10, 10)));
+
+            Click(Get<Button>(controller, "closeBtn"));
+            Host.Wait(0.6f);
+            controller.OpenJigsawPanel(new Vector3(100, 100));
+            Host.Wait(0.7f);
+            Assert.Same(bg.gameObject, Host.HitAt(new Vector2(10, 10))); // taps stop at the reopened panel
+        }
+
+        [Fact]
+        public void MirrorOfFourColumnsAndThreeRowsShowsEachRowReversed()
+        {
+            var reverseItem = Make<JigsawReverseItem>(prefabs, "ReverseItem");
+            Replace(reverseItem, "selfRect", reverseItem.transform);
+            var reverse = Make<JigsawReverse>(level, "Mirror");
+            Replace(reverse, "reverseItem", reverseItem);
+            var sprites = Enumerable.Range(0, 12).Select(i => new Sprite { name = "m" + i }).ToArray();
+            Set(reverse, "reverseItemSprites", sprites);
+            Play();
+            var slots = Enumerable.Range(0, 12).Select(i => new Vector3(100 * (i % 4), -100 * (i / 4))).ToList();
+            reverse.InitReverse(new Vector2(4, 3), new Vector2(100, 100), slots);
+            var board = Enumerable.Range(0, 12).Select(i => new Vector2(i / 4, i % 4)).ToList();
+            (board[0], board[11]) = (board[11], board[0]); // two tiles swapped
+
+            reverse.ChangeReverseShow(board);
+
+            var cells = reverse.GetComponentsInChildren<JigsawReverseItem>();
+            for (int i = 0; i < 12; i++)
+            {
+                var id = board[i / 4 * 4 + 3 - i % 4];
+                Assert.Same(sprites[(int)id.x * 4 + (int)id.y], Get<Image>(cells.Single(c => c.transform.position == slots[i]), "showImage").sprite);
+            }
         }
 
         [Fact]
