@@ -140,9 +140,9 @@ public class ClickChangePassword : MonoBehaviour
 
     protected virtual void ClosePanelAnim(System.Action endCallback = null)
     {
-        // Guards against a second close, which would restart the tween and could call the win
-        // callback twice.
-        if (isClose){ return; }
+        // Guards against a second close from the close button, which would restart the tween; a
+        // win's close still runs, so its callback reports the win.
+        if (isClose && endCallback == null){ return; }
         isClose = true;
         SoundHelper.PlaySound("small_game_hide");
         showAnimSeq.Kill();

@@ -189,9 +189,9 @@ public class ClickChangePassword_1002 : MonoBehaviour
     /// </summary>
     protected virtual void ClosePanelAnim(System.Action endCallback = null)
     {
-        // isClose stops repeated close calls from restarting the animation or running the callback
-        // again; opening the panel clears it.
-        if (isClose)
+        // isClose stops repeated close calls from restarting the animation; a win's close still runs,
+        // so its callback opens the target. Opening the panel clears it.
+        if (isClose && endCallback == null)
         {
             return;
         }

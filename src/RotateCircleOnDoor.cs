@@ -152,9 +152,9 @@ public class RotateCircleOnDoor : MonoBehaviour
 
 	protected virtual void ClosePanelAnim(Action endCallback = null)
 	{
-		// Repeated close calls are ignored until the panel opens again, and any callback passed
-		// with them never runs.
-		if (!isClose)
+		// Repeated close calls are ignored until the panel opens again, but a win's close still
+		// runs, so its callback reports the win.
+		if (!isClose || endCallback != null)
 		{
 			isClose = true;
 			SoundHelper.PlaySound("small_game_hide");

@@ -197,6 +197,7 @@ namespace Game.Tests
             Host.Wait(1);
             Assert.Equal(0, Wins);
 
+            Click(Get<Button>(door, "closeBtn"));   // a close still running does not drop the win
             Click(Get<Button>(rings[2], "triggerBtn"));
             Host.Wait(1.2f);
             Assert.Equal(1, Wins);

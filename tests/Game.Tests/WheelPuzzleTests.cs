@@ -379,6 +379,7 @@ namespace Game.Tests
             Host.Wait(1f);
             Assert.Equal("9", ItemText(items[0]));
             Assert.Equal(0, Wins);
+            Click(Get<Button>(codeLock, "closeBtn"));   // a close still running does not drop the win
             Click(ItemButton(items[0]));   // round to 0: solved
             Click(ItemButton(items[1]));
             Host.Wait(1f);
@@ -409,6 +410,7 @@ namespace Game.Tests
             Assert.True(smallPanel.gameObject.activeSelf && smallPanel.raycastTarget);   // reopened, it blocks the scene again
 
             Click(ItemButton(smallItems[0]));
+            Click(Get<Button>(small, "closeBtn"));   // a close still running does not drop the win
             Click(ItemButton(smallItems[1]), 2);
             Click(ItemButton(Get<ClickChangePasswordItem[]>(big, "changePasswordItems")[0]), 3);
             Host.Wait(1.5f);
