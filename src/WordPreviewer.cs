@@ -81,7 +81,8 @@ public class WordPreviewer : MonoBehaviour
 
     public void InputAnswer(string letter)
     {
-        // Input is locked during the wrong-answer pause until InputClear runs.
+        // Input is locked once the answer is right, and during the wrong-answer pause until
+        // InputClear runs.
         if (!isInput) return;
         inputAnswer += letter;
         for (int i = 0; i < inputAnswer.Length; i++)
@@ -100,6 +101,7 @@ public class WordPreviewer : MonoBehaviour
         {
             SoundHelper.PlaySound("correct_password");
             if (GameData.GetCurrentLevel() == 0) Core.Reg.EventDispatcher.DispatchEvent(Core.Events.AppEventType.GuideLevel, 11);
+            isInput = false;
             SuccessAnim();
             callBack?.Invoke();
         }

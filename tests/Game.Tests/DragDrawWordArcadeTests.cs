@@ -423,6 +423,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALetterTappedAfterTheRightWordBeforeTheLockClosesIsNotTyped()
+        {
+            var (_, room) = PasswordLevel("CAB");
+
+            Type(room, "CABA");
+            Host.Wait(1f);
+
+            Assert.Equal(1, Wins);
+        }
+
+        [Fact]
         public void AWrongWordIsWipedAfterAPauseAndDoesNotWin()
         {
             var (_, room) = PasswordLevel("CAB");
