@@ -154,14 +154,13 @@ public class Stage011 : StageBase
         {
             Move(eMoveDir, id);
             // The win is checked only after a move that actually happened, and is handled 0.2 s
-            // later. win is set only inside that callback, so clicks in the meantime are still
-            // handled.
+            // later. win is set at once, so clicks in the meantime are ignored.
             if (CheckWin())
             {
+                win = true;
                 Timer.Schedule(0.2f, () =>
                 {
                     CloseMiniGame();
-                    win = true;
                     MiniGameButton.gameObject.SetActive(false);
                     Win();
                 }, this);

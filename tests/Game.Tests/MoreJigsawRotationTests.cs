@@ -201,6 +201,7 @@ public class MoreJigsawRotationTests : EngineTest
         Assert.Equal(EGuideState.WoodHor, cells[4, 1].EGuideState);
         Assert.Equal(EGuideState.Yellow, cells[2, 4].EGuideState); Host.Wait(0.5f); Assert.Equal(0, Wins);
         Assert.Equal(cells[1, 4].Pos(), red.Pos()); Press(stage, "btn_down_3");
+        Press(stage, "btn_left_2");  // a row move as the win is shown: the winning row stays
         Host.Wait(0.5f); Assert.Equal(1, Wins);
         Assert.False(Get<Button>(stage, "MiniGameButton").Shown());
     }
