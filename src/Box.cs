@@ -37,8 +37,7 @@ public class Box : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, IDragH
 	{
 		if (boxParent.GetBoxCanMove(id))
 		{
-			// Follows the first touch rather than eventData, so it depends on touch input.
-			DragMove(Input.GetTouch(0).position);
+			DragMove(eventData.position);
 		}
 	}
 

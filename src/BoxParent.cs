@@ -96,9 +96,8 @@ public class BoxParent : MonoBehaviour
                 // baseline. That column must not be empty too, or maxList[0] throws.
                 List<Box> maxList = boxList_3.Count > boxList_2.Count ? boxList_3 : boxList_2; //取大值備用
                 float x = boxListRect_1.position.x; 
-                // Lowers the centre by half the size difference so both bottoms line up. This
-                // branch leaves out the ratio divisor that the other two columns use.
-                float y_offset = (maxList[0].rectTransform.sizeDelta.y - boxSize.y) / (2 * 100);
+                // Lowers the centre by half the size difference so both bottoms line up.
+                float y_offset = (maxList[0].rectTransform.sizeDelta.y - boxSize.y) / (2 * 100 * ratio);
                 float y = maxList[0].rectTransform.position.y - y_offset; //用底部當Y，高度撐大
 
                 newBoxPos = new Vector3(x, y, maxList[0].rectTransform.position.z);

@@ -192,19 +192,20 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-        static bool pressed, pressedThisFrame, releasedThisFrame, pendingPress, pendingRelease;
+        static bool pressed, pressedThisFrame, releasedThisFrame, pendingPress, pendingRelease, byMouse;
         static Touch touch;
         public static bool multiTouchEnabled = true;
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount => pressed || releasedThisFrame ? 1 : 0;
-        public static Touch GetTouch(int i) => touch;
+        public static int touchCount => !byMouse && (pressed || releasedThisFrame) ? 1 : 0;
+        public static Touch GetTouch(int i) => i < touchCount ? touch : throw new ArgumentException("Index out of bounds.");
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetMouseButtonDown(int b) => b == 0 && pressedThisFrame;
         public static bool GetMouseButtonUp(int b) => b == 0 && releasedThisFrame;
 
-        internal static void Reset() { pending.Clear(); down.Clear(); pressed = pressedThisFrame = releasedThisFrame = pendingPress = pendingRelease = false; mousePosition = Vector3.zero; touch = default; }
+        internal static void Reset() { pending.Clear(); down.Clear(); pressed = pressedThisFrame = releasedThisFrame = pendingPress = pendingRelease = byMouse = false; mousePosition = Vector3.zero; touch = default; }
         internal static void PressKey(KeyCode k) => pending.Add(k);
-        internal static void Press(Vector2 p) { mousePosition = p; pressed = true; pendingPress = true; touch = new Touch { position = p, phase = TouchPhase.Began }; }
+        /// <summary>A press of the mouse (no touch) or of a finger (touch 0 and the mouse move along).</summary>
+        internal static void Press(Vector2 p, bool mouse = false) { byMouse = mouse; mousePosition = p; pressed = true; pendingPress = true; touch = new Touch { position = p, phase = TouchPhase.Began }; }
         internal static void Move(Vector2 p) { touch = new Touch { position = p, deltaPosition = p - (Vector2)mousePosition, phase = TouchPhase.Moved }; mousePosition = p; }
         internal static void Release(Vector2 p) { mousePosition = p; pressed = false; pendingRelease = true; touch = new Touch { position = p, phase = TouchPhase.Ended }; }
         internal static void BeginFrame()

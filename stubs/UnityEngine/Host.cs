@@ -492,12 +492,12 @@ namespace UnityEngine
         }
 
         /// <summary>Drags the object from where it stands to a screen point over some frames: pointer down,
-        /// begin drag, drag steps (touch 0 and the mouse move along), end drag, pointer up.</summary>
-        public static void Drag(GameObject go, Vector2 to, int steps = 5)
+        /// begin drag, drag steps (touch 0 and the mouse move along; with mouse, no touch), end drag, pointer up.</summary>
+        public static void Drag(GameObject go, Vector2 to, int steps = 5, bool mouse = false)
         {
             Vector2 from = ScreenPos(go);
             var data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from, pointerPress = go, rawPointerPress = go, pointerDrag = go };
-            Input.Press(from);
+            Input.Press(from, mouse);
             GameObject over = null;
             MoveOver(ref over, HitAt(from), data); // a touch enters what it presses on
             Execute<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));

@@ -233,6 +233,33 @@ public class MoreJigsawRotationTests : EngineTest
     }
 
     [Fact]
+    public void OnATallerScreenBoxesDraggedByMouseIntoEmptyColumnsKeepOneFloor()
+    {
+        Screen.height = 1440;
+        try
+        {
+            Stage<StageBase>(); var tower = Make<BoxParent>(level, "Tower"); Replace(tower, "gameHud", null);
+            var columns = new[] { 1, 2, 3 }.Select(n => Get<RectTransform>(tower, "boxListRect_" + n)).ToArray();
+            for (int n = 0; n < 3; n++) { columns[n].anchoredPosition = new Vector2(300 * n - 300, 0); columns[n].sizeDelta = new Vector2(250, 400); }
+            var boxes = new Box[2];
+            for (int id = 0; id < 2; id++)
+            {
+                boxes[id] = Piece<Box>(tower.transform, "Box" + id, -300, 60 - 60 * id);
+                ((RectTransform)boxes[id].transform).sizeDelta = new Vector2(100 + 60 * id, 40 + 40 * id); boxes[id].id = id;
+                R(boxes[id], "rectTransform", boxes[id].transform, "boxParent", tower);
+            }
+            Set(tower, "boxList_1", new List<Box> { boxes[1], boxes[0] });
+            Play();
+            void Move(int id, int column) { Host.Drag(boxes[id].gameObject, new Vector2(columns[column].position.x, 640), mouse: true); Host.Wait(0.1f); }
+            var floor = boxes[1].Pos().y;
+            Move(0, 1); Move(1, 2);
+            Move(1, 0);   // onto the empty first column, level with the small box's floor
+            Assert.Equal(floor, boxes[1].Pos().y, 3);
+        }
+        finally { Screen.height = 1280; }
+    }
+
+    [Fact]
     public void BooksAndCirclesSwapOnTheSlotDroppedOn()
     {
         Stage<StageBase>();
