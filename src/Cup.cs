@@ -106,9 +106,7 @@ public class Cup : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandl
    
     public virtual void OnDrag(PointerEventData eventData)
     {
-        // Reads the first touch directly, so dragging follows touch input rather than the event
-        // position.
-        Vector3 screenPoint = Input.GetTouch(0).position;
+        Vector3 screenPoint = eventData.position;
         DragMove(screenPoint);
     }
 

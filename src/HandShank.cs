@@ -52,7 +52,7 @@ public class HandShank : MonoBehaviour, IDragHandler, IEndDragHandler
     {
         // The collider is enabled only while dragging, so triggers come only from player turns.
         GetComponent<BoxCollider2D>().enabled = true;
-        var localPosition = Input.GetTouch(0).position;
+        var localPosition = eventData.position;
         DragMove(localPosition);
     }
 

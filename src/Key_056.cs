@@ -37,8 +37,7 @@ public class Key_056 : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, ID
 
 	public void OnBeginDrag(PointerEventData eventData)
 	{
-		// Reads the first touch, not the event position, so dragging depends on touch input.
-		Vector3 position = Input.GetTouch(0).position;
+		Vector3 position = eventData.position;
 		this.startAngle = base.transform.localRotation.eulerAngles.z;
 		Vector2 vector;
 		RectTransformUtility.ScreenPointToLocalPointInRectangle(this.parentRectTransform, position, this.canvas.worldCamera, out vector);
@@ -57,7 +56,7 @@ public class Key_056 : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, ID
 
 	public void OnDrag(PointerEventData eventData)
 	{
-		Vector3 position = Input.GetTouch(0).position;
+		Vector3 position = eventData.position;
 		this.DragMove(position);
 	}
 

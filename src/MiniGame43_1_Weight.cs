@@ -50,9 +50,7 @@ public class MiniGame43_1_Weight : MonoBehaviour, IDragHandler,IBeginDragHandler
 
     public void OnDrag(PointerEventData eventData)
     {
-        // Position comes from the first touch, not the pointer event, so dragging follows touch 0
-        // only.
-        Vector3 screenPos = Input.GetTouch(0).position;
+        Vector3 screenPos = eventData.position;
         Vector3 worldPosition = Camera.main.ScreenToWorldPoint(screenPos);
         rectTransform.position = new Vector3(worldPosition.x, worldPosition.y, 0);
     }

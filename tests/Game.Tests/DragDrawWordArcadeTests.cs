@@ -86,6 +86,9 @@ namespace Game.Tests
 
             Assert.True(key.activeSelf);
             Assert.True(Get<Image>(bowl, "fishWater").gameObject.activeSelf);
+            Host.Drag(three.gameObject, channel.position, mouse: true);   // emptied by mouse
+            Host.Wait(0.5f);
+            Assert.Equal("0", Get<Text>(three, "showText").text);
         }
 
         (HandShank, GameObject) Crank(string answer)
@@ -107,11 +110,11 @@ namespace Game.Tests
             return (handle, Get<Image>(handle, "lib").gameObject);
         }
 
-        /// <summary>Turns the handle to point left (L), right (R) or up to the end stop (E).</summary>
-        static void Turn(HandShank handle, string moves)
+        /// <summary>Turns the handle to point left (L), right (R) or up to the end stop (E), by finger or mouse.</summary>
+        static void Turn(HandShank handle, string moves, bool mouse = false)
         {
             foreach (var m in moves)
-                Host.Drag(handle.gameObject, handle.transform.position + (m == 'L' ? new Vector3(-200, 0) : m == 'R' ? new Vector3(200, 0) : new Vector3(0, 200)));
+                Host.Drag(handle.gameObject, handle.transform.position + (m == 'L' ? new Vector3(-200, 0) : m == 'R' ? new Vector3(200, 0) : new Vector3(0, 200)), mouse: mouse);
         }
 
         [Fact]
@@ -124,7 +127,7 @@ namespace Game.Tests
             Turn(handle, "LE");    // no side change before the end stop: nothing
             Host.Wait(0.5f);
             Assert.True(lid.activeSelf);
-            Turn(handle, "RLE");   // right then left: 0, and the last two turns read 10
+            Turn(handle, "RLE", mouse: true);   // right then left, by mouse: 0, and the last two turns read 10
 
             Host.Wait(0.5f);
             Assert.False(lid.activeSelf);
@@ -211,8 +214,10 @@ namespace Game.Tests
             var heavy = weights.First(w => w != light);
 
             DragTo(light, game, "leftFrayContent");
-            DragTo(heavy, game, "rightFrayContent");
+            Host.Drag(heavy.gameObject, Get<RectTransform>(game, "rightFrayContent").position, mouse: true);
+            Host.Wait(0.5f);
             Assert.Same(Get<RectTransform>(game, "leftFrayContent"), light.transform.parent);
+            Assert.Same(Get<RectTransform>(game, "rightFrayContent"), heavy.transform.parent);
             Click(Get<Button>(game, "checkBalanceButton"));
             Host.Wait(0.6f);
             Assert.Equal(354, Get<RectTransform>(game, "balanceBar").eulerAngles.z, 1);   // tipped to the heavy right

@@ -48,11 +48,11 @@ namespace Game.Tests
 
         static void Click(Component c, int times = 1) { for (int i = 0; i < times; i++) Host.Click(c.gameObject); }
 
-        /// <summary>Drags a hand from where it stands to an offset from its pivot, in screen units.</summary>
-        static void DragTo(Component c, float dx, float dy)
+        /// <summary>Drags a hand from where it stands to an offset from its pivot, in screen units, by finger or mouse.</summary>
+        static void DragTo(Component c, float dx, float dy, bool mouse = false)
         {
             var p = c.transform.position;
-            Host.Drag(c.gameObject, new Vector2(p.x + dx, p.y + dy));
+            Host.Drag(c.gameObject, new Vector2(p.x + dx, p.y + dy), mouse: mouse);
         }
 
         // ---------- J7 click-step rotation ----------
@@ -470,7 +470,7 @@ namespace Game.Tests
             Assert.Equal(180f, keys[0].transform.eulerAngles.z, 1);
             Assert.Equal(0, Wins);
 
-            DragTo(keys[0], 100, 0);
+            DragTo(keys[0], 100, 0, mouse: true);
             Host.Wait(0.5f);
             Assert.Equal(90f, keys[0].transform.eulerAngles.z, 1);
             Assert.Equal(1, Wins);
