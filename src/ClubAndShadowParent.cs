@@ -99,7 +99,8 @@ public class ClubAndShadowParent : MonoBehaviour
 	private void PlayLightAnim()
 	{
 		// Flashes every light on, then after a pause fades out those past the number of rounds
-		// solved, leaving solved rounds lit.
+		// solved, leaving solved rounds lit. The fade-outs start at 1.3 s, after the 0.3 s flash and
+		// the 1 s pause.
 		Sequence sequence = DOTween.Sequence();
 		foreach (Image image in this.lights)
 		{
@@ -111,7 +112,7 @@ public class ClubAndShadowParent : MonoBehaviour
 			bool flag = i >= this.correctCount;
 			if (flag)
 			{
-				sequence.Join(this.lights[i].DOFade(0f, 0.3f));
+				sequence.Insert(1.3f, this.lights[i].DOFade(0f, 0.3f));
 			}
 		}
 	}

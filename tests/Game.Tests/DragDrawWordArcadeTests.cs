@@ -172,6 +172,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASolvedRoundLightsEveryLampForASecondThenLeavesOneLit()
+        {
+            var (light, clubs) = Clubs();
+            var lamps = Enumerable.Range(0, 3).Select(i => Make<Image>(light.transform.parent, "Lamp" + i)).ToArray();
+            foreach (var lamp in lamps) lamp.color = new Color(1, 1, 1, 0);
+            Set(Get<ClubAndShadowParent>(light, "clubAndShadowParent"), "lights", lamps);
+
+            Host.Drag(light.gameObject, light.transform.position + new Vector3(0, -180));
+            Host.Wait(0.4f);
+            Press(clubs[1], 2); Press(clubs[2], 3);   // the first round
+            Host.Wait(1f);
+            Assert.All(lamps, l => Assert.Equal(1f, l.color.a, 2));
+            Host.Wait(1f);
+            Assert.Equal(new[] { 1f, 0f, 0f }, lamps.Select(l => l.color.a));
+        }
+
+        [Fact]
         public void ALightLeftUpCountsNoClubs()
         {
             var (light, clubs) = Clubs();
