@@ -73,6 +73,7 @@ public class MiniGame35_1 : MiniGame
     private Sequence knob_YSequence;
     private Sequence clawSequence;
     private Sequence alertSequence;
+    private Tween lightBlink;
     public override void Init()
     {
         base.Init();
@@ -178,8 +179,10 @@ public class MiniGame35_1 : MiniGame
             }
             else
             {
-                // An even loop count with Yoyo leaves the light at its starting alpha.
-                lightRight.DOFade(0, .15f).SetLoops(4, LoopType.Yoyo);
+                // An even loop count with Yoyo leaves the light at its starting alpha; a blink still
+                // running is completed first, so the next one starts from that alpha too.
+                lightBlink?.Kill(true);
+                lightBlink = lightRight.DOFade(0, .15f).SetLoops(4, LoopType.Yoyo);
             }
         }
         else
@@ -190,7 +193,8 @@ public class MiniGame35_1 : MiniGame
             }
             else
             {
-                lightLeft.DOFade(0, .15f).SetLoops(4, LoopType.Yoyo);
+                lightBlink?.Kill(true);
+                lightBlink = lightLeft.DOFade(0, .15f).SetLoops(4, LoopType.Yoyo);
             }
         }
     }
@@ -209,7 +213,7 @@ public class MiniGame35_1 : MiniGame
         // x
         clawSequence.Append(clawLine.rectTransform.DOLocalMoveX(posY.x, Mathf.Abs(posY.x - clawLine.rectTransform.localPosition.x) / horMove_Speed).SetEase(Ease.Linear));
         // y
-        clawSequence.Append(clawLine.rectTransform.DOSizeDelta(newRectSize, Mathf.Abs(newRectSize.y - clawLine.rectTransform.sizeDelta.y) / verScale_Speed).SetEase(Ease.Linear).OnComplete(() =>
+        clawSequence.Append(clawLine.rectTransform.DOSizeDelta(newRectSize, Mathf.Abs(newRectSize.y - clawOriRectSize.y) / verScale_Speed).SetEase(Ease.Linear).OnComplete(() =>
         {
             // Grab or release happens on arrival, before the pause and the retract.
             Manipulator(posDic[new Vector2(x, y)], grasp);

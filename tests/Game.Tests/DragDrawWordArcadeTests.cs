@@ -545,6 +545,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMoveStartedWhileTheClawIsDownLowersItAtItsSpeedAgain()
+        {
+            var (game, _, _) = Claw();
+            var line = Get<Image>(game, "clawLine").rectTransform;
+
+            Click(Get<Button>(game, "graspButton"));
+            Host.Wait(0.8f);                            // down at the gift: 200 long
+            Click(Get<Button>(game, "graspButton"));    // up by 100 in 1/3 s, then down again as fast
+            Host.Wait(0.45f);
+
+            Assert.InRange(line.sizeDelta.y, 120, 150);
+        }
+
+        [Fact]
         public void TheClawOnlyGoesBackAfterTheLeverTurnsIt()
         {
             var (game, platforms, gift) = Claw();
@@ -555,8 +569,11 @@ namespace Game.Tests
             Click(knob, 3);                             // knob back on column 0
 
             Click(Get<Button>(game, "graspButton"));
+            Host.Wait(0.1f);
+            Click(Get<Button>(game, "graspButton"));    // again as the light blinks
             Host.Wait(2f);
             Assert.Same(gift, platforms[0].Gift);       // refused: the claw may not go left
+            Assert.Equal(1f, Get<Image>(game, "lightRight").color.a, 2);
             Click(Get<Button>(level.Find("Lever").GetComponent<MiniGame35_2>(), "turnButton"));
             Host.Wait(0.5f);
             Click(Get<Button>(game, "graspButton"));
