@@ -35,8 +35,7 @@ public class ChangeBook : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
     public void OnDrag(PointerEventData eventData)
     {
-        // Follows the first touch rather than eventData, so dragging needs touch input.
-        Vector3 touchPos = Input.GetTouch(0).position;
+        Vector3 touchPos = eventData.position;
         DragMove(touchPos);
     }
 

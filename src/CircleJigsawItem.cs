@@ -56,8 +56,7 @@ public class CircleJigsawItem : MonoBehaviour, IBeginDragHandler,IDragHandler, I
         }
 
         Vector3 screenPosition;
-        // Reads touch 0 directly, not eventData, so this only responds to touch input.
-        screenPosition = (Vector3)Input.GetTouch(0).position;
+        screenPosition = (Vector3)eventData.position;
         startAngle = transform.localRotation.eulerAngles.z;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, screenPosition, canvas.worldCamera, out Vector2 handPosition);
         // Angle from straight up, made negative on the right side so it matches Unity's
@@ -79,7 +78,7 @@ public class CircleJigsawItem : MonoBehaviour, IBeginDragHandler,IDragHandler, I
         }
 
         Vector3 screenPosition;
-        screenPosition = (Vector3)Input.GetTouch(0).position;
+        screenPosition = (Vector3)eventData.position;
 
         if (isRotate)
         {

@@ -41,7 +41,7 @@ public class Circle_071 : MonoBehaviour,
     public virtual void OnDrag(PointerEventData eventData)
     {
         // ë“œë˜ê·¸ ì¤‘
-        var mousePosition = (Vector3)Input.GetTouch(0).position;
+        var mousePosition = (Vector3)eventData.position;
         DragMove(mousePosition);
     }
 

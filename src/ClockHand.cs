@@ -27,7 +27,7 @@ public class ClockHand : MonoBehaviour,  IDragHandler, IEndDragHandler
 
     public void OnDrag(PointerEventData eventData)
     {
-        Vector3 screenPoint = Input.GetTouch(0).position;
+        Vector3 screenPoint = eventData.position;
         DragMove(screenPoint);
     }
 

@@ -25,7 +25,7 @@ public class ClockHand_045 :MonoBehaviour, IDragHandler,IEndDragHandler
 
     public void OnDrag(PointerEventData eventData)
     {
-        Vector3 screenPosition = Input.GetTouch(0).position;
+        Vector3 screenPosition = eventData.position;
         DragMove(screenPosition);
     }
 

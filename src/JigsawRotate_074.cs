@@ -40,8 +40,7 @@ public class JigsawRotate_074 : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        // Reads the first touch instead of the event position, so dragging needs touch input.
-        var touchPosition = (Vector3)Input.GetTouch(0).position;
+        var touchPosition = (Vector3)eventData.position;
         startAngle = transform.localRotation.eulerAngles.z;
         Vector2 localPos;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, touchPosition, canvas.worldCamera, out localPos);
@@ -59,7 +58,7 @@ public class JigsawRotate_074 : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 
     public void OnDrag(PointerEventData eventData)
     {
-        var touchPosition = (Vector3)Input.GetTouch(0).position;
+        var touchPosition = (Vector3)eventData.position;
         DragMove(touchPosition);
     }
 

@@ -38,7 +38,7 @@ public class Nail : MonoBehaviour, IDragHandler, IEndDragHandler {
             return;
         }
         Vector3 screenPosition;
-        screenPosition = (Vector3)Input.GetTouch(0).position;
+        screenPosition = (Vector3)eventData.position;
         DragMove(screenPosition);
     }
 

@@ -129,7 +129,7 @@ namespace Game.Tests
             Assert.Equal(cell1.position, other.transform.position);
             Assert.False(target.transform.Find("opened").gameObject.activeSelf);
 
-            Host.Drag(key.gameObject, target.transform.position);
+            Host.Drag(key.gameObject, target.transform.position, mouse: true);
             Host.Step();
             Assert.True(key == null);
             Assert.True(target.transform.Find("opened").gameObject.activeSelf);

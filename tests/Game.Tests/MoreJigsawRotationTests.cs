@@ -37,8 +37,8 @@ public class MoreJigsawRotationTests : EngineTest
     static RectTransform Panel(MiniGame game) => Get<RectTransform>(game, "game_Rect");
     static void Click(Component c, int times = 1) { for (int i = 0; i < times; i++) Host.Click(c.gameObject); }
     static void Press(object owner, string button, int times = 1) => Click(Get<Button>(owner, button), times);
-    static void DragTo(Component c, float dx, float dy) => Host.Drag(c.gameObject, (Vector2)c.Pos() + new Vector2(dx, dy));
-    static void DragOnto(Component c, Component onto) => Host.Drag(c.gameObject, onto.Pos());
+    static void DragTo(Component c, float dx, float dy, bool mouse = false) => Host.Drag(c.gameObject, (Vector2)c.Pos() + new Vector2(dx, dy), mouse: mouse);
+    static void DragOnto(Component c, Component onto, bool mouse = false) => Host.Drag(c.gameObject, onto.Pos(), mouse: mouse);
     static float Z(Component c) => Mathf.Repeat(c.transform.localEulerAngles.z + 180, 360) - 180;
 
     [Fact]
@@ -67,11 +67,11 @@ public class MoreJigsawRotationTests : EngineTest
         Random.InitState(0); // tiles (0,0) and (1,3) start at 180 and 90
         Play(); var ringStart = items[0].Pos();
         DragOnto(items[0], slot); // held by the nail
-        Assert.Equal(ringStart, items[0].Pos()); DragTo(nail, 170, 0); Host.Wait(0.4f);
+        Assert.Equal(ringStart, items[0].Pos()); DragTo(nail, 170, 0, mouse: true); Host.Wait(0.4f);
         foreach (var ring in items)
         {
-            DragOnto(ring, slot);
-            DragTo(ring, -70, 70);
+            DragOnto(ring, slot, mouse: ring == items[1]);   // the second by mouse
+            DragTo(ring, -70, 70, mouse: ring == items[1]);
             Host.Wait(0.3f); Assert.Equal(40f, ring.transform.eulerAngles.z, 2);
         }
         Press(grid, "rotateButton", 6);
@@ -106,7 +106,7 @@ public class MoreJigsawRotationTests : EngineTest
         DragTo(pieces[0], -100, 10);
         DragTo(pieces[1], -100, 0);
         Host.Wait(0.6f); Assert.Equal(90f, pieces[0].transform.eulerAngles.z, 1); Assert.Equal(0, Wins);
-        DragTo(pieces[1], -100, 0);
+        DragTo(pieces[1], -100, 0, mouse: true);
         Host.Wait(0.6f); Assert.Equal(180f, pieces[1].transform.eulerAngles.z, 1); Assert.Equal(1, Wins);
     }
 
@@ -284,12 +284,12 @@ public class MoreJigsawRotationTests : EngineTest
         foreach (var c in circles) { Set(c, "parents", homes); Set(c, "circles", circles.Select(x => (RectTransform)x.transform).ToArray()); }
         Play(); var from = books[0].Pos();
         DragTo(books[0], 300, 0);
-        Assert.Equal(from, books[0].Pos()); DragOnto(books[0], slots[0].transform); Host.Wait(0.6f);
+        Assert.Equal(from, books[0].Pos()); DragOnto(books[0], slots[0].transform, mouse: true); Host.Wait(0.6f);
         Assert.Same(slots[0].transform, books[0].transform.parent);
         Assert.Equal(-350f, Get<Image>(shelf, "door").transform.localPosition.x, 1); Assert.True(box.interactable);
         DragTo(circles[0], 0, 200);
         Host.Wait(0.3f); Assert.Equal(homes[1].position, circles[0].Pos()); Assert.Equal(0, Wins);
-        DragOnto(circles[0], homes[0]); Host.Wait(0.3f);
+        DragOnto(circles[0], homes[0], mouse: true); Host.Wait(0.3f);
         Assert.Equal(homes[1].position, circles[1].Pos()); Assert.Equal(1, Wins);
     }
 

@@ -422,7 +422,7 @@ namespace Game.Tests
             Host.Wait(0.5f);
 
             DragTo(hour, -100, 0);
-            DragTo(minute, 0, -100);
+            DragTo(minute, 0, -100, mouse: true);
             Host.Wait(0.5f);
 
             Assert.Equal(90f, hour.transform.eulerAngles.z, 1);
@@ -493,7 +493,7 @@ namespace Game.Tests
             Play();
 
             DragTo(hands[0], -100, 0);
-            DragTo(hands[1], 0, 100);
+            DragTo(hands[1], 0, 100, mouse: true);
             Host.Wait(0.6f);
             Assert.True(Get<Image>(bird, "door").gameObject.activeSelf);
 

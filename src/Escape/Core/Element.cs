@@ -301,8 +301,7 @@ namespace Escape.Core
                 return;
             }
 
-            // Reads touch 0 directly, so dragging expects at least one active touch.
-            var mousePos = Input.GetTouch(0).position;
+            var mousePos = eventData.position;
             if (isMoveParent && parentElement != null)
             {
                 parentElement.DragMove(mousePos);
@@ -384,7 +383,7 @@ namespace Escape.Core
         /// </summary>
         public void SetDragOffset(PointerEventData eventData)
         {
-            var mousePos = Input.GetTouch(0).position;
+            var mousePos = eventData.position;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, mousePos, canvas.worldCamera, out dragOffset);
             // shifitingX/Y move the grab point so the item sits offset from the finger.
             dragOffset -= new Vector2(shifitingX, shifitingY);
