@@ -50,9 +50,14 @@ public class BoxParent : MonoBehaviour
 
     /// <summary>
     /// Only the top box of a column may move, so a box with a matching id anywhere else is refused.
+    /// None moves once the tower is solved and its win sequence runs.
     /// </summary>
     public bool GetBoxCanMove(int boxId)
     {
+        if (tweener != null)
+        {
+            return false;
+        }
         if ((boxList_1.Count != 0 && boxList_1[boxList_1.Count - 1].id == boxId) 
             || (boxList_2.Count != 0 && boxList_2[boxList_2.Count - 1].id == boxId) 
             || (boxList_3.Count != 0 && boxList_3[boxList_3.Count - 1].id == boxId))

@@ -229,6 +229,7 @@ public class MoreJigsawRotationTests : EngineTest
         Assert.Equal(bottom, boxes[1].Pos()); Move(1, 2); Move(0, 2, 200);
         Assert.Equal(columns[2].position.x, boxes[0].Pos().x, 1);
  Assert.Equal(0, Wins);
+        Move(0, 1); Move(0, 2, 200);   // off and back on as the light plays: the tower is done
         Host.Wait(3.2f); Assert.Equal(1, Wins); Assert.Equal(1f, red.color.a, 2);
     }
 
