@@ -50,9 +50,14 @@ public class BoxParent : MonoBehaviour
 
     /// <summary>
     /// Only the top box of a column may move, so a box with a matching id anywhere else is refused.
+    /// None moves once the tower is solved and its win sequence runs.
     /// </summary>
     public bool GetBoxCanMove(int boxId)
     {
+        if (tweener != null)
+        {
+            return false;
+        }
         if ((boxList_1.Count != 0 && boxList_1[boxList_1.Count - 1].id == boxId) 
             || (boxList_2.Count != 0 && boxList_2[boxList_2.Count - 1].id == boxId) 
             || (boxList_3.Count != 0 && boxList_3[boxList_3.Count - 1].id == boxId))
@@ -96,9 +101,8 @@ public class BoxParent : MonoBehaviour
                 // baseline. That column must not be empty too, or maxList[0] throws.
                 List<Box> maxList = boxList_3.Count > boxList_2.Count ? boxList_3 : boxList_2; //取大值備用
                 float x = boxListRect_1.position.x; 
-                // Lowers the centre by half the size difference so both bottoms line up. This
-                // branch leaves out the ratio divisor that the other two columns use.
-                float y_offset = (maxList[0].rectTransform.sizeDelta.y - boxSize.y) / (2 * 100);
+                // Lowers the centre by half the size difference so both bottoms line up.
+                float y_offset = (maxList[0].rectTransform.sizeDelta.y - boxSize.y) / (2 * 100 * ratio);
                 float y = maxList[0].rectTransform.position.y - y_offset; //用底部當Y，高度撐大
 
                 newBoxPos = new Vector3(x, y, maxList[0].rectTransform.position.z);

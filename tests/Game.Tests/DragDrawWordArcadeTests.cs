@@ -86,6 +86,9 @@ namespace Game.Tests
 
             Assert.True(key.activeSelf);
             Assert.True(Get<Image>(bowl, "fishWater").gameObject.activeSelf);
+            Host.Drag(three.gameObject, channel.position, mouse: true);   // emptied by mouse
+            Host.Wait(0.5f);
+            Assert.Equal("0", Get<Text>(three, "showText").text);
         }
 
         (HandShank, GameObject) Crank(string answer)
@@ -107,11 +110,11 @@ namespace Game.Tests
             return (handle, Get<Image>(handle, "lib").gameObject);
         }
 
-        /// <summary>Turns the handle to point left (L), right (R) or up to the end stop (E).</summary>
-        static void Turn(HandShank handle, string moves)
+        /// <summary>Turns the handle to point left (L), right (R) or up to the end stop (E), by finger or mouse.</summary>
+        static void Turn(HandShank handle, string moves, bool mouse = false)
         {
             foreach (var m in moves)
-                Host.Drag(handle.gameObject, handle.transform.position + (m == 'L' ? new Vector3(-200, 0) : m == 'R' ? new Vector3(200, 0) : new Vector3(0, 200)));
+                Host.Drag(handle.gameObject, handle.transform.position + (m == 'L' ? new Vector3(-200, 0) : m == 'R' ? new Vector3(200, 0) : new Vector3(0, 200)), mouse: mouse);
         }
 
         [Fact]
@@ -124,7 +127,7 @@ namespace Game.Tests
             Turn(handle, "LE");    // no side change before the end stop: nothing
             Host.Wait(0.5f);
             Assert.True(lid.activeSelf);
-            Turn(handle, "RLE");   // right then left: 0, and the last two turns read 10
+            Turn(handle, "RLE", mouse: true);   // right then left, by mouse: 0, and the last two turns read 10
 
             Host.Wait(0.5f);
             Assert.False(lid.activeSelf);
@@ -166,6 +169,23 @@ namespace Game.Tests
             Host.Wait(0.5f);
 
             Assert.Equal(1, Wins);
+        }
+
+        [Fact]
+        public void ASolvedRoundLightsEveryLampForASecondThenLeavesOneLit()
+        {
+            var (light, clubs) = Clubs();
+            var lamps = Enumerable.Range(0, 3).Select(i => Make<Image>(light.transform.parent, "Lamp" + i)).ToArray();
+            foreach (var lamp in lamps) lamp.color = new Color(1, 1, 1, 0);
+            Set(Get<ClubAndShadowParent>(light, "clubAndShadowParent"), "lights", lamps);
+
+            Host.Drag(light.gameObject, light.transform.position + new Vector3(0, -180));
+            Host.Wait(0.4f);
+            Press(clubs[1], 2); Press(clubs[2], 3);   // the first round
+            Host.Wait(1f);
+            Assert.All(lamps, l => Assert.Equal(1f, l.color.a, 2));
+            Host.Wait(1f);
+            Assert.Equal(new[] { 1f, 0f, 0f }, lamps.Select(l => l.color.a));
         }
 
         [Fact]
@@ -211,8 +231,10 @@ namespace Game.Tests
             var heavy = weights.First(w => w != light);
 
             DragTo(light, game, "leftFrayContent");
-            DragTo(heavy, game, "rightFrayContent");
+            Host.Drag(heavy.gameObject, Get<RectTransform>(game, "rightFrayContent").position, mouse: true);
+            Host.Wait(0.5f);
             Assert.Same(Get<RectTransform>(game, "leftFrayContent"), light.transform.parent);
+            Assert.Same(Get<RectTransform>(game, "rightFrayContent"), heavy.transform.parent);
             Click(Get<Button>(game, "checkBalanceButton"));
             Host.Wait(0.6f);
             Assert.Equal(354, Get<RectTransform>(game, "balanceBar").eulerAngles.z, 1);   // tipped to the heavy right
@@ -438,6 +460,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALetterTappedAfterTheRightWordBeforeTheLockClosesIsNotTyped()
+        {
+            var (_, room) = PasswordLevel("CAB");
+
+            Type(room, "CABA");
+            Host.Wait(1f);
+
+            Assert.Equal(1, Wins);
+        }
+
+        [Fact]
         public void AWrongWordIsWipedAfterAPauseAndDoesNotWin()
         {
             var (_, room) = PasswordLevel("CAB");
@@ -527,6 +560,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMoveStartedWhileTheClawIsDownLowersItAtItsSpeedAgain()
+        {
+            var (game, _, _) = Claw();
+            var line = Get<Image>(game, "clawLine").rectTransform;
+
+            Click(Get<Button>(game, "graspButton"));
+            Host.Wait(0.8f);                            // down at the gift: 200 long
+            Click(Get<Button>(game, "graspButton"));    // up by 100 in 1/3 s, then down again as fast
+            Host.Wait(0.45f);
+
+            Assert.InRange(line.sizeDelta.y, 120, 150);
+        }
+
+        [Fact]
         public void TheClawOnlyGoesBackAfterTheLeverTurnsIt()
         {
             var (game, platforms, gift) = Claw();
@@ -537,8 +584,11 @@ namespace Game.Tests
             Click(knob, 3);                             // knob back on column 0
 
             Click(Get<Button>(game, "graspButton"));
+            Host.Wait(0.1f);
+            Click(Get<Button>(game, "graspButton"));    // again as the light blinks
             Host.Wait(2f);
             Assert.Same(gift, platforms[0].Gift);       // refused: the claw may not go left
+            Assert.Equal(1f, Get<Image>(game, "lightRight").color.a, 2);
             Click(Get<Button>(level.Find("Lever").GetComponent<MiniGame35_2>(), "turnButton"));
             Host.Wait(0.5f);
             Click(Get<Button>(game, "graspButton"));
