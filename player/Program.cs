@@ -96,16 +96,16 @@ public static class Player
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
         {
-            var a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (a.Length == 0) continue;
+            var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
             try
             {
-                switch (a[0])
+                switch (words[0])
                 {
-                    case "click": Host.Click(Find(a[1])); Host.Wait(3); break;
-                    case "drag": Host.Drag(Find(a[1]), new Vector2(F(a[2]), F(a[3]))); Host.Wait(3); break;
+                    case "click": Host.Click(Find(words[1])); Host.Wait(3); break;
+                    case "drag": Host.Drag(Find(words[1]), new Vector2(ParseFloat(words[2]), ParseFloat(words[3]))); Host.Wait(3); break;
                     case "escape": Host.PressKey(KeyCode.Escape); Host.Wait(3); break;
-                    case "wait": Host.Wait(F(a[1])); break;
+                    case "wait": Host.Wait(ParseFloat(words[1])); break;
                     case "tree": Console.Write(Host.Dump()); break;
                     case "quit": return 0;
                     default: Console.WriteLine("commands: click PATH | drag PATH X Y | escape | wait SECONDS | tree | quit"); continue;
@@ -120,7 +120,7 @@ public static class Player
         return 0;
     }
 
-    static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+    static float ParseFloat(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
     /// <summary>An object by hierarchy path; a part "name#N" is the N-th (from 1) active child of that name.</summary>
     static GameObject Find(string path)

@@ -69,17 +69,17 @@ namespace UnityEngine
             }
         }
         internal static void Reload() => values = null;
-        static void Set(string k, string v) { Values[k] = v; Save(); }
+        static void Set(string key, string value) { Values[key] = value; Save(); }
         public static void Save() { Directory.CreateDirectory(Application.persistentDataPath); File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
-        public static bool HasKey(string k) => Values.ContainsKey(k);
-        public static void DeleteKey(string k) { Values.Remove(k); Save(); }
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
-        public static void SetInt(string k, int v) => Set(k, v.ToString());
-        public static void SetFloat(string k, float v) => Set(k, v.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
-        public static void SetString(string k, string v) => Set(k, v);
-        public static int GetInt(string k, int d = 0) => Values.TryGetValue(k, out var v) && int.TryParse(v, out var i) ? i : d;
-        public static float GetFloat(string k, float d = 0) => Values.TryGetValue(k, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : d;
-        public static string GetString(string k, string d = "") => Values.TryGetValue(k, out var v) ? v : d;
+        public static void SetInt(string key, int value) => Set(key, value.ToString());
+        public static void SetFloat(string key, float value) => Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+        public static void SetString(string key, string value) => Set(key, value);
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
     }
 
     public class Texture : Object { public int width = 4, height = 4; }
