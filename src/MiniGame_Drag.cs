@@ -54,12 +54,12 @@ public class MiniGame_Drag : MiniGame
 
             // RotateIndex travels with the image, so both target and rotation are swapped
             // together; swapping only one would break CheckAnswer.
-            int temp_angle = chooseItem.RotateIndex;
+            int tempRotateIndex = chooseItem.RotateIndex;
             chooseItem.target = enterArea.target;
             chooseItem.RotateIndex = enterArea.RotateIndex;
 
             enterArea.target = temp_target;
-            enterArea.RotateIndex = temp_angle;
+            enterArea.RotateIndex = tempRotateIndex;
 
             enterArea.target.transform.SetParent(enterArea.transform);
             chooseItem.target.transform.SetParent(chooseItem.transform);
@@ -108,12 +108,12 @@ public class MiniGame_Drag : MiniGame
     public void CheckSucceed()
     {
         // Every item is checked; one wrong slot keeps the board unsolved.
-        bool flag = true;
+        bool succeed = true;
         foreach(MiniGame_DragItem m in items)
         {
-            flag = flag && m.CheckAnswer();
+            succeed = succeed && m.CheckAnswer();
         }
-        if (flag) Succeed();
+        if (succeed) Succeed();
     }
 
     void Succeed()
