@@ -26,11 +26,11 @@ public class NumJigsaw : MonoBehaviour
 
     NumPuzzleBlock[,] currentPuzzleBlocks;
     Vector3[,] puzzleBlocksPos;
-    Vector2 mySzie;
+    Vector2 mySize;
     int length;
     Vector2 itemSize;
 
-    Vector3 myPostion;
+    Vector3 myPosition;
 
     Sequence tweener;
 
@@ -46,16 +46,16 @@ public class NumJigsaw : MonoBehaviour
         // height by x.
         layoutCount = new Vector2(layout.jigsawPlace.GetLength(0), layout.jigsawPlace.GetLength(1));
 
-        mySzie = myTransform.rect.size;
-        myPostion = myTransform.position;
+        mySize = myTransform.rect.size;
+        myPosition = myTransform.position;
 
-        var widthPerblock = mySzie.x / layoutCount.y;
-        var heightPerblock = mySzie.y / layoutCount.x;
+        var widthPerblock = mySize.x / layoutCount.y;
+        var heightPerblock = mySize.y / layoutCount.x;
 
         length = (int)(layoutCount.x * layoutCount.y - 1);
         itemSize = new Vector2(widthPerblock, heightPerblock);
 
-        Vector2 startPos = new Vector2(-(mySzie.x / 2 - widthPerblock / 2), mySzie.y / 2 - heightPerblock / 2);
+        Vector2 startPos = new Vector2(-(mySize.x / 2 - widthPerblock / 2), mySize.y / 2 - heightPerblock / 2);
 
         currentPuzzleBlocks = new NumPuzzleBlock[(int)layoutCount.x, (int)layoutCount.y];
         puzzleBlocksPos = new Vector3[(int)layoutCount.x, (int)layoutCount.y];
@@ -148,7 +148,7 @@ public class NumJigsaw : MonoBehaviour
         tweener = DOTween.Sequence();
         tweener.AppendInterval(0.5f);
         tweener.Append(myTransform.DOScale(Vector3.forward, 0.5f));
-        tweener.Join(myTransform.DOMove(myPostion, 0.5f));
+        tweener.Join(myTransform.DOMove(myPosition, 0.5f));
         tweener.AppendCallback(() =>
         {
             Escape.Core.StageBase.Instance.Win();
@@ -166,7 +166,7 @@ public class NumJigsaw : MonoBehaviour
     void OnCloseButtonClicked()
     {
         myTransform.DOScale(Vector3.forward, 0.5f);
-        myTransform.DOMove(myPostion, 0.5f);
+        myTransform.DOMove(myPosition, 0.5f);
         myGroup.DOFade(0, 0.5f);
     }
 

@@ -19,10 +19,10 @@ public class RotateJigsaw : MonoBehaviour
     [SerializeField] private GameHUD gameHud;
     private RotatePuzzleBlock[,] currentPuzzleBlocks;
     private Vector3[,] puzzleBlocksPos;
-    private Vector2 mySzie;
+    private Vector2 mySize;
     private int length;
     private Vector2 itemSize;
-    private Vector3 myPostion;
+    private Vector3 myPosition;
     private Sequence tweener;
 
     private void Awake()
@@ -32,16 +32,16 @@ public class RotateJigsaw : MonoBehaviour
 
     public void Init()
     {
-        mySzie = myTransform.rect.size;
-        myPostion = myTransform.position;
-        float itemSizeX = mySzie.x / layoutCount.x;
-        float itemSizeY = mySzie.y / layoutCount.y;
+        mySize = myTransform.rect.size;
+        myPosition = myTransform.position;
+        float itemSizeX = mySize.x / layoutCount.x;
+        float itemSizeY = mySize.y / layoutCount.y;
         // Index of the last cell, so a 3x3 layout gives 8.
         length = (int)layoutCount.x * (int)layoutCount.y - 1;
         itemSize = new Vector2(itemSizeX, itemSizeY);
         // Centre of the top-left cell relative to the panel centre; e.g. 300 wide over 3 columns
         // gives x = -100.
-        Vector2 defaultInitPos = new Vector2(-(mySzie.x / 2 - itemSizeX / 2), (mySzie.y / 2) - (itemSizeY / 2));
+        Vector2 defaultInitPos = new Vector2(-(mySize.x / 2 - itemSizeX / 2), (mySize.y / 2) - (itemSizeY / 2));
         // Arrays are sized [rows, columns], as they are indexed [y, x] below.
         currentPuzzleBlocks = new RotatePuzzleBlock[(int)layoutCount.y, (int)layoutCount.x];
         puzzleBlocksPos = new Vector3[(int)layoutCount.y, (int)layoutCount.x];
