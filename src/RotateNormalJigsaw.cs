@@ -28,7 +28,7 @@ public class RotateNormalJigsaw : MonoBehaviour {
     private Vector3[,] puzzleBlocksPos;
     private int rotateCount = 3;
 
-    private Vector2 mySzie;
+    private Vector2 mySize;
     private int length;
     private Vector2 itemSize;
     private Sequence tweener;
@@ -40,14 +40,14 @@ public class RotateNormalJigsaw : MonoBehaviour {
     }
 
     public void Init() {
-        mySzie = myTransform.rect.size;
-        float x = mySzie.x / layoutCount.x;
-        float y = mySzie.y / layoutCount.y;
+        mySize = myTransform.rect.size;
+        float x = mySize.x / layoutCount.x;
+        float y = mySize.y / layoutCount.y;
         // Highest valid linear index in the grid. Example: a 4x2 layout gives 7.
         length = ((int)layoutCount.x * (int)layoutCount.y) - 1;
 
         itemSize = new Vector2(x, y);
-        Vector2 firstPos = new Vector2(-(mySzie.x / 2 - x / 2), mySzie.y / 2 - y / 2);
+        Vector2 firstPos = new Vector2(-(mySize.x / 2 - x / 2), mySize.y / 2 - y / 2);
 
         currentPuzzleBlocks = new RotatePuzzleBlock[(int)layoutCount.y, (int)layoutCount.x];
         puzzleBlocksPos = new Vector3[(int)layoutCount.y, (int)layoutCount.x];
@@ -68,7 +68,7 @@ public class RotateNormalJigsaw : MonoBehaviour {
                     Sprite sprite = Resources.Load<Sprite>(string.Format("Jigsaw/Jigsaw_51/{0}", i * (int)layoutCount.x + j + 1));
                     tempBase.Init(sprite, transform.GetComponent<RotateNormalJigsaw>());
                     tempBase.gameObject.SetActive(true);
-                    tempBase.SetSuccess(SetPuzzleBlockSuccess(i,j));
+                    tempBase.SetSuccess(IsPuzzleBlockSuccess(i,j));
                     // These grid cells count as solved when turned to 180 degrees as well as
                     // upright.
                     if ((i == 0 && (j == 0 || j == 1)) || (i == 1 && j == 3))
@@ -159,9 +159,9 @@ public class RotateNormalJigsaw : MonoBehaviour {
     /// Returns false for the tiles that have to be rotated, and true for the ones whose rotation
     /// does not count.
     /// </summary>
-    private bool SetPuzzleBlockSuccess(int x, int y) //不用轉的方塊
+    private bool IsPuzzleBlockSuccess(int row, int column) //不用轉的方塊
     {
-        if ((x == 0 && y != 3) || (x == 1 && (y == 2 || y == 3)))
+        if ((row == 0 && column != 3) || (row == 1 && (column == 2 || column == 3)))
         {
             return false;
         }
