@@ -131,7 +131,7 @@ public class MiniGame35_1 : MiniGame
     {
         base.Close();
         // Retracting on close means the next open starts from the original length.
-        TakBackManipulator();
+        TakeBackManipulator();
     }
 
     private void InitPosDic()
@@ -202,16 +202,16 @@ public class MiniGame35_1 : MiniGame
     private void MoveTo(int x, int y, bool grasp)
     {
         MiniGame35_Platform platform = posDic[new Vector2(x, y)];
-        Vector2 posY = platform.rect.localPosition;
+        Vector2 platformPos = platform.rect.localPosition;
 
         // The drop height is the distance from the claw anchor down to the platform.
-        Vector2 newRectSize = new Vector2(clawOriRectSize.x, clawLine.rectTransform.anchoredPosition.y - posY.y);
+        Vector2 newRectSize = new Vector2(clawOriRectSize.x, clawLine.rectTransform.anchoredPosition.y - platformPos.y);
         clawSequence = ResetSequence(clawSequence);
 
         // 收爪
         clawSequence.Append(clawLine.rectTransform.DOSizeDelta(clawOriRectSize, Mathf.Abs(clawOriRectSize.y - clawLine.rectTransform.sizeDelta.y) / verScale_Speed).SetEase(Ease.Linear));
         // x
-        clawSequence.Append(clawLine.rectTransform.DOLocalMoveX(posY.x, Mathf.Abs(posY.x - clawLine.rectTransform.localPosition.x) / horMove_Speed).SetEase(Ease.Linear));
+        clawSequence.Append(clawLine.rectTransform.DOLocalMoveX(platformPos.x, Mathf.Abs(platformPos.x - clawLine.rectTransform.localPosition.x) / horMove_Speed).SetEase(Ease.Linear));
         // y
         clawSequence.Append(clawLine.rectTransform.DOSizeDelta(newRectSize, Mathf.Abs(newRectSize.y - clawOriRectSize.y) / verScale_Speed).SetEase(Ease.Linear).OnComplete(() =>
         {
@@ -288,7 +288,7 @@ public class MiniGame35_1 : MiniGame
     /// <summary>
     /// 收回爪子
     /// </summary>
-    private void TakBackManipulator()
+    private void TakeBackManipulator()
     {
         clawSequence = ResetSequence(clawSequence);
         // 通爪
