@@ -70,7 +70,7 @@ public class MiniGame43_1 : MiniGame
     protected override void AddGameEvents()
     {
         base.AddGameEvents();
-        resetButton.onClick.AddListener(ReSetGame);
+        resetButton.onClick.AddListener(ResetGame);
         checkBalanceButton.onClick.AddListener(ChangeBalanceState);
     }
 
@@ -278,14 +278,14 @@ public class MiniGame43_1 : MiniGame
         }
         DialogManager.ShowDialog(DialogType.Toast, new ToastContext("This is not the lightest one", 1.5f),
             DialogShowOption.STACK);
-        ReSetGame();
+        ResetGame();
     }
     
     /// <summary>
     /// Reset restores all values to 10 before drawing the new light weight, so exactly one weight
     /// is 9 afterwards.
     /// </summary>
-    private void ReSetGame()
+    private void ResetGame()
     { SoundHelper.PlaySound("item_click_hard");
         foreach (MiniGame43_1_Weight w in allWeightsList)
         {
