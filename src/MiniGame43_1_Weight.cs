@@ -50,8 +50,7 @@ public class MiniGame43_1_Weight : MonoBehaviour, IDragHandler,IBeginDragHandler
 
     public void OnDrag(PointerEventData eventData)
     {
-        Vector3 screenPos = eventData.position;
-        Vector3 worldPosition = Camera.main.ScreenToWorldPoint(screenPos);
+        Vector3 worldPosition = Camera.main.ScreenToWorldPoint(eventData.position);
         rectTransform.position = new Vector3(worldPosition.x, worldPosition.y, 0);
     }
 

@@ -21,8 +21,6 @@ public class MiniGame72_SnakeCover : MiniGame, IDragHandler
 	{
 		// Follows the mouse in world space; the z value is dropped so the cover stays in its
 		// plane.
-		var pos =(Vector3) Camera.main.ScreenToWorldPoint(Input.mousePosition).V3ToV2();
-
-		cover.transform.position = pos;
+		cover.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition).V3ToV2();
 	}
 }

@@ -37,9 +37,7 @@ public class Nail : MonoBehaviour, IDragHandler, IEndDragHandler {
         if (!isMove) {
             return;
         }
-        Vector3 screenPosition;
-        screenPosition = (Vector3)eventData.position;
-        DragMove(screenPosition);
+        DragMove(eventData.position);
     }
 
     public virtual void OnEndDrag(PointerEventData eventData) {
