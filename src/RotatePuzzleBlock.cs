@@ -54,8 +54,7 @@ public class RotatePuzzleBlock : MonoBehaviour , IPointerDownHandler
     private bool isAnimStop = true;
     private void RotateAnim()
     {
-        Vector3 nowPos = myTransform.rotation.eulerAngles;
-        endRotate = nowPos + new Vector3(0, 0, 90);
+        endRotate = myTransform.rotation.eulerAngles + new Vector3(0, 0, 90);
         // Wraps a full turn back to zero so the upright check in RotateJigsaw sees 0 rather than
         // 360.
         if (endRotate == new Vector3(0, 0, 360))

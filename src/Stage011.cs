@@ -96,8 +96,7 @@ public class Stage011 : StageBase
     {
         for (int i = 0; i < grids.Count; i++)
         {
-            var vector2 = new Vector2(i, id_Y);
-            this.grids.Add(vector2, grids[i]);
+            this.grids.Add(new Vector2(i, id_Y), grids[i]);
         }
     }
 
