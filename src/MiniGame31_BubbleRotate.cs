@@ -175,8 +175,8 @@ public class MiniGame31_BubbleRotate : MiniGame
 		{
 			for (int j = 0; j < pointDict[i].Count; j++)
 			{
-				float np = positDict[i].x + (j * (bubblePre.rectTransform.sizeDelta.x + cellSpacing) / 100f);
-				pointDict[i][j].transform.position = new Vector3(np, positDict[i].y, positDict[i].z);
+				float xPos = positDict[i].x + (j * (bubblePre.rectTransform.sizeDelta.x + cellSpacing) / 100f);
+				pointDict[i][j].transform.position = new Vector3(xPos, positDict[i].y, positDict[i].z);
 				MiniGame31_BubbleRotateItem item = GenerateBubbles(bubblesContent, pointDict[i][j].transform.position, i, j);
 				pointDict[i][j].bubbleRotateItem = item;
 			}

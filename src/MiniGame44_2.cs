@@ -149,8 +149,8 @@ public class MiniGame44_2 : MiniGame
     /// </summary>
     private bool CheckSucceed()
     {
-        var item = items.FindAll(x => x.target == null);
-        if (item.IsNullOrEmpty())
+        var emptyItems = items.FindAll(x => x.target == null);
+        if (emptyItems.IsNullOrEmpty())
         {
             var value1 = items[0].target.sprite == answers[0];
             var value2 = items[1].target.sprite == answers[1];
