@@ -45,29 +45,24 @@ public class HandlePassword_052 : MonoBehaviour
 	private void OnHandleClick(int index)
 	{
 		// Wraps 3 back to 0, so each handle reads 0 to 3.
-		bool flag = this.currentAnswer[index] == 3;
-		if (flag)
+		if (this.currentAnswer[index] == 3)
 		{
 			this.currentAnswer[index] = 0;
 		}
 		else
 		{
-			int[] array = this.currentAnswer;
-			int num = index;
-			int num2 = array[num];
-			array[num] = num2 + 1;
+			this.currentAnswer[index]++;
 		}
 		Vector3 localPosition = this.handles[index].rectTransform.localPosition;
 		// Position is linear in the value: value 2 gives -215.5 + 288 = 72.5.
-		this.handles[index].rectTransform.localPosition = new Vector3(localPosition.x, this.initPosY + this.normalizeHeight * (float)this.currentAnswer[index], localPosition.z);
+		this.handles[index].rectTransform.localPosition = new Vector3(localPosition.x, this.initPosY + this.normalizeHeight * this.currentAnswer[index], localPosition.z);
 		// Digits are joined without separators, so answer must have one character per handle.
 		string text = string.Empty;
 		for (int i = 0; i < this.currentAnswer.Length; i++)
 		{
 			text += this.currentAnswer[i].ToString();
 		}
-		bool flag2 = this.answer == text;
-		if (flag2)
+		if (this.answer == text)
 		{
 			this.miniGame.Close();
 			this.openButton.interactable = false;
