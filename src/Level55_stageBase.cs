@@ -28,16 +28,13 @@ public class Level55_stageBase : StageBase
 	private void AddEvents()
 	{
 		// Both lights report every turn, so the check sees the pair after either moves.
-		this.light_l.AddRotateCallBack(new Action(this.CheckAnswer));
-		this.light_r.AddRotateCallBack(new Action(this.CheckAnswer));
+		this.light_l.AddRotateCallBack(this.CheckAnswer);
+		this.light_r.AddRotateCallBack(this.CheckAnswer);
 	}
 
 	private void CheckAnswer()
 	{
-		bool flag = this.light_l.CheckWin();
-		bool flag2 = this.light_r.CheckWin();
-		bool flag3 = flag && flag2;
-		if (flag3)
+		if (this.light_l.CheckWin() && this.light_r.CheckWin())
 		{
 			this.DoWallMove();
 			// Removing the buttons freezes the lights once solved.
@@ -59,8 +56,7 @@ public class Level55_stageBase : StageBase
 	/// </summary>
 	private DG.Tweening.Sequence ResetSequence(DG.Tweening.Sequence sequence)
 	{
-		bool flag = sequence != null;
-		if (flag)
+		if (sequence != null)
 		{
 			sequence.Kill(false);
 		}
