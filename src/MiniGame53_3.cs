@@ -46,9 +46,9 @@ public class MiniGame53_3 : MiniGame
 
 	private void OnClickPassword(Button btn)
 	{
-		int num = this.passwords.IndexOf(btn);
+		int index = this.passwords.IndexOf(btn);
 		// Counts 0 to 9 and wraps; the text must already parse as an integer.
-		this.messages[num].text = ((int.Parse(this.messages[num].text) + 1 <= 9) ? (int.Parse(this.messages[num].text) + 1) : 0).ToString();
+		this.messages[index].text = ((int.Parse(this.messages[index].text) + 1 <= 9) ? (int.Parse(this.messages[index].text) + 1) : 0).ToString();
 		this.CheckAnswer();
 	}
 
@@ -61,8 +61,7 @@ public class MiniGame53_3 : MiniGame
 		}
 		// Character-by-character comparison of answer with the joined texts, so every text
 		// contributes in list order.
-		bool flag = this.answer.SequenceEqual(stringBuilder.ToString());
-		if (flag)
+		if (this.answer.SequenceEqual(stringBuilder.ToString()))
 		{
 			this.openObj.gameObject.SetActive(true);
 			// Removes the opener so the solved game cannot be reopened.

@@ -45,11 +45,11 @@ public class MiniGame53_4 : MiniGame
 
 	private void OnClickPassword(Button btn)
 	{
-		int num = this.passwords.IndexOf(btn);
+		int index = this.passwords.IndexOf(btn);
 		// A sprite not in choosePic gives IndexOf -1, so the next is choosePic[0]; the last wraps
 		// to the first.
-		int num2 = (this.choosePic.IndexOf(this.pics[num].sprite) + 1) % this.choosePic.Count;
-		this.pics[num].sprite = this.choosePic[num2];
+		int nextIndex = (this.choosePic.IndexOf(this.pics[index].sprite) + 1) % this.choosePic.Count;
+		this.pics[index].sprite = this.choosePic[nextIndex];
 		this.CheckAnswer();
 	}
 
@@ -58,8 +58,7 @@ public class MiniGame53_4 : MiniGame
 		// Stops at the first mismatch; answers needs at least as many entries as pics.
 		for (int i = 0; i < this.pics.Count; i++)
 		{
-			bool flag = this.pics[i].sprite != this.answers[i];
-			if (flag)
+			if (this.pics[i].sprite != this.answers[i])
 			{
 				return;
 			}
