@@ -83,8 +83,7 @@ public class Level87_TuningFork : MonoBehaviour
     {
         // The answer is checked on every note once enough notes have been played, and a match
         // calls Win.
-        var result = this.answer.SequenceEqual(this.currentAnswer);
-        if(result)
+        if(this.answer.SequenceEqual(this.currentAnswer))
         {
             Escape.Core.StageBase.Instance.Win();
         }

@@ -33,8 +33,7 @@ public class MiniGame46_2 : MiniGame
 
     private void OnClickButton(Button button)
     {
-        var input = buttons.IndexOf(button);
-        AddAnswer(input);
+        AddAnswer(buttons.IndexOf(button));
     }
 
     private string currentAnswer = "";

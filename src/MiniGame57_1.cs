@@ -56,12 +56,10 @@ public class MiniGame57_1 : MiniGame
 		{
 			this.currentAnswer = this.currentAnswer.Remove(0, 1);
 		}
-		bool flag = this.answer.SequenceEqual(this.currentAnswer);
-		if (flag)
+		if (this.answer.SequenceEqual(this.currentAnswer))
 		{
 			// Without a closeItem the tune wins the level; with one it opens a passage instead.
-			bool flag2 = null == this.closeItem;
-			if (flag2)
+			if (null == this.closeItem)
 			{
 				StageBase.Instance.Win();
 			}
