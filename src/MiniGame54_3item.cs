@@ -18,7 +18,7 @@ public class MiniGame54_3item : MonoBehaviour
 
 	private void Awake()
 	{
-		this.btn.onClick.AddListener(new UnityAction(this.OnClickBtn));
+		this.btn.onClick.AddListener(this.OnClickBtn);
 		this.oriPos = this.rect.localPosition;
 	}
 
@@ -44,6 +44,6 @@ public class MiniGame54_3item : MonoBehaviour
 			sequence.Kill(false);
 		}
 		this._sequence = DOTween.Sequence();
-		this._sequence.Append(this.rect.DOLocalMoveX(this.oriPos.x + this.rect.sizeDelta.x / 3f * (float)this.index, 0.3f, false));
+		this._sequence.Append(this.rect.DOLocalMoveX(this.oriPos.x + this.rect.sizeDelta.x / 3f * this.index, 0.3f, false));
 	}
 }

@@ -31,7 +31,7 @@ public class MiniGame54_4 : MiniGame
 	protected override void AddGameEvents()
 	{
 		base.AddGameEvents();
-		this.wheel1.onClick.AddListener(new UnityAction(this.OnClickWheelBtn));
+		this.wheel1.onClick.AddListener(this.OnClickWheelBtn);
 	}
 
 	protected override void RemoveGameEvents()
@@ -46,9 +46,9 @@ public class MiniGame54_4 : MiniGame
 		// 18 steps of 20 degrees make one full turn, after which the step resets to 0.
 		this.step = (this.step + 1) % 18;
 		this.wheelRotateSequence = this.ResetSequence(this.wheelRotateSequence);
-		this.wheelRotateSequence.Append(this.wheel1.transform.DOLocalRotate(Vector3.forward * -20f * (float)this.step, 0.2f, RotateMode.Fast));
+		this.wheelRotateSequence.Append(this.wheel1.transform.DOLocalRotate(Vector3.forward * -rotateValue * this.step, 0.2f, RotateMode.Fast));
 		// The middle wheel turns the opposite way, offset by 12 degrees.
-		this.wheelRotateSequence.Join(this.wheel2.transform.DOLocalRotate(Vector3.forward * (20f * (float)this.step + 12f), 0.2f, RotateMode.Fast));
-		this.wheelRotateSequence.Join(this.wheel3.transform.DOLocalRotate(Vector3.forward * -20f * (float)this.step, 0.2f, RotateMode.Fast));
+		this.wheelRotateSequence.Join(this.wheel2.transform.DOLocalRotate(Vector3.forward * (rotateValue * this.step + 12f), 0.2f, RotateMode.Fast));
+		this.wheelRotateSequence.Join(this.wheel3.transform.DOLocalRotate(Vector3.forward * -rotateValue * this.step, 0.2f, RotateMode.Fast));
 	}
 }
