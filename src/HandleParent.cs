@@ -30,7 +30,7 @@ public class HandleParent : MonoBehaviour
     {
         for (var i = 0; i < handles.Length; i++)
         {
-            if (!handles[i].OnEquation())
+            if (!handles[i].IsEquation())
             {
                 return;
             }

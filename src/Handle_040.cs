@@ -14,7 +14,7 @@ public class Handle_040 : MonoBehaviour
     [SerializeField] private Image rotateImage;
     [SerializeField] private HandleParent handleParent;
     [SerializeField] private int id;
-    private int myId;
+    private int currentStep;
     public void Init()
     {
         myButton.onClick.AddListener(OnMyButtonClick);
@@ -27,22 +27,22 @@ public class Handle_040 : MonoBehaviour
 
     void OnMyButtonClick()
     {
-        // myId cycles 0,1,2,3,0, so id must be in 0..3 to be reachable.
-        if (myId>=3)
+        // currentStep cycles 0,1,2,3,0, so id must be in 0..3 to be reachable.
+        if (currentStep>=3)
         {
-            myId = 0;
+            currentStep = 0;
         }
         else
         {
-            myId++;
+            currentStep++;
         }
-        // Angle is -90 * myId, e.g. step 3 gives -270; the answer is checked only once the tween
+        // Angle is -90 * currentStep, e.g. step 3 gives -270; the answer is checked only once the tween
         // ends.
-        rotateImage.rectTransform.DORotate(new Vector3(0, 0, -90 * myId), 0.3f).OnComplete(delegate { handleParent.CheckAnswer(); });
+        rotateImage.rectTransform.DORotate(new Vector3(0, 0, -90 * currentStep), 0.3f).OnComplete(delegate { handleParent.CheckAnswer(); });
     }
 
-    public bool OnEquation()
+    public bool IsEquation()
     {
-        return id==myId;
+        return id==currentStep;
     }
 }
