@@ -20,12 +20,12 @@ public class ClockPasswordInput_073 : MonoBehaviour
 
     private string currentAnswer;
     private int currentIndex;
-    private float myRotate;
+    private float stepAngle;
 
     void Start()
     {
         // Negative for clockwise turns. Example: maxIndex 12 gives -30 degrees per step.
-        myRotate = -360f / maxIndex;
+        stepAngle = -360f / maxIndex;
         rotateButton.onClick.AddListener(OnRotateClick);
         okButton.onClick.AddListener(OnOkClick);
     }
@@ -41,7 +41,7 @@ public class ClockPasswordInput_073 : MonoBehaviour
         currentIndex++;
         // Wraps back to 0 after the last position, so the digits run from 0 to maxIndex - 1.
         currentIndex = currentIndex == maxIndex ? 0 : currentIndex;
-        clockHand.transform.DORotate(new Vector3(0, 0, currentIndex * myRotate), 0.3f);
+        clockHand.transform.DORotate(new Vector3(0, 0, currentIndex * stepAngle), 0.3f);
     }
 
     void OnOkClick()
