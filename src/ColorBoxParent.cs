@@ -28,22 +28,22 @@ public class ColorBoxParent : MonoBehaviour
 
 	/// <summary>
 	/// Called after every box click. Wins only if every box matches; an empty array never wins
-	/// because flag stays false.
+	/// because allMatch stays false.
 	/// </summary>
 	public void ClickFinish()
 	{
-		bool flag = false;
+		bool allMatch = false;
 		for (int i = 0; i < colorBoxs.Length; i++)
 		{
 			if (colorBoxs[i].IsEquation())
 			{
-				flag = true;
+				allMatch = true;
 				continue;
 			}
-			flag = false;
+			allMatch = false;
 			break;
 		}
-		if (flag)
+		if (allMatch)
 		{
 			clickScale.OnCloseClicked();
 			// Win fires 0.4 s after the close animation starts. The timer is scheduled with this
