@@ -97,10 +97,10 @@ namespace EscapeHotfix
             closeButton.onClick.AddListener(OnCloseClicked);
             // Each button passes its own digit index, 0 to 3, matching the positions in answers,
             // currentAnswers and showTexts.
-            oneButton.onClick.AddListener(() => { OnNumButtonClikced(0);});
-            twoButton.onClick.AddListener(() => { OnNumButtonClikced(1);});
-            threeButton.onClick.AddListener(() => { OnNumButtonClikced(2);});
-            fourButton.onClick.AddListener(() => { OnNumButtonClikced(3);});
+            oneButton.onClick.AddListener(() => { OnNumButtonClicked(0);});
+            twoButton.onClick.AddListener(() => { OnNumButtonClicked(1);});
+            threeButton.onClick.AddListener(() => { OnNumButtonClicked(2);});
+            fourButton.onClick.AddListener(() => { OnNumButtonClicked(3);});
             birdButton.onClick.AddListener(OnBirdClicked);
             collectButton.onClick.AddListener(OnCollectClicked);
         }
@@ -154,7 +154,7 @@ namespace EscapeHotfix
         /// 数字按钮的点击方法，用于设置密码
         /// </summary>
         /// <param name="index"></param>
-        private void OnNumButtonClikced(int index)
+        private void OnNumButtonClicked(int index)
         {
             bool correct = true;
             // Each digit cycles 0 to 9; from 9 it wraps back to 0.
