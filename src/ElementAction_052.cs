@@ -11,9 +11,9 @@ public class ElementAction_052 : ElementAction
 	{
 		// Allows the rotating password to succeed only after this action has played.
 		this.passwordInput.SetCanSuccess(true);
-		foreach (GameObject gameObject in this.showItems)
+		foreach (GameObject showItem in this.showItems)
 		{
-			gameObject.gameObject.SetActive(true);
+			showItem.gameObject.SetActive(true);
 		}
 	}
 }
