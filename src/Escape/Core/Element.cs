@@ -99,11 +99,6 @@ namespace Escape.Core
             {
                 collectEnd = true;
             }
-            else
-            {
-                // Self-assignment; the else branch keeps collectEnd as it is.
-                collectEnd = collectEnd;
-            }
         }
 
         /// <summary>
