@@ -56,8 +56,7 @@ public class ScaleElement : Element {
     }
 
     public override void ChooseItem () {
-        float scale = rectTransform.localScale.x;
-        chooseItemScale = scale;
+        chooseItemScale = rectTransform.localScale.x;
         // The original scale and position are stored only when not already zoomed, so closing
         // returns to them.
         if (!Mathf.Approximately (showImage.transform.localScale.x, maxScale)) {

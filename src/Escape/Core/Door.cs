@@ -107,8 +107,7 @@ namespace Escape.Core {
             }
             //记录初始数值
             SetDragOffset(eventData);
-            var itemScale = rectTransform.localScale.x;
-            chooseItemScale = itemScale;
+            chooseItemScale = rectTransform.localScale.x;
             // The old parent and position are kept for CancelDrag, which copy-drags and flags use.
             oldParentTransform = rectTransform.parent;
             oldPosition = this.rectTransform.position;

@@ -273,8 +273,7 @@ namespace Escape.Core
             SetDragOffset(eventData);
             // The scale at drag start is kept so OnEndDrag can tween back to it after OnDrag
             // scales the item to 1.
-            float chooseItemScaleX = rectTransform.localScale.x;
-            chooseItemScale = chooseItemScaleX;
+            chooseItemScale = rectTransform.localScale.x;
             // CancelDrag restores this parent and position, for Free drags and Flags alike.
             oldParentTransform = rectTransform.parent;
             oldPosition = rectTransform.position;
@@ -418,8 +417,7 @@ namespace Escape.Core
         /// </summary>
         public virtual void ChooseItem()
         {
-            float chooseItemScaleX = rectTransform.localScale.x;
-            chooseItemScale = chooseItemScaleX;
+            chooseItemScale = rectTransform.localScale.x;
             // A new empty sequence is created, so UnChooseItem always has one to kill.
             chooseSequene = DG.Tweening.DOTween.Sequence();
         }
