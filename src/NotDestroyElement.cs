@@ -51,11 +51,11 @@ public class NotDestroyElement : Element
 
     }
 
-    public override void EndDragHitItemCallBack(Element hitItem, ref bool needCanceDrag)
+    public override void EndDragHitItemCallBack(Element hitItem, ref bool needCancelDrag)
     {
         if (isCollected)
         {
-            needCanceDrag = false;
+            needCancelDrag = false;
             StageBase.Instance.CombineElements(hitItem, this, true);
             // After combining, the item slides back to its local origin instead of being removed.
             this.transform.DOLocalMove(Vector3.zero, 0.5f);

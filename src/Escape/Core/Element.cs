@@ -359,16 +359,16 @@ namespace Escape.Core
         }
 
         /// <summary>
-        /// needCanceDrag is cleared only for collected items; an uncollected item still snaps back
+        /// needCancelDrag is cleared only for collected items; an uncollected item still snaps back
         /// even over a valid target.
         /// </summary>
-        public virtual void EndDragHitItemCallBack(Element hitItem, ref bool needCanceDrag)
+        public virtual void EndDragHitItemCallBack(Element hitItem, ref bool needCancelDrag)
         {
             if (!isCollected)
             {
                 return;
             }
-            needCanceDrag = false;
+            needCancelDrag = false;
             StageBase.Instance.CombineElements(hitItem, this, false);
         }
 
