@@ -40,22 +40,22 @@ namespace Escape.Core
         /// 获取Bar中空的位置
         /// </summary>
         /// <returns></returns>
-        public Transform GetBottomPos()
+        public Transform GetEmptyCell()
         {
             // A cell counts as empty when it has no children or no active Image under it. This
             // differs from HaveSpace, which checks only childCount.
             foreach (var x in cellPositions)
             {
-                bool _isBottom = true;
+                bool isEmpty = true;
                 foreach (var y in x.GetComponentsInChildren<Image>())
                 {
                     if (y.gameObject.activeSelf)
                     {
-                        _isBottom = false;
+                        isEmpty = false;
                         break;
                     }
                 }
-                if (x.childCount == 0 || _isBottom)
+                if (x.childCount == 0 || isEmpty)
                 {
                     return x;
                 }

@@ -112,7 +112,7 @@ namespace Escape.Core
             item.rectTransform.DOLocalMove(Vector3.zero, 0.8f).OnComplete(() =>
             {
 
-                var targetTransform = itemBar.GetBottomPos();
+                var targetTransform = itemBar.GetEmptyCell();
                 if (targetTransform != null)
                     item.transform.SetParent(targetTransform);
 
@@ -186,7 +186,7 @@ namespace Escape.Core
             }
             else
             {
-                var targetTransform = itemBar.GetBottomPos();
+                var targetTransform = itemBar.GetEmptyCell();
                 if (targetTransform != null)
                     element.transform.SetParent(targetTransform);
             }
