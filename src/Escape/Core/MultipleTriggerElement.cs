@@ -55,8 +55,8 @@ namespace Escape.Core
                 {
                     continue;
                 }
-                var itemGroup = element.GetComponent<MultipleTriggerElementItem>();
-                var key = item.Key.GetComponent<MultipleTriggerElementItem>();
+                var elementItem = element.GetComponent<MultipleTriggerElementItem>();
+                var keyItem = item.Key.GetComponent<MultipleTriggerElementItem>();
                 if (element.gameObject == item.Key)
                 {
                     item.Value.Invoke();
@@ -64,7 +64,7 @@ namespace Escape.Core
                     StageBase.Instance.BaseChooseItem = null;
                 }
                 else
-                    if (itemGroup != null && key != null && itemGroup.group == key.group && itemGroup.id == key.id)
+                    if (elementItem != null && keyItem != null && elementItem.group == keyItem.group && elementItem.id == keyItem.id)
                 {
                     item.Value.Invoke();
                     UnityEngine.Object.Destroy(element.gameObject);
