@@ -6,7 +6,7 @@ public class RotateAnimation : MonoBehaviour
 
     private float lastTime;
 
-    private bool isCancled;
+    private bool isCancelled;
 
     void Start()
     {
@@ -18,7 +18,7 @@ public class RotateAnimation : MonoBehaviour
     {
         // Stopping leaves lastTime stale, so the first frame after StartAnim rotates by the whole
         // paused span.
-        if(isCancled)
+        if(isCancelled)
         {
             return;
         }
@@ -31,12 +31,12 @@ public class RotateAnimation : MonoBehaviour
 
     public void StopAnim()
     {
-        isCancled = true;
+        isCancelled = true;
     }
 
     public void StartAnim()
     {
-        isCancled = false;
+        isCancelled = false;
     }
 
 }
