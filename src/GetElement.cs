@@ -61,9 +61,9 @@ public class GetElement : ElectronicEffect, IPointerClickHandler
         }
         // The source element is instantiated under parent, placed at this object's position, and
         // collected at once.
-        var param = GameObject.Instantiate(element, parent);
-        param.gameObject.SetActive(true);
-        param.transform.position = this.transform.position;
-        param.StageCollect();
+        var copy = GameObject.Instantiate(element, parent);
+        copy.gameObject.SetActive(true);
+        copy.transform.position = this.transform.position;
+        copy.StageCollect();
     }
 }
