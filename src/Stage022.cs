@@ -24,7 +24,7 @@ public class Stage022 : StageBase {
     /// Starts as sun, so the first press of the light button switches to moon.
     /// </summary>
     private bool isSunLight = true;
-    int clickPicBtn = 0;
+    int picClickCount = 0;
 
     [Header ("miniGame_1")]
     [SerializeField] private Button game1_CloseBtn;
@@ -38,8 +38,7 @@ public class Stage022 : StageBase {
 
     private void OnDestroy () {
         RemoveEvents ();
-        Sequence sequence = picSequence;
-        sequence?.Kill ();
+        picSequence?.Kill ();
     }
 
     private void AddEvents () {
@@ -73,8 +72,8 @@ public class Stage022 : StageBase {
     private void OnClickPicBtn () {
         // Counts every press: press 1 tilts the picture, press 2 and later play the drop
         // animation.
-        clickPicBtn++;
-        if (clickPicBtn < 2) {
+        picClickCount++;
+        if (picClickCount < 2) {
             DoPicSequence1 ();
         } else {
             DoPicSequence2 ();
