@@ -9,13 +9,13 @@ public class MoreItemElement : Element
 {
     [SerializeField] private Element elementItem;
     [SerializeField] private Element[] moreElement;
-    bool isPlay = false;
+    bool isCombined = false;
     public override void CombineElement(Element element)
     {
-        if (isPlay)
+        if (isCombined)
             return;
 
-        isPlay = true;
+        isCombined = true;
         base.CombineElement(element);
 
         if (null != elementItem)
