@@ -58,10 +58,10 @@ public class SucceedCallBack : ElectronicEffect
     /// <summary>
     /// 当小游戏完成色调触发回调
     /// </summary>
-    /// <param name="step"></param>
-    public virtual void CallBack(AppEvent step)
+    /// <param name="evt"></param>
+    public virtual void CallBack(AppEvent evt)
     {
-        var trigger = step.GetValue<GameObject>();
+        var trigger = evt.GetValue<GameObject>();
         if (trigger == null || trigger != this.gameObject)
         {
             return;
