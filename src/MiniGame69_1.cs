@@ -81,32 +81,32 @@ public class MiniGame69_1 : MiniGame
         else if (paperType == 1 && timeline == 2)
         {
             //2006.3.18
-            title = $"{"2006.3.18"}\n \n";
+            title = "2006.3.18\n \n";
             message.text = title + "Time travel is already possible.";
         }
         else if (paperType == 1 && timeline == 3)
         {
             //2006.3.18
             
-            title = $"{"2006.3.18"}\n \n";
+            title = "2006.3.18\n \n";
             message.text = title + "Time travel is already possible.";
         }
         else if (paperType == 2 && timeline == 1)
         {
             //____.2.29
-            title = $"{"____.2.29"}\n \n";
+            title = "____.2.29\n \n";
             message.text = title + "Today is a special day. We succeeded! We've traveled through time!";
         }
         else if (paperType == 2 && timeline == 2)
         {
             //____.2.29
-            title = $"{"____.2.29"}\n \n";
+            title = "____.2.29\n \n";
             message.text = title + "We are all wrong! ! !";
         }
         else if (paperType == 2 && timeline == 3)
         {
             //____.2.29
-            title = $"{"____.2.29"}\n \n";
+            title = "____.2.29\n \n";
             message.text = title + "We are all wrong! ! !";
         }
         else if (paperType == 3 && timeline == 1)
@@ -122,7 +122,7 @@ public class MiniGame69_1 : MiniGame
         else if (paperType == 3 && timeline == 3)
         {
             //2011.6.30
-            title = $"{"2011.6.24"}\n \n";
+            title = "2011.6.24\n \n";
             message.text = title + "I must go back to the past, destroy the time machine, tragedy can not be repeated！";
         }
     }
