@@ -99,11 +99,6 @@ namespace Escape.Core
             {
                 collectEnd = true;
             }
-            else
-            {
-                // Self-assignment; the else branch keeps collectEnd as it is.
-                collectEnd = collectEnd;
-            }
         }
 
         /// <summary>
@@ -278,8 +273,7 @@ namespace Escape.Core
             SetDragOffset(eventData);
             // The scale at drag start is kept so OnEndDrag can tween back to it after OnDrag
             // scales the item to 1.
-            float chooseItemScaleX = rectTransform.localScale.x;
-            chooseItemScale = chooseItemScaleX;
+            chooseItemScale = rectTransform.localScale.x;
             // CancelDrag restores this parent and position, for Free drags and Flags alike.
             oldParentTransform = rectTransform.parent;
             oldPosition = rectTransform.position;
@@ -365,16 +359,16 @@ namespace Escape.Core
         }
 
         /// <summary>
-        /// needCanceDrag is cleared only for collected items; an uncollected item still snaps back
+        /// needCancelDrag is cleared only for collected items; an uncollected item still snaps back
         /// even over a valid target.
         /// </summary>
-        public virtual void EndDragHitItemCallBack(Element hitItem, ref bool needCanceDrag)
+        public virtual void EndDragHitItemCallBack(Element hitItem, ref bool needCancelDrag)
         {
             if (!isCollected)
             {
                 return;
             }
-            needCanceDrag = false;
+            needCancelDrag = false;
             StageBase.Instance.CombineElements(hitItem, this, false);
         }
 
@@ -423,8 +417,7 @@ namespace Escape.Core
         /// </summary>
         public virtual void ChooseItem()
         {
-            float chooseItemScaleX = rectTransform.localScale.x;
-            chooseItemScale = chooseItemScaleX;
+            chooseItemScale = rectTransform.localScale.x;
             // A new empty sequence is created, so UnChooseItem always has one to kill.
             chooseSequene = DG.Tweening.DOTween.Sequence();
         }
