@@ -25,7 +25,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
     /// <summary>
     /// Star count, 0 to 5, from rounding the slider value up.
     /// </summary>
-    private int index = 0;
+    private int starCount = 0;
 
     private string key = null;
 
@@ -64,22 +64,21 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
     {
         // Slider value 0..1 scaled to stars: 0.41 gives 2.05, which rounds up to 3 stars. Only
         // exactly 0 gives no stars.
-        float _sum = value * 5;
-        this.index = Mathf.CeilToInt(_sum);
+        this.starCount = Mathf.CeilToInt(value * 5);
         UpdateRateStars();
     }
 
     public void FirstUpClick()
     {
         // The context is read before closing, so the follow-up dialog gets the same context.
-        if (this.index == 5)
+        if (this.starCount == 5)
         {
-            RateUsDialogContext _dailogContext = this.dialogContext;
+            RateUsDialogContext context = this.dialogContext;
             this.CloseRateUsDialog();
-            DialogManager.ShowDialog(DialogType.RateUsSubmitDialog, _dailogContext, DialogShowOption.STACK);
+            DialogManager.ShowDialog(DialogType.RateUsSubmitDialog, context, DialogShowOption.STACK);
             return;
         }
-        else if (this.index < 5 && this.index > 0)
+        else if (this.starCount < 5 && this.starCount > 0)
         {
             if (this.viewRectTransform == null)
             {
@@ -109,8 +108,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
     {
         RecordKey();
         this.Close();
-        var _sys = Core.Reg.PlatformAPI;
-        _sys.ContactUs();
+        Core.Reg.PlatformAPI.ContactUs();
     }
 
     private void UpdateRateStars()
@@ -122,7 +120,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
 
         // Assumes imageStar holds at least five entries: the second loop always indexes down from
         // 4.
-        for (int i = 0; i < index; i++)
+        for (int i = 0; i < starCount; i++)
         {
             GameObject go = this.imageStar[i];
             if (go != null)
@@ -131,7 +129,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
             }
         }
 
-        for (int i = 4; i >= index; i--)
+        for (int i = 4; i >= starCount; i--)
         {
             GameObject go = this.imageStar[i];
             if (go != null)

@@ -52,8 +52,7 @@ public class RateUsSubmitDialog : DialogBase<RateUsDialogContext>
         // Close runs before the platform call, so the dialog is already closing when the rating
         // flow starts.
         this.Close();
-        var _sys = Core.Reg.PlatformAPI;
-        _sys.RateUs();
+        Core.Reg.PlatformAPI.RateUs();
     }
 
     public void OnCloseClicked()
