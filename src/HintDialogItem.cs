@@ -11,28 +11,28 @@ public class HintDialogItem : MonoBehaviour
     private Sequence _sequence;
     private Vector2 paintSize;
 
-    public void SetData(Texture tex, string mess)
+    public void SetData(Texture tex, string text)
     {
         // The size before SetNativeSize is the frame the picture must fit; it is read on every
         // call, so a second call measures the already rescaled size.
         paintSize = painting.rectTransform.sizeDelta;
-        float tem = 1;
+        float scale = 1;
         painting.texture = tex;
         painting.SetNativeSize();
         if (painting.rectTransform.sizeDelta.y > painting.rectTransform.sizeDelta.x)
         {
-            tem = painting.rectTransform.sizeDelta.y / (paintSize.y * 1f);
+            scale = painting.rectTransform.sizeDelta.y / paintSize.y;
         }
         else
         {
-            tem = painting.rectTransform.sizeDelta.x / (paintSize.x * 1f);
+            scale = painting.rectTransform.sizeDelta.x / paintSize.x;
         }
 
         // Divides by the native size over the frame along the longer side; a 400x200 texture in a
         // 200x200 frame gives 400/200 = 2, so it shows at 200x100.
-        painting.rectTransform.sizeDelta /= tem;
+        painting.rectTransform.sizeDelta /= scale;
 
-        message.text = mess;
+        message.text = text;
     }
 
     public void Hide()
