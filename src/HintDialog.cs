@@ -125,9 +125,9 @@ public class HintDialog : DialogBase<HintDialogContext>
 
         for (int i = 0; i < hintVO.Step.Count; i++)
         {
-            var obj = GameObject.Instantiate(_itemPre, itemParent);
-            obj.SetData(GetTextWithName(hintVO.Step[i].PicName), hintVO.Step[i].Message);
-            items.Add(obj);
+            var item = GameObject.Instantiate(_itemPre, itemParent);
+            item.SetData(GetTextureWithName(hintVO.Step[i].PicName), hintVO.Step[i].Message);
+            items.Add(item);
         }
     }
 
@@ -153,7 +153,7 @@ public class HintDialog : DialogBase<HintDialogContext>
         }
     }
 
-    private Texture GetTextWithName(string name)
+    private Texture GetTextureWithName(string name)
     {
         // Step images are stored as TextAsset bytes and decoded at runtime; a missing asset falls
         // back to defaultTexture.
@@ -204,9 +204,9 @@ public class HintDialog : DialogBase<HintDialogContext>
         {
             if (s.StartsWith(currentLevel.ToString() + "_"))
             {
-                string[] s2 = s.Split('_');
+                string[] parts = s.Split('_');
                 // Uses the number after the first underscore; a non-numeric value there throws.
-                return int.Parse(s2[1]);
+                return int.Parse(parts[1]);
             }
         }
         return 0;
