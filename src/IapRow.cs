@@ -22,7 +22,7 @@ public class IapRow : MonoBehaviour {
 		}
 	}
 
-	public void SetDate(int index) {
+	public void SetCoinImage(int index) {
 		coinImage.sprite = coinSprites [index];
 		coinImage.SetNativeSize ();
 	}

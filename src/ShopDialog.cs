@@ -119,7 +119,7 @@ public class ShopDialog : DialogBase<ShopDialogContext>
     private void LoadPurchaseProps()
     {
         var purchaseProps = new List<PayableUnit>();
-        // Each entry is product id, price and coins; the index passed to SetDate is the row's
+        // Each entry is product id, price and coins; the index passed to SetCoinImage is the row's
         // display position.
         purchaseProps.Add(PayableUnit.Create("coin_2", 1.99f, 300));
         purchaseProps.Add(PayableUnit.Create("coin_5",4.99f, 800));
@@ -129,9 +129,9 @@ public class ShopDialog : DialogBase<ShopDialogContext>
         int i = 0;
         foreach (var unit in purchaseProps)
         {
-            var row = Instantiate(iapRowPrefab, iapItemsParent.transform, false).GetComponent<IapRow>();
-            row.GetComponent<IapRow>().Fill(unit);
-            row.GetComponent<IapRow>().SetDate(i);
+            var row = Instantiate(iapRowPrefab, iapItemsParent.transform, false);
+            row.Fill(unit);
+            row.SetCoinImage(i);
             i++;
         }
         // The ad row is moved after the purchase rows so it appears last.
@@ -180,11 +180,11 @@ public class ShopDialog : DialogBase<ShopDialogContext>
 
     private void OnPaymentSucceed(Core.Events.AppEvent evt)
     {
-        var coins = evt.GetValue<Core.MultiValue<PayableUnit, string>>().v1;
+        var unit = evt.GetValue<Core.MultiValue<PayableUnit, string>>().v1;
         // Purchases giving no coins do not fire the callback.
-        if (coins.Coins>0)
+        if (unit.Coins>0)
         {
-            dialogContext.closeCallBack?.Invoke(coins.Coins);
+            dialogContext.closeCallBack?.Invoke(unit.Coins);
         }
     }
 
