@@ -140,7 +140,7 @@ public class GameHUD : MonoSingleton<GameHUD>
         {
             GameData.GotoNext(currentLevel, isUseHeart, () =>
             {
-                strengthView.DoRemoveHearAnim(arrow.transform.position, () =>
+                strengthView.DoRemoveHeartAnim(arrow.transform.position, () =>
 				{
 					SceneNavigator.GoGame(TransitionType.Flash);
 				});

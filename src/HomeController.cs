@@ -96,7 +96,7 @@ public class HomeController : SceneBaseController
             // The heart is taken before the animation starts. The game scene loads only in the
             // animation's completion callback.
             MonoSingleton<StrengthController>.Instance.RemoveHeart(1);
-            strengthView.DoRemoveHearAnim(playButton.transform.position, () => { SceneNavigator.GoGame(TransitionType.Flash);
+            strengthView.DoRemoveHeartAnim(playButton.transform.position, () => { SceneNavigator.GoGame(TransitionType.Flash);
             });
            
         }

@@ -49,7 +49,7 @@ public class StrengthView : MonoBehaviour
     /// Copies the heart icon, flies it to targetPos and plays its effects. onComplete fires 1.55 s
     /// later (0.2 + 0.16 + 0.04 + 0.15 + 0.5 + 0.5).
     /// </summary>
-    public void DoRemoveHearAnim(Vector3 targetPos, TweenCallback onComplete = null)
+    public void DoRemoveHeartAnim(Vector3 targetPos, TweenCallback onComplete = null)
     {
         var animItem = Instantiate(strengthAnimItemPre, strengthAnimItemPre.strengthIconRect.parent);
         animItem.strengthIconRect.position = strengthAnimItemPre.strengthIconRect.position;
@@ -83,7 +83,7 @@ public class StrengthView : MonoBehaviour
     /// Slides the copy in after 0.5 s and holds it 1 s. It then drops it by half the screen height
     /// plus 150. onComplete fires after 2.7 s.
     /// </summary>
-    public void DoRemoveHearAnim(TweenCallback onComplete)
+    public void DoRemoveHeartAnim(TweenCallback onComplete)
     {
         Image image = Instantiate(removeHeartBg, removeHeartBg.transform.parent);
         image.gameObject.SetActive(true);
