@@ -14,7 +14,7 @@ public struct PayableUnit
     public int Hints { get; private set; }
     public int BigHints { get; private set; }
     public string Banner { get; private set; }
-    public string Bouns { get; private set; }
+    public string Bonus { get; private set; }
     public bool IsEnterShow { get; private set; }
     public bool IsLevelOrder { get; private set; }
     public int FreeLevels { get; private set; }
@@ -33,7 +33,7 @@ public struct PayableUnit
         return unit;
     }
 
-    public static PayableUnit Create(string sku, float price, int coins, bool isEnterShow = true, string banner = "", string bouns = "", 
+    public static PayableUnit Create(string sku, float price, int coins, bool isEnterShow = true, string banner = "", string bonus = "", 
         int bombs = 0, int hints = 0, int bigHints = 0)
     {
         PayableUnit unit = new PayableUnit();
@@ -45,7 +45,7 @@ public struct PayableUnit
         unit.Hints = hints;
         unit.BigHints = bigHints;
         unit.Banner = banner;
-        unit.Bouns = bouns;
+        unit.Bonus = bonus;
         unit.IsEnterShow = isEnterShow;
 
         return unit;
