@@ -75,17 +75,17 @@ public class UserStrategy
     /// </summary>
     public static void GetUserGroup()
     {
-        int userSpit = CPlayerPrefs.GetInt("user_level_group", -1);   // 获取类型:0--[老用户] ,1--[1,8]级别类，2--[9,23]级别类,-1--新用户
+        int storedGroup = CPlayerPrefs.GetInt("user_level_group", -1);   // 获取类型:0--[老用户] ,1--[1,8]级别类，2--[9,23]级别类,-1--新用户
            
         // Players with progress but no stored group get 0. Only players who have passed no level
         // ask remote config.
-        if (GameData.GetMaxPassedLevel() >= 1 && userSpit == -1) // 不是新用户
+        if (GameData.GetMaxPassedLevel() >= 1 && storedGroup == -1) // 不是新用户
         {
             TestUserGroup = 0;  // 老用户
         }
-        else if (GameData.GetMaxPassedLevel() >= 1 && userSpit >= 0)
+        else if (GameData.GetMaxPassedLevel() >= 1 && storedGroup >= 0)
         {
-            TestUserGroup = userSpit;  // 不是新用户 且之前存储了TestUserGroup标签 则获取标签
+            TestUserGroup = storedGroup;  // 不是新用户 且之前存储了TestUserGroup标签 则获取标签
         }
         else
         {
