@@ -77,12 +77,12 @@ public class PayChapterDialog : DialogBase<PayChapterDialogContext>
         foreach (var chapter in chapters)
         {
             ChapterListItem item = Instantiate(itemPre, content.transform);
-            item.SetData(chapter.Value, ReFreshList, -1);
+            item.SetData(chapter.Value, RefreshList, -1);
             items.Add(item);
         }
     }
 
-    void ReFreshList()
+    void RefreshList()
     {
         // Rebuilds the chapter data and reuses the existing cards by position, so the number of
         // pay chapters must not have grown since InitItems.
@@ -90,7 +90,7 @@ public class PayChapterDialog : DialogBase<PayChapterDialogContext>
         int i = 0;
         foreach (var chapter in chapters)
         {
-            items[i].SetData(chapter.Value, ReFreshList, -1);
+            items[i].SetData(chapter.Value, RefreshList, -1);
             i++;
         }
     }
@@ -129,10 +129,10 @@ public class PayChapterDialog : DialogBase<PayChapterDialogContext>
     /// <summary>
     /// The parameter is the tween's duration, not a wait.
     /// </summary>
-    private void DoMoveContent(float delay = 0.2f)
+    private void DoMoveContent(float duration = 0.2f)
     {
         moveSequence = ResetSequence(moveSequence);
-        moveSequence.Append(content.DOLocalMoveX(-currentIndex * moveLength, delay));
+        moveSequence.Append(content.DOLocalMoveX(-currentIndex * moveLength, duration));
     }
 
     Vector3 startPos;
