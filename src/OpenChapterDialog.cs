@@ -59,7 +59,7 @@ public class OpenChapterDialog : DialogBase<OpenChapterDialogContext>
         vo = dialogContext.Vo;
         chapterId = vo.ChapterId;
 
-        if (vo.ChapterType == 2)
+        if (vo.ChapterType == ChapterType.PAY)
         {
             // Index is clamped to the last sprite, so chapter 10 with 6 sprites uses sprite 5;
             // values below 1 are not clamped.
