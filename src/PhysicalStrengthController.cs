@@ -126,13 +126,13 @@ public class PhysicalStrengthController : MonoBehaviour
                     AddHeart();
                 }
             }
-            TimeSpan temp = unitTimeSpan - (DateTime.Now - startRecoverTime);
+            TimeSpan timeLeft = unitTimeSpan - (DateTime.Now - startRecoverTime);
             // Strips the fractional seconds so the countdown shows whole seconds, e.g. 00:07:12.53
             // becomes 00:07:12.
-            temp = TimeSpan.Parse(System.Text.RegularExpressions.Regex.Replace(temp.ToString(), @"\.\d+$", string.Empty));
-            recoverWaitTimeMinute.text = temp.Minutes.ToString();
+            timeLeft = TimeSpan.Parse(System.Text.RegularExpressions.Regex.Replace(timeLeft.ToString(), @"\.\d+$", string.Empty));
+            recoverWaitTimeMinute.text = timeLeft.Minutes.ToString();
             colonText.text = ":";
-            recoverWaitTimeSecond.text = temp.Seconds.ToString("00");
+            recoverWaitTimeSecond.text = timeLeft.Seconds.ToString("00");
             heartCountText.text = heartCount.ToString();
             waitTimebg.DOFade(1, 0);
         }
