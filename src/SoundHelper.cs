@@ -45,12 +45,12 @@ public class SoundHelper : MonoBehaviour {
 	{
 		// The name is recorded before playback, whichever path loads the clip.
 		MonoSingleton<AudioController>.Instance.CurrentBackgroundSound = name;
-		AudioClip tempClip;
+		AudioClip clip;
 		// A cached clip plays directly; otherwise the clip is loaded from the Resources path under
 		// Sounds/Music.
-		if(MonoSingleton<AudioController>.Instance.TryGetCacheAudioClip(name, out tempClip)) 
+		if(MonoSingleton<AudioController>.Instance.TryGetCacheAudioClip(name, out clip)) 
 		{
-			MonoSingleton<AudioController>.Instance.PlayBackgroundMusic(tempClip, 1.0f, true);
+			MonoSingleton<AudioController>.Instance.PlayBackgroundMusic(clip, 1.0f, true);
 		} 
 		else 
 		{
