@@ -23,8 +23,8 @@ public abstract class TransitionBase : MonoBehaviour
     /// </summary>
     public static void DoTransition(TransitionType transitionType, System.Action callback = null)
     {
-        var transitionObj = Resources.Load<TransitionBase>(string.Format("Transitions/{0}", transitionType));
-        TransitionBase transition = Instantiate(transitionObj);
+        var prefab = Resources.Load<TransitionBase>(string.Format("Transitions/{0}", transitionType));
+        TransitionBase transition = Instantiate(prefab);
         transition.Initialize();
 
         // The callback runs while the screen is fully covered, then the exit half starts; nulling
