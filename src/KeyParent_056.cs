@@ -13,10 +13,9 @@ public class KeyParent_056 : MonoBehaviour
 	/// </summary>
 	public void CheckSuccess()
 	{
-		foreach (Key_056 key_ in this.keys)
+		foreach (Key_056 key in this.keys)
 		{
-			bool flag = !key_.RotateCorrect();
-			if (flag)
+			if (!key.RotateCorrect())
 			{
 				return;
 			}

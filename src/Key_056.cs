@@ -39,13 +39,12 @@ public class Key_056 : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, ID
 	{
 		Vector3 position = eventData.position;
 		this.startAngle = base.transform.localRotation.eulerAngles.z;
-		Vector2 vector;
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(this.parentRectTransform, position, this.canvas.worldCamera, out vector);
+		Vector2 localPoint;
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(this.parentRectTransform, position, this.canvas.worldCamera, out localPoint);
 		// Angle from straight up, negated on the right side so it matches Unity's counterclockwise
 		// z rotation.
-		this.handAngle = Vector2.Angle(new Vector2(0f, 1f), vector);
-		bool flag = vector.x > 0f;
-		if (flag)
+		this.handAngle = Vector2.Angle(new Vector2(0f, 1f), localPoint);
+		if (localPoint.x > 0f)
 		{
 			this.handAngle = -this.handAngle;
 		}
@@ -67,43 +66,30 @@ public class Key_056 : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, ID
 
 	public void DragMove(Vector3 screenPosition)
 	{
-		Vector2 vector;
-		bool flag = RectTransformUtility.ScreenPointToLocalPointInRectangle(this.parentRectTransform, screenPosition, this.canvas.worldCamera, out vector);
-		if (flag)
+		Vector2 localPoint;
+		if (RectTransformUtility.ScreenPointToLocalPointInRectangle(this.parentRectTransform, screenPosition, this.canvas.worldCamera, out localPoint))
 		{
-			float num = Vector2.Angle(new Vector2(0f, 1f), vector);
-			bool flag2 = vector.x > 0f;
-			if (flag2)
+			float angle = Vector2.Angle(new Vector2(0f, 1f), localPoint);
+			if (localPoint.x > 0f)
 			{
-				num = -num;
+				angle = -angle;
 			}
-			num += this.startAngle;
-			this.rectTransform.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, num));
+			angle += this.startAngle;
+			this.rectTransform.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, angle));
 		}
 	}
 
 	public bool RotateCorrect()
 	{
 		float z = base.transform.localRotation.eulerAngles.z;
-		int num = this.myId;
+		int targetAngle = this.myId;
 		// For target 0, angles just below 360 count as near 360, since eulerAngles are in 0 to
 		// 360.
-		bool flag = this.myId == 0 && z > 350f && z < 360f;
-		if (flag)
+		if (this.myId == 0 && z > 350f && z < 360f)
 		{
-			num = 360;
+			targetAngle = 360;
 		}
 		// myId is used directly as a target angle in degrees.
-		bool flag2 = !(Mathf.Abs(z - (float)num) < 10f);
-		bool flag3;
-		if (flag2)
-		{
-			flag3 = false;
-		}
-		else
-		{
-			flag3 = true;
-		}
-		return flag3;
+		return Mathf.Abs(z - targetAngle) < 10f;
 	}
 }
