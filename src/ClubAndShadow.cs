@@ -27,8 +27,8 @@ public class ClubAndShadow : MonoBehaviour
 	public void Init()
 	{
 		myButton.onClick.AddListener(OnMyButtonClick);
-		club.rectTransform.sizeDelta = new Vector2(club.rectTransform.sizeDelta.x, (float)normalizeClubHeight);
-		shadow.rectTransform.sizeDelta = new Vector2(shadow.rectTransform.sizeDelta.x, (float)normalizeShadowHeight);
+		club.rectTransform.sizeDelta = new Vector2(club.rectTransform.sizeDelta.x, normalizeClubHeight);
+		shadow.rectTransform.sizeDelta = new Vector2(shadow.rectTransform.sizeDelta.x, normalizeShadowHeight);
 	}
 
 	public void Dispose()
@@ -40,19 +40,17 @@ public class ClubAndShadow : MonoBehaviour
 	{
 		// Cycles 0,1,2,3,0, so each club has four states, matching the digits 0 to 3 in the
 		// parent's answer strings.
-		bool flag = currentId == 3;
-		if (flag)
+		if (currentId == 3)
 		{
 			currentId = 0;
 		}
 		else
 		{
-			int num = currentId;
-			currentId = num + 1;
+			currentId++;
 		}
 		// Height scales with the level; level 2 gives a club of 100 * 3 = 300.
-		club.rectTransform.sizeDelta = new Vector2(club.rectTransform.sizeDelta.x, normalizeClubHeight * (float)(1 + currentId));
-		shadow.rectTransform.sizeDelta = new Vector2(shadow.rectTransform.sizeDelta.x, normalizeShadowHeight * (float)(1 + currentId));
+		club.rectTransform.sizeDelta = new Vector2(club.rectTransform.sizeDelta.x, normalizeClubHeight * (1 + currentId));
+		shadow.rectTransform.sizeDelta = new Vector2(shadow.rectTransform.sizeDelta.x, normalizeShadowHeight * (1 + currentId));
 		myParent.CheckCorrect();
 	}
 
@@ -80,8 +78,8 @@ public class ClubAndShadow : MonoBehaviour
 	/// </summary>
 	public void PlayLightDownAnim()
 	{
-		this.club.rectTransform.sizeDelta = new Vector2(this.club.rectTransform.sizeDelta.x, this.normalizeClubHeight * (float)(1 + this.currentId));
-		this.shadow.rectTransform.sizeDelta = new Vector2(this.shadow.rectTransform.sizeDelta.x, this.normalizeShadowHeight * (float)(1 + this.currentId));
+		this.club.rectTransform.sizeDelta = new Vector2(this.club.rectTransform.sizeDelta.x, this.normalizeClubHeight * (1 + this.currentId));
+		this.shadow.rectTransform.sizeDelta = new Vector2(this.shadow.rectTransform.sizeDelta.x, this.normalizeShadowHeight * (1 + this.currentId));
 	}
 
 	public void PlaySuccessAnim()

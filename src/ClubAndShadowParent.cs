@@ -52,8 +52,7 @@ public class ClubAndShadowParent : MonoBehaviour
 	public void CheckCorrect()
 	{
 		// Nothing counts until the light has been brought down.
-		bool flag = !this.lightMove.GetLightDown();
-		if (flag)
+		if (!this.lightMove.GetLightDown())
 		{
 			return;
 		}
@@ -61,21 +60,19 @@ public class ClubAndShadowParent : MonoBehaviour
 		{
 			foreach (ClubAndShadow clubAndShadow in this.clubAndShadows)
 			{
-				bool flag2 = !clubAndShadow.CheckCorrectId();
-				if (flag2)
+				if (!clubAndShadow.CheckCorrectId())
 				{
 					return;
 				}
 			}
 			// A match advances one round; three rounds match the three answers.
 			this.correctCount++;
-			bool flag3 = this.correctCount >= 3;
-			if (flag3)
+			if (this.correctCount >= 3)
 			{
 				this.PlayLightAnim();
-				foreach (ClubAndShadow clubAndShadow2 in this.clubAndShadows)
+				foreach (ClubAndShadow clubAndShadow in this.clubAndShadows)
 				{
-					clubAndShadow2.PlaySuccessAnim();
+					clubAndShadow.PlaySuccessAnim();
 				}
 				Timer.Schedule(0.4f, delegate
 				{
@@ -109,8 +106,7 @@ public class ClubAndShadowParent : MonoBehaviour
 		sequence.AppendInterval(1f);
 		for (int i = 0; i < this.lights.Length; i++)
 		{
-			bool flag = i >= this.correctCount;
-			if (flag)
+			if (i >= this.correctCount)
 			{
 				sequence.Insert(1.3f, this.lights[i].DOFade(0f, 0.3f));
 			}

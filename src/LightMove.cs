@@ -16,11 +16,9 @@ public class LightMove : Nail, IPointerClickHandler, IEventSystemHandler
 
 	public override void OnEndDrag(PointerEventData eventData)
 	{
-		bool flag = !this.isMove;
-		if (!flag)
+		if (this.isMove)
 		{
-			bool flag2 = this.CheckMoveSuccess();
-			if (flag2)
+			if (this.CheckMoveSuccess())
 			{
 				this.rectTransform.DOAnchorPos(this.endRectTransform.anchoredPosition, 0.3f, false);
 				foreach (ClubAndShadow clubAndShadow in this.clubAndShadows)
