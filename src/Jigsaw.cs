@@ -18,7 +18,7 @@ public class Jigsaw : MonoBehaviour
     
     PuzzleBlock[,] currentPuzzleBlocks;
     Vector3 [,] puzzleBlocksPos;
-    Vector2 mySzie;
+    Vector2 mySize;
     int length;
     Vector2 itemSize;
 
@@ -29,21 +29,21 @@ public class Jigsaw : MonoBehaviour
     {
         jigsawLayout.Init();
         
-        mySzie = myTransform.rect.size;
+        mySize = myTransform.rect.size;
         
-        var widthPerblock = mySzie.x / jigsawLayout.jigsawX;
-        var heightPerblock = mySzie.y / jigsawLayout.jigsawY;
+        var widthPerblock = mySize.x / jigsawLayout.jigsawX;
+        var heightPerblock = mySize.y / jigsawLayout.jigsawY;
         
         // Index of the last cell, so a 4x4 grid gives 15; the guard below lets every cell through.
-        length = (int)(jigsawLayout.jigsawX * jigsawLayout.jigsawY - 1);
+        length = jigsawLayout.jigsawX * jigsawLayout.jigsawY - 1;
         itemSize = new Vector2(widthPerblock, heightPerblock);
         
         // Centre of the top-left cell, with anchored positions measured from the panel centre and
         // y growing upward.
-        Vector2 startPos = new Vector2(-(mySzie.x/2 - widthPerblock/2), mySzie.y/2 - heightPerblock/2);
+        Vector2 startPos = new Vector2(-(mySize.x/2 - widthPerblock/2), mySize.y/2 - heightPerblock/2);
 
-        currentPuzzleBlocks = new PuzzleBlock[(int)jigsawLayout.jigsawX, (int)jigsawLayout.jigsawY];
-        puzzleBlocksPos = new Vector3[(int)jigsawLayout.jigsawX, (int)jigsawLayout.jigsawY];
+        currentPuzzleBlocks = new PuzzleBlock[jigsawLayout.jigsawX, jigsawLayout.jigsawY];
+        puzzleBlocksPos = new Vector3[jigsawLayout.jigsawX, jigsawLayout.jigsawY];
 
         // Dimension 0 is the row index y and dimension 1 is the column x, sized from jigsawX and
         // jigsawY; both loops only agree when the grid is square.
@@ -51,7 +51,7 @@ public class Jigsaw : MonoBehaviour
         {
             for (int x = 0; x < currentPuzzleBlocks.GetLength(1); x++)
             {
-                if(y * (int)jigsawLayout.jigsawX + x <= length)
+                if(y * jigsawLayout.jigsawX + x <= length)
                 {
                     var block = Instantiate(puzzleBlockPrefab, transform);
                     block.id = jigsawLayout.jigsawPlace[y,x];
@@ -66,7 +66,7 @@ public class Jigsaw : MonoBehaviour
                     var sprite = Resources.Load<Sprite>(string.Format("Jigsaw/Jigsaw_1/1_{0}", (int)block.id.x * jigsawLayout.jigsawX + (int)block.id.y + 1));
                     // The tile whose number is 16 is faded out to serve as the empty slot; this
                     // only matches a 4x4 grid.
-                    block.Init(sprite, GetComponent<Jigsaw>(), (int)block.id.x * (int)jigsawLayout.jigsawX + (int)block.id.y + 1 == 16);
+                    block.Init(sprite, GetComponent<Jigsaw>(), (int)block.id.x * jigsawLayout.jigsawX + (int)block.id.y + 1 == 16);
 
                     currentPuzzleBlocks[y, x] = block;
                     // World positions are recorded once here and reused as swap targets, so later
@@ -88,12 +88,12 @@ public class Jigsaw : MonoBehaviour
         int posX = (int)arrayPos.x;
         int posY = (int)arrayPos.y;
 
-        var canChange = TryChangePos((int)arrayPos.x, (int)arrayPos.y);
-        int changeX = (int)canChange.x;
-        int changeY = (int)canChange.y;
+        var emptyPos = TryChangePos(posX, posY);
+        int changeX = (int)emptyPos.x;
+        int changeY = (int)emptyPos.y;
         
         // (-1,-1) is the "no empty neighbour" sentinel from TryChangePos.
-        if(canChange != Vector2.one * -1)
+        if(emptyPos != Vector2.one * -1)
         {
             var temp = currentPuzzleBlocks[posX, posY];
             currentPuzzleBlocks[posX, posY] = currentPuzzleBlocks[changeX, changeY];
@@ -102,7 +102,7 @@ public class Jigsaw : MonoBehaviour
             // Each tile's arrayPos must follow the array swap or its next tap would index the
             // wrong cell.
             currentPuzzleBlocks[posX, posY].arrayPos = arrayPos;
-            currentPuzzleBlocks[changeX, changeY].arrayPos = canChange;
+            currentPuzzleBlocks[changeX, changeY].arrayPos = emptyPos;
             
             currentPuzzleBlocks[posX, posY].MoveAnim(puzzleBlocksPos[posX, posY]);
             currentPuzzleBlocks[changeX, changeY].MoveAnim(puzzleBlocksPos[changeX, changeY]);
@@ -189,7 +189,7 @@ public class Jigsaw : MonoBehaviour
         {
             for (int x = 0; x < currentPuzzleBlocks.GetLength(1); x++)
             {
-                if (y * (int) jigsawLayout.jigsawX + x <= length)
+                if (y * jigsawLayout.jigsawX + x <= length)
                 {
                     // transform.position may still be mid-tween if a move is animating.
                     id.Add(currentPuzzleBlocks[y,x].id);
