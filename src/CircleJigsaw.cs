@@ -15,10 +15,9 @@ public class CircleJigsaw : MonoBehaviour {
     /// Needs at least one item, or items[0] throws.
     /// </summary>
     public virtual void CheckSuccess() {
-        float check = 0;
-        check = items[0].rectTransform.rotation.eulerAngles.z;
+        float firstAngle = items[0].rectTransform.rotation.eulerAngles.z;
         foreach (CircleJigsawItem item in items) {
-            if (!Mathf.Approximately(check, item.rectTransform.rotation.eulerAngles.z)) {
+            if (!Mathf.Approximately(firstAngle, item.rectTransform.rotation.eulerAngles.z)) {
                 return;
             }
         }

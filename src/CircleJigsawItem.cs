@@ -19,7 +19,7 @@ public class CircleJigsawItem : MonoBehaviour, IBeginDragHandler,IDragHandler, I
     private RectTransform parentRectTransform;
 
     private Vector3 myPosition;
-    private Vector3 shifitingPos;
+    private Vector3 shiftingPos;
 
     private float startAngle;
     private float handAngle;
@@ -41,7 +41,7 @@ public class CircleJigsawItem : MonoBehaviour, IBeginDragHandler,IDragHandler, I
         myPosition = rectTransform.localPosition;
         // Offset kept so that Update can hold the piece at the same spot relative to endRect while
         // it is locked.
-        shifitingPos = myPosition - endRect.localPosition;
+        shiftingPos = myPosition - endRect.localPosition;
         // Only pixels with alpha 0.5 or more take touches, so a touch in the transparent middle of
         // a ring reaches pieces below. This needs a readable sprite texture.
         rectTransform.GetComponent<Image>().alphaHitTestMinimumThreshold = 0.5f;
@@ -55,8 +55,7 @@ public class CircleJigsawItem : MonoBehaviour, IBeginDragHandler,IDragHandler, I
             return;
         }
 
-        Vector3 screenPosition;
-        screenPosition = (Vector3)eventData.position;
+        Vector3 screenPosition = eventData.position;
         startAngle = transform.localRotation.eulerAngles.z;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, screenPosition, canvas.worldCamera, out Vector2 handPosition);
         // Angle from straight up, made negative on the right side so it matches Unity's
@@ -77,8 +76,7 @@ public class CircleJigsawItem : MonoBehaviour, IBeginDragHandler,IDragHandler, I
             return;
         }
 
-        Vector3 screenPosition;
-        screenPosition = (Vector3)eventData.position;
+        Vector3 screenPosition = eventData.position;
 
         if (isRotate)
         {
@@ -162,7 +160,7 @@ public class CircleJigsawItem : MonoBehaviour, IBeginDragHandler,IDragHandler, I
         }
         else if(!isRotate && !isMove)
         {
-            rectTransform.localPosition = endRect.localPosition + shifitingPos;
+            rectTransform.localPosition = endRect.localPosition + shiftingPos;
         }
     }
 }

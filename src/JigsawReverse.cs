@@ -53,12 +53,12 @@ public class JigsawReverse : MonoBehaviour
             var item = Instantiate(reverseItem, transform);
 
             var count = (int) arrange.x;
-            var test = reverseNum[i];
+            var spriteIndex = reverseNum[i];
             // Flips the column within its row: on a 4-wide grid index 5 (row 1, column 1) becomes
             // 6.
-            test = (test / count) * count + count - 1 - test % count; 
+            spriteIndex = (spriteIndex / count) * count + count - 1 - spriteIndex % count; 
             
-            item.InitItem(itemSize, reverseNum[i], reverseItemSprites[test]);
+            item.InitItem(itemSize, reverseNum[i], reverseItemSprites[spriteIndex]);
             item.SetItemPos(itemsFixedPoints[i]);
 
             item.gameObject.SetActive(true);

@@ -98,12 +98,12 @@ public class JigsawRotate_074 : MonoBehaviour, IBeginDragHandler, IDragHandler, 
         // The piece is correct within 10 degrees of myId steps; for id 0, angles just under 360
         // count as a full turn.
         var nowRotate = transform.localRotation.eulerAngles.z;
-        var tempRotate = myId * rotate;
+        var targetRotate = myId * rotate;
         if (0 == myId && nowRotate > 350 && nowRotate < 360)
         {
-            tempRotate = 360;
+            targetRotate = 360;
         }
-        if (Mathf.Abs(nowRotate - tempRotate) < 10)
+        if (Mathf.Abs(nowRotate - targetRotate) < 10)
         {
             return true;
         }
