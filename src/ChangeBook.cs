@@ -43,7 +43,7 @@ public class ChangeBook : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     {
         SoundHelper.PlaySound("item_click_up");
         var pos = rectTransform.position;
-        if (!boxParent.GetBookPostion(pos, id))
+        if (!boxParent.GetBookPosition(pos, id))
         {
             rectTransform.position = oldPosition;
         }

@@ -18,7 +18,7 @@ public class ChangeBookParent : MonoBehaviour
     /// A slot is hit when its world x lies within sizeDelta.x / 200 of the drop; y is ignored.
     /// Example: width 300 gives a tolerance of 1.5.
     /// </summary>
-    public bool GetBookPostion(Vector3 bookPos, int bookId)
+    public bool GetBookPosition(Vector3 bookPos, int bookId)
     {
         for (int i = 0; i < bookParents.Length; i++)
         {

@@ -78,9 +78,9 @@ public class InputDevicePanel : MonoBehaviour
         isLeftMove = leftMove;
     }
 
-    public void SetCallBack(Action action, Action succcessAction)
+    public void SetCallBack(Action action, Action successAction)
     {
         callBack = action;
-        successCallback = succcessAction;
+        successCallback = successAction;
     }
 }

@@ -68,7 +68,7 @@ public class MiniGame107_2 : MiniGame
         leftButton1.onClick.AddListener(() => { OnLeftClick(1); });
         leftButton2.onClick.AddListener(() => { OnLeftClick(2); });
         leftButton3.onClick.AddListener(() => { OnLeftClick(3); });
-        resetButton.onClick.AddListener(OnRestButtonClick);
+        resetButton.onClick.AddListener(OnResetButtonClick);
     }
 
     protected override void RemoveGameEvents()
@@ -145,7 +145,7 @@ public class MiniGame107_2 : MiniGame
     /// <summary>
     /// Reset snaps every index to 0 and tweens all three strips back to the start X together.
     /// </summary>
-    private void OnRestButtonClick()
+    private void OnResetButtonClick()
     {
         grids1CurrIndex = 0;
         grids1AnimSeq?.Kill();
