@@ -71,7 +71,7 @@ public class DrawController : MonoBehaviour
 			})
 			.SetAutoKill(false)
 			.Pause();
-		restBtn.onClick.AddListener(OnRestClick);
+		restBtn.onClick.AddListener(OnResetClick);
 	}
 
 	private void Start()
@@ -80,7 +80,7 @@ public class DrawController : MonoBehaviour
 		ResetPointLine();
 	}
 
-	private void OnRestClick()
+	private void OnResetClick()
 	{
 		SetAllLinesTwoPoint();
 		ResetPointLine();
@@ -101,7 +101,7 @@ public class DrawController : MonoBehaviour
 		}
 		for (int i = 0; i < currentPoint.nearPoints.Count; i++)
 		{
-			if (!(currentPoint.nearPoints[i] != point))
+			if (currentPoint.nearPoints[i] == point)
 			{
 				if (GetMiddleLine(currentPoint, point) == null)
 				{
@@ -137,26 +137,26 @@ public class DrawController : MonoBehaviour
 	/// </summary>
 	private Line GetMiddleLine(Point point1, Point point2)
 	{
-		foreach (Line allLine in allLines)
+		foreach (Line line in allLines)
 		{
-			int num = 0;
-			if (allLine.leftPoint == point1 || allLine.leftPoint == point2)
+			int endCount = 0;
+			if (line.leftPoint == point1 || line.leftPoint == point2)
 			{
-				num++;
+				endCount++;
 			}
-			if (allLine.rightPoint == point1 || allLine.rightPoint == point2)
+			if (line.rightPoint == point1 || line.rightPoint == point2)
 			{
-				num++;
+				endCount++;
 			}
-			if (num == 2)
+			if (endCount == 2)
 			{
-				if (allLine.isDraw)
+				if (line.isDraw)
 				{
 					ResetPointLine();
 					return null;
 				}
-				allLine.DrawLine();
-				return allLine;
+				line.DrawLine();
+				return line;
 			}
 		}
 		return null;
@@ -168,72 +168,72 @@ public class DrawController : MonoBehaviour
 	/// </summary>
 	private void SetAllLinesTwoPoint()
 	{
-		foreach (Line allLine in allLines)
+		foreach (Line line in allLines)
 		{
 			Vector2 a = Vector2.zero;
 			Vector2 b = Vector2.zero;
 			// The angle is truncated to an int, so 314–316 and 44–46 absorb float error around
 			// 45°. Any other angle leaves both ends at zero.
-			switch ((int)allLine.rectTransform.eulerAngles.z)
+			switch ((int)line.rectTransform.eulerAngles.z)
 			{
 			case 0:
-				b = (a = allLine.rectTransform.anchoredPosition);
-				a.y -= allLine.halfLineLength;
-				b.y += allLine.halfLineLength;
+				b = (a = line.rectTransform.anchoredPosition);
+				a.y -= line.halfLineLength;
+				b.y += line.halfLineLength;
 				break;
 			case 314:
 			case 315:
 			case 316:
-				b = (a = allLine.rectTransform.anchoredPosition);
-				a.x -= allLine.halfLineLength * cos45;
-				a.y -= allLine.halfLineLength * cos45;
-				b.x += allLine.halfLineLength * cos45;
-				b.y += allLine.halfLineLength * cos45;
+				b = (a = line.rectTransform.anchoredPosition);
+				a.x -= line.halfLineLength * cos45;
+				a.y -= line.halfLineLength * cos45;
+				b.x += line.halfLineLength * cos45;
+				b.y += line.halfLineLength * cos45;
 				break;
 			case 44:
 			case 45:
 			case 46:
-				b = (a = allLine.rectTransform.anchoredPosition);
-				a.x -= allLine.halfLineLength * cos45;
-				a.y += allLine.halfLineLength * cos45;
-				b.x += allLine.halfLineLength * cos45;
-				b.y -= allLine.halfLineLength * cos45;
+				b = (a = line.rectTransform.anchoredPosition);
+				a.x -= line.halfLineLength * cos45;
+				a.y += line.halfLineLength * cos45;
+				b.x += line.halfLineLength * cos45;
+				b.y -= line.halfLineLength * cos45;
 				break;
 			case 90:
-				b = (a = allLine.rectTransform.anchoredPosition);
-				a.x -= allLine.halfLineLength;
-				b.x += allLine.halfLineLength;
+				b = (a = line.rectTransform.anchoredPosition);
+				a.x -= line.halfLineLength;
+				b.x += line.halfLineLength;
 				break;
 			default:
-				Debug.Log("reset lines error " + allLine + " " + (int)allLine.rectTransform.eulerAngles.z);
+				Debug.Log("reset lines error " + line + " " + (int)line.rectTransform.eulerAngles.z);
 				break;
 			}
-			int num = 0;
-			foreach (Point allPoint in allPoints)
+			int endCount = 0;
+			foreach (Point point in allPoints)
 			{
-				if (Vector2.Distance(a, allPoint.rectTransform.anchoredPosition) < 60f)
+				if (Vector2.Distance(a, point.rectTransform.anchoredPosition) < 60f)
 				{
-					allLine.leftPoint = allPoint;
-					num++;
-					if (num != 2)
+					line.leftPoint = point;
+					endCount++;
+					if (endCount != 2)
 					{
 						continue;
 					}
 					break;
 				}
-				if (Vector2.Distance(b, allPoint.rectTransform.anchoredPosition) < 60f)
+				if (Vector2.Distance(b, point.rectTransform.anchoredPosition) < 60f)
 				{
-					allLine.rightPoint = allPoint;
-					num++;
-					if (num == 2)
+					line.rightPoint = point;
+					endCount++;
+					if (endCount == 2)
 					{
 						break;
 					}
 				}
 			}
-			if (num != 2)
+			if (endCount != 2)
 			{
-				Debug.Log(allLine + " set point error");
+				Debug.Log(line + " set point error");
 			}
 		}
 	}
@@ -246,16 +246,16 @@ public class DrawController : MonoBehaviour
 	{
 		drawLineCount = 0;
 		currentPoint = null;
-		foreach (Point allPoint in allPoints)
+		foreach (Point point in allPoints)
 		{
-			allPoint.nearPoints.Clear();
-			allPoint.UnChoosePoint();
+			point.nearPoints.Clear();
+			point.UnChoosePoint();
 		}
-		foreach (Line allLine in allLines)
+		foreach (Line line in allLines)
 		{
-			allLine.ShowErrorLine();
-			allLine.leftPoint.AddNearPoint(allLine.rightPoint);
-			allLine.rightPoint.AddNearPoint(allLine.leftPoint);
+			line.ShowErrorLine();
+			line.leftPoint.AddNearPoint(line.rightPoint);
+			line.rightPoint.AddNearPoint(line.leftPoint);
 		}
 		Debug.Log("reset point line");
 	}
