@@ -198,41 +198,39 @@ public class BoxParent : MonoBehaviour
     /// light in and out, fades it in again, and then plays the sound and wins the stage about 2.9 s
     /// later.
     /// </summary>
-    private void ChangeBox(int boxId, List<Box> boxList_index) //改變id對應的Box所在的box list
+    private void ChangeBox(int boxId, List<Box> newBoxList) //改變id對應的Box所在的box list
     {
         int index;
         List<Box> target_boxList = GetBoxList(boxId, out index);
         Box target_box = target_boxList[index];
         target_boxList.RemoveAt(index);
-        boxList_index.Add(target_box);
+        newBoxList.Add(target_box);
 
-        bool success = IsSuccess();
-
-        if (success)
+        if (IsSuccess())
         {
-            Image boost;
+            Image lightImg;
             switch (theWinnerBoxList)
             {
                 case 1:
-                    boost = yellowLightImg;
+                    lightImg = yellowLightImg;
                     break;
                 case 2:
-                    boost = blueLightImg;
+                    lightImg = blueLightImg;
                     break;
                 case 3:
-                    boost = redLightImg;
+                    lightImg = redLightImg;
                     break;
                 default:
-                    boost = blueLightImg;
+                    lightImg = blueLightImg;
                     break;
             }
             var lightTweener = DOTween.Sequence();
-            lightTweener.Append(boost.DOFade(1, 0.65f).SetEase(Ease.InSine));
+            lightTweener.Append(lightImg.DOFade(1, 0.65f).SetEase(Ease.InSine));
             lightTweener.AppendInterval(0.2f);
-            lightTweener.Append(boost.DOFade(0, 0.65f).SetEase(Ease.InSine));
+            lightTweener.Append(lightImg.DOFade(0, 0.65f).SetEase(Ease.InSine));
             tweener = DOTween.Sequence();
             tweener.Append(lightTweener);
-            tweener.Append(boost.DOFade(1,1).SetEase(Ease.InSine));
+            tweener.Append(lightImg.DOFade(1,1).SetEase(Ease.InSine));
             tweener.AppendInterval(0.4f);
             tweener.AppendCallback(() =>
             {
