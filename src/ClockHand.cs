@@ -56,14 +56,14 @@ public class ClockHand : MonoBehaviour,  IDragHandler, IEndDragHandler
     public bool RotateCorrect()
     {
         // eulerAngles returns 0..360, so a hand pointing right at -90 reads as 270.
-        float x = transform.localRotation.eulerAngles.z;
-        if(x < 0)
+        float angle = transform.localRotation.eulerAngles.z;
+        if(angle < 0)
         {
-            x = 360 + x;
+            angle = 360 + angle;
         }
         // Accepts within 10 degrees of myId without wrapping, so a target near 0 does not accept
         // readings near 360.
-        if (Mathf.Abs(x - myId) < 10)
+        if (Mathf.Abs(angle - myId) < 10)
         {
             
             return true;

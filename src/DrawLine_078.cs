@@ -108,15 +108,15 @@ public class DrawLine_078 : MonoBehaviour
         if (loseState)
             return;
 
-        int value = button_2.GetMyId() + button_1.GetMyId();
+        int idSum = button_2.GetMyId() + button_1.GetMyId();
 
         if (Mathf.Abs(button_2.GetMyId() - button_1.GetMyId()) == 1)
         {
             // Adjacent ids fill slot sum/2 - 1 using integer division. Ids 1,2 give slot 0 and ids
             // 3,4 give 7/2-1 = slot 2. Drawing a pair again leaves its slot true.
-            winStates[(value / 2) - 1] = true;
+            winStates[(idSum / 2) - 1] = true;
         }
-        else if (Mathf.Abs(button_2.GetMyId() - button_1.GetMyId()) == 3 && value == 9)
+        else if (Mathf.Abs(button_2.GetMyId() - button_1.GetMyId()) == 3 && idSum == 9)
         {
             winStates[winStates.Count - 1] = true;
         }

@@ -52,8 +52,8 @@ public class HandShank : MonoBehaviour, IDragHandler, IEndDragHandler
     {
         // The collider is enabled only while dragging, so triggers come only from player turns.
         GetComponent<BoxCollider2D>().enabled = true;
-        var localPosition = eventData.position;
-        DragMove(localPosition);
+        var screenPosition = eventData.position;
+        DragMove(screenPosition);
     }
 
     public virtual void OnEndDrag(PointerEventData eventData)

@@ -4,15 +4,15 @@ using UnityEngine.UI;
 
 public class Level72_View : MonoBehaviour
 {
-	private int highIcon;
+	private int solvedCount;
 
 	/// <summary>
 	/// Counts solved puzzles; the stage is won from the third call onward.
 	/// </summary>
 	public void AddHigh()
 	{
-		highIcon++;
-		if (highIcon >= 3)
+		solvedCount++;
+		if (solvedCount >= 3)
 		{
 			StageBase.Instance.Win();
 		}

@@ -14,11 +14,11 @@ public class Level_72Pic:MonoBehaviour
 
     private void Start()
     {
-        _passWordInput.AddCallBack(CallBack);
+        _passWordInput.AddCallBack(OnPasswordSolved);
             
     }
 
-    private void CallBack()
+    private void OnPasswordSolved()
     {    
         // The view wins the stage on the third call, so three such pictures must be solved.
         view.AddHigh();
