@@ -70,7 +70,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J14_CollectedItemUsedOnAnElementTriggerWinTargetWinsTheLevel()
+        public void CollectedItemUsedOnAnElementTriggerWinTargetWinsTheLevel()
         {
             var (_, room) = Level<StageBase>();
             var key = Piece<Element>(room, "Key", new Vector2(100, 300));
@@ -89,7 +89,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J15_CollectButtonTakesTheHiddenItemIntoTheBarOnce()
+        public void CollectButtonTakesTheHiddenItemIntoTheBarOnce()
         {
             var (stage, room) = Level<StageBase>();
             var drawer = Make("Drawer", room, typeof(Image), typeof(Button), typeof(CollectElementButton));
@@ -121,7 +121,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J16_BrushOnTheWallFiresTheFluorescenceAndTheLampThenTogglesTheGlow()
+        public void BrushOnTheWallFiresTheFluorescenceAndTheLampThenTogglesTheGlow()
         {
             var (stage, room) = Level<StageBase>();
             var brush = Piece<Element>(room, "Brush", new Vector2(100, 300));
@@ -195,7 +195,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J14_ChainedLockTakesNitrogenHammerKeyInThatOrderAndWinsOnce()
+        public void ChainedLockTakesNitrogenHammerKeyInThatOrderAndWinsOnce()
         {
             var (stage, room) = Level<StageBase>();
             var nitrogen = Item(room, "Nitrogen", 1, new Vector2(100, 200));
@@ -225,7 +225,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J14_ItemDraggedOntoItsTargetSlidesItAsideDroppedElsewhereGoesBackToTheBar()
+        public void ItemDraggedOntoItsTargetSlidesItAsideDroppedElsewhereGoesBackToTheBar()
         {
             var (stage, room) = Level<StageBase>();
             var crowbar = Item(room, "Crowbar", 4, new Vector2(100, 200));
@@ -250,7 +250,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J14_CardSwipedWithoutPowerComesBackPowerThenOpensTheDoorsAndWins()
+        public void CardSwipedWithoutPowerComesBackPowerThenOpensTheDoorsAndWins()
         {
             var (stage, room) = Level<StageBase>();
             var card = Item(room, "Card", 5, new Vector2(100, 200));
@@ -279,7 +279,7 @@ namespace Game.Tests
     
 
         [Fact]
-        public void J15_ButtonGadgetsLampTogglesCookieAndWindowSlideOnlyOnce()
+        public void ButtonGadgetsLampTogglesCookieAndWindowSlideOnlyOnce()
         {
             var lamp = Make<OpenLamp>();
             var shown = Make("Glow", null); shown.SetActive(false);
@@ -312,7 +312,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J15_ClickRotateWrapsAroundAfterAFullTurnClickMoveGoesAndComesBack()
+        public void ClickRotateWrapsAroundAfterAFullTurnClickMoveGoesAndComesBack()
         {
             var dial = Make("Dial", null, typeof(Image), typeof(ClickRotate));
             var rotate = dial.GetComponent<ClickRotate>();
@@ -337,7 +337,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J15_PaperPanelOpensFromItsButtonAndClosesIntoIt()
+        public void PaperPanelOpensFromItsButtonAndClosesIntoIt()
         {
             var holder = Make("Holder", GameCanvas().transform);
             holder.SetActive(false);
@@ -368,7 +368,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J15_ShieldPanelBlocksTheSceneAgainWhenReopened()
+        public void ShieldPanelBlocksTheSceneAgainWhenReopened()
         {
             var shield = Make<CrabstickShield>(GameCanvas().transform);
             var panel = Get<Image>(shield, "panel");
@@ -385,7 +385,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J15_StagesOpenTheCabinetOnceAndHideTheKeyInTheGrass()
+        public void StagesOpenTheCabinetOnceAndHideTheKeyInTheGrass()
         {
             var (stage, _) = Level<StageBase031>();
             var cabinet = Get<Button>(stage, "cabinetBtn");
@@ -412,7 +412,7 @@ namespace Game.Tests
     
 
         [Fact]
-        public void J16_PalmPrintTriggerTurnsTheLockGreenAndWinsABarePressOnlyFlashesRed()
+        public void PalmPrintTriggerTurnsTheLockGreenAndWinsABarePressOnlyFlashesRed()
         {
             PalmPrintLock_L1004 palm = null;
             MiniGmae1003_PhotoShow photo = null;
@@ -452,7 +452,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J16_GameViewLetsIntoTheBasementAndSideRoomOnlyOnceTheirTriggersFired()
+        public void GameViewLetsIntoTheBasementAndSideRoomOnlyOnceTheirTriggersFired()
         {
             var (_, room) = Level<StageBase>();
             var view = Make<GameView>(room);

@@ -81,7 +81,7 @@ namespace Game.Tests
         static GameObject Hidden(GameObject g) { g.SetActive(false); return g; }
 
         [Fact]
-        public void J15_FaderSwapsItsListsAfterItsDelayForItsMaxClicksFlasherLoopsRotatorTurnsOnRealTime()
+        public void FaderSwapsItsListsAfterItsDelayForItsMaxClicksFlasherLoopsRotatorTurnsOnRealTime()
         {
             var holder = Hidden(Make("Holder", null));
             var fader = Add<ImageFader>(holder.transform, "Fader");
@@ -176,7 +176,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J16_MicrowaveBakesOnlyWithTheDoorShutAndHandsOverTheKeyStaveNotesShowDarkRoomToasts()
+        public void MicrowaveBakesOnlyWithTheDoorShutAndHandsOverTheKeyStaveNotesShowDarkRoomToasts()
         {
             var level = Level(out StageBase stage);
             var mw = Add<MicrowaveShowView>(level, "Microwave");
@@ -235,7 +235,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J4_GlassAndPictureCyclesWrapAndWinImageCycleWinsSnakeHeadsDropTheOpener()
+        public void GlassAndPictureCyclesWrapAndWinImageCycleWinsSnakeHeadsDropTheOpener()
         {
             var level = Level();
             var c101 = Add<ColorPasswordInput_101>(level, "Glass");
@@ -296,7 +296,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J5_SlidingWindowLocksLightTheLampsResetOnReopenAndMoveAsideOrWin()
+        public void SlidingWindowLocksLightTheLampsResetOnReopenAndMoveAsideOrWin()
         {
             var level = Level();
             var (m68, b68) = Keys<MiniGame68_3>(level, 4, "buttons", "312");
