@@ -70,18 +70,15 @@ public class MiniGame80_1 : MiniGame
         if ("" + stringBuilder == answer1)
         {
             // One digit per note, each an index into marimbaKeysList.
-            string keys = "0066060";
-            PlayFeedBackAnim(keys);
+            PlayFeedBackAnim("0066060");
         }
         if ("" + stringBuilder == answer2)
         {
-            string keys = "0006606";
-            PlayFeedBackAnim(keys);
+            PlayFeedBackAnim("0006606");
         }
         if ("" + stringBuilder == answer3)
         {
-            string keys = "0600606";
-            PlayFeedBackAnim(keys);
+            PlayFeedBackAnim("0600606");
         }
     }
 

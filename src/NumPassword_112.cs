@@ -103,7 +103,7 @@ public class NumPassword_112 : MultipleTriggerElement
         {
             // Moving the door through Vector2 sets its local Z to 0.
             Vector3 oldPos = door.transform.localPosition;
-            door.transform.DOLocalMove((Vector3)((Vector2)oldPos + movePos), 0.5f);
+            door.transform.DOLocalMove((Vector2)oldPos + movePos, 0.5f);
             miniGame.Close();
             openButton.onClick.RemoveAllListeners();
         }

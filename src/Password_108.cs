@@ -91,7 +91,7 @@ public class Password_108 : MonoBehaviour
             Vector3 oldPos = door.transform.localPosition;
             // Going through Vector2 moves the door by movePos in X and Y and sets its local Z to
             // 0.
-            door.transform.DOLocalMove((Vector3)((Vector2)oldPos + movePos), 0.5f);
+            door.transform.DOLocalMove((Vector2)oldPos + movePos, 0.5f);
             miniGame.Close();
             // Clearing openButton stops the puzzle panel from being reopened after it is solved.
             openButton.onClick.RemoveAllListeners();

@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -38,7 +37,7 @@ public class RotateTarget : MonoBehaviour
 
 	private void Start()
 	{
-		this.btn.onClick.AddListener(new UnityAction(this.OnClickBtn));
+		this.btn.onClick.AddListener(this.OnClickBtn);
 	}
 
 	private void OnClickBtn()
@@ -47,25 +46,22 @@ public class RotateTarget : MonoBehaviour
 		// Number of positions is 360 / rotate, truncated; 90 gives 4 positions, 0 to 3. A rotate
 		// of 0 or above 360 makes the modulus zero, which throws.
 		this.index = (this.index + 1) % (int)(360f / this.rotate);
-		DG.Tweening.Sequence sequence = this._sequence;
-		if (sequence != null)
+		if (this._sequence != null)
 		{
-			sequence.Kill(false);
+			this._sequence.Kill(false);
 		}
 		this._sequence = DOTween.Sequence();
-		this._sequence.Append(this.btn.transform.DORotate(Vector3.forward * this.rotate * (float)this.index, this.rotateDelay, RotateMode.Fast));
+		this._sequence.Append(this.btn.transform.DORotate(Vector3.forward * this.rotate * this.index, this.rotateDelay, RotateMode.Fast));
 		// Called on every turn, before the target check.
-		Action action = this.afterRotate;
-		if (action != null)
+		if (this.afterRotate != null)
 		{
-			action();
+			this.afterRotate();
 		}
 		if (this.CheckWin())
 		{
-			Action action2 = this.callback;
-			if (action2 != null)
+			if (this.callback != null)
 			{
-				action2();
+				this.callback();
 			}
 		}
 	}
@@ -85,16 +81,6 @@ public class RotateTarget : MonoBehaviour
 
 	public bool CheckWin()
 	{
-		bool flag = this.index == this.targetIndex;
-		bool flag2;
-		if (flag)
-		{
-			flag2 = true;
-		}
-		else
-		{
-			flag2 = false;
-		}
-		return flag2;
+		return this.index == this.targetIndex;
 	}
 }
