@@ -17,7 +17,7 @@ public class MiniGame68_2Item : MonoBehaviour
     /// <summary>
     /// Starts true, so the first tap shows hideSprite.
     /// </summary>
-    bool active = true;
+    bool isOpen = true;
     private void Awake()
     {
         selfBtn.onClick.AddListener(OnClickBtn);
@@ -30,8 +30,8 @@ public class MiniGame68_2Item : MonoBehaviour
 
     void OnClickBtn()
     {
-        active = !active;
-        selfImage.sprite = active ? openSprite : hideSprite;
+        isOpen = !isOpen;
+        selfImage.sprite = isOpen ? openSprite : hideSprite;
         if (CheckAnswer())
         {
             _miniGame.CheckAnswer();

@@ -62,13 +62,13 @@ public class MiniGamePassword : MiniGame
 
 		// The text must always hold a single digit, or the parse fails. Example: "9" becomes 10,
 		// shown as "0".
-		var num = int.Parse(numbers[index].text) + 1;
-		numbers[index].text = ((num) % 10).ToString();
+		var nextDigit = int.Parse(numbers[index].text) + 1;
+		numbers[index].text = (nextDigit % 10).ToString();
 
 		// The small mirror texts are optional and may be fewer than the buttons.
 		if (!CollectionHelper.IsNullOrEmpty(miniText) && miniText.Count > index)
 		{
-			miniText[index].text = (num % 10).ToString();
+			miniText[index].text = (nextDigit % 10).ToString();
 		}
 
 		if (CheckAnswer())

@@ -24,8 +24,8 @@ public class NumPasswordInput : MonoBehaviour
     {
         for (int i = 0; i < numButtons.Length;i++)
         {
-            int temp = i;
-            numButtons[i].onClick.AddListener(() => { OnNumClick(temp);});
+            int index = i;
+            numButtons[i].onClick.AddListener(() => { OnNumClick(index);});
         }
     }
 

@@ -15,13 +15,13 @@ public class RingParent : MonoBehaviour
 
     private List<Image> rings = new List<Image>();
 
-    private int myId = 0;
+    private int ringCount = 0;
 
     private Sequence tweener;
 
     public void Init()
     {
-        myId = 0;
+        ringCount = 0;
         addButton.onClick.AddListener(OnAddClicked);
     }
 
@@ -33,7 +33,7 @@ public class RingParent : MonoBehaviour
     public bool IsEquation()
     {
         // id is the target ring count set in the inspector.
-        return id == myId;
+        return id == ringCount;
     }
 
     private void OnAddClicked()
@@ -41,19 +41,19 @@ public class RingParent : MonoBehaviour
         SoundHelper.PlaySound("item_click_up");
         tweener = DOTween.Sequence();
         
-        if (myId < 9)
+        if (ringCount < 9)
         {
-            myId++;
+            ringCount++;
             Image img = Instantiate(ring, transform);
             rings.Add(img);
             tweener.Append(img.DOFade(1, 0.4f));
             // Each ring lands 20 units above the previous one. Ring 1 sits at y -266 and ring 9 at
             // -106.
-            tweener.Append(img.transform.DOLocalMoveY(-286 + 20 * myId, 0.6f));
+            tweener.Append(img.transform.DOLocalMoveY(-286 + 20 * ringCount, 0.6f));
         }
-        else if (myId == 9)
+        else if (ringCount == 9)
         {
-            myId = 0;
+            ringCount = 0;
             for (int i = 0; i < rings.Count; i++)
             {
                 // Join adds all the fades in parallel. The destroy callbacks are appended after
@@ -62,10 +62,10 @@ public class RingParent : MonoBehaviour
             }
             for (int i = 0; i < rings.Count; i++)
             {
-                Image a = rings[i];
+                Image oldRing = rings[i];
                 tweener.AppendCallback(() =>
                 {
-                    Destroy(a.gameObject);
+                    Destroy(oldRing.gameObject);
                 });
             }
             rings.Clear();

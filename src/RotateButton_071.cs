@@ -12,15 +12,15 @@ public class RotateButton_071 : MonoBehaviour
     [SerializeField] private int answer;
     [SerializeField] private int maxAnswer;
     private int currentAnswer;
-    private float myRotate;
+    private float stepAngle;
 
     public void Init()
     {
-        myRotate = -360f / maxAnswer;
+        stepAngle = -360f / maxAnswer;
         // The int overload excludes the maximum, so the start is 1 to maxAnswer-2 and never 0.
         // With maxAnswer 6 each step is -60 degrees and the start is 1 to 4.
         currentAnswer = UnityEngine.Random.Range(1, maxAnswer - 1);
-        myButton.transform.rotation = Quaternion.Euler(new Vector3(0, 0, currentAnswer * myRotate));
+        myButton.transform.rotation = Quaternion.Euler(new Vector3(0, 0, currentAnswer * stepAngle));
         myButton.onClick.AddListener(OnMyButtonClick);
     }
 
@@ -34,7 +34,7 @@ public class RotateButton_071 : MonoBehaviour
         currentAnswer++;
         // Wraps back to 0 after maxAnswer-1.
         currentAnswer = currentAnswer == maxAnswer ? 0 : currentAnswer;
-        myButton.transform.DORotate(new Vector3(0, 0, currentAnswer * myRotate), 0.3f).OnComplete(() =>
+        myButton.transform.DORotate(new Vector3(0, 0, currentAnswer * stepAngle), 0.3f).OnComplete(() =>
         {
             // The check waits for the rotation to finish, so a win is judged on where the dial has
             // settled.

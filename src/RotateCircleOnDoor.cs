@@ -85,16 +85,16 @@ public class RotateCircleOnDoor : MonoBehaviour
 	/// </summary>
 	public void OnSuccess()
 	{
-		bool flag = true;
+		bool allMatch = true;
 		for (int i = 0; i < RotateCircleItems.Length; i++)
 		{
 			if (!RotateCircleItems[i].IsEquation())
 			{
-				flag = false;
+				allMatch = false;
 				break;
 			}
 		}
-		if (flag)
+		if (allMatch)
 		{
 			OnWinner();
 		}

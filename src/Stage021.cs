@@ -286,8 +286,8 @@ public class Stage021 : StageBase
         SoundHelper.PlaySound("item_click_hard");
         // Each dial's Text must hold a single integer, otherwise int.Parse throws. The dial wraps
         // from 9 to 0, for example 9 becomes (9+1)%10 = 0.
-        int num = int.Parse(text.text);
-        text.text = ((num + 1) % 10).ToString();
+        int digit = int.Parse(text.text);
+        text.text = ((digit + 1) % 10).ToString();
         if (CheckWin())
         {
             CloseRect(game4_Rect, game4_OpenBtn.GetComponent<RectTransform>(), myGroup_4);
