@@ -13,7 +13,7 @@ public class MiniGame80_2 : MiniGame
     /// <summary>
     /// Each click turns the dial one eighth of a turn.
     /// </summary>
-    private int changeAngelePerClick = 45;
+    private int changeAnglePerClick = 45;
     /// <summary>
     /// Entry is matched against the last answer.Length clicks, with 0 for the right button and 1
     /// for the left.
@@ -67,14 +67,14 @@ public class MiniGame80_2 : MiniGame
             case 0:
                 // Right turns negative (clockwise on screen). At -360 the angle wraps to 0, so it
                 // stays within -315..315. For example, eight right clicks from 0 end back at 0.
-                targetAngle -= changeAngelePerClick;
+                targetAngle -= changeAnglePerClick;
                 if (targetAngle <= -360)
                 {
                     targetAngle += 360;
                 }
                 break;
             case 1:
-                targetAngle += changeAngelePerClick;
+                targetAngle += changeAnglePerClick;
                 if (targetAngle >= 360)
                 {
                     targetAngle -= 360;

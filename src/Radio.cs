@@ -39,11 +39,11 @@ public class Radio : MonoBehaviour
     {
         leftButton.onClick.AddListener(() =>
         {
-            OnChangeClcik(Type_37.Left);
+            OnChangeClick(Type_37.Left);
         });
         rightButton.onClick.AddListener(() =>
         {
-            OnChangeClcik(Type_37.Right);
+            OnChangeClick(Type_37.Right);
         });
         musicButton.onClick.AddListener(OnMusicClick);
 
@@ -127,7 +127,7 @@ public class Radio : MonoBehaviour
         }
     }
 
-    private void OnChangeClcik(Type_37 type)
+    private void OnChangeClick(Type_37 type)
     {
         if (type == Type_37.Left)
         {
