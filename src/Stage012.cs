@@ -196,7 +196,7 @@ public class Stage012 : StageBase
         // Any black press clears a white run unless it is exactly complete. Example: six black
         // then five white wins, and five white then six black wins. A seventh black before white
         // breaks the run on the next white press, which resets black to zero.
-        if (currentWhiteCount != 5)
+        if (currentWhiteCount != whiteCount)
         {
             currentWhiteCount = 0;
         }
@@ -204,7 +204,7 @@ public class Stage012 : StageBase
 
         if (currentBlackCount == blackCount && currentWhiteCount == whiteCount)
         {
-            ThrowGame3();
+            CompleteGame3();
         }
     }
     
@@ -212,7 +212,7 @@ public class Stage012 : StageBase
     {
         SoundHelper.PlaySound("item_click_hard");
         // This mirrors the black rule, keeping black only when it is exactly six.
-        if (currentBlackCount != 6)
+        if (currentBlackCount != blackCount)
         {
             currentBlackCount = 0;
         }
@@ -220,11 +220,11 @@ public class Stage012 : StageBase
         
         if (currentWhiteCount == whiteCount && currentBlackCount == blackCount)
         {
-            ThrowGame3();
+            CompleteGame3();
         }
     }
     
-    private void ThrowGame3()
+    private void CompleteGame3()
     {
         CloseRect(
             game3_Rect,
@@ -305,7 +305,7 @@ public class Stage012 : StageBase
         }
         if (answer_4.Equals(currentAnswer))
         {
-            ThrowGame4();
+            CompleteGame4();
         }
     }
     
@@ -329,7 +329,7 @@ public class Stage012 : StageBase
         game4_CloseBtn.onClick.RemoveAllListeners();
     }
 
-    private void ThrowGame4()
+    private void CompleteGame4()
     {
         CloseRect(
             game4_Rect,
