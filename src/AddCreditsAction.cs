@@ -31,7 +31,7 @@ public class AddCreditsAction : DialogBase<AddCreditsActionContext>
     private Image target;
     private Vector3 startPos;
 
-    public static void AddCreaits(int coins, Image target, Vector3 startPos)
+    public static void AddCredits(int coins, Image target, Vector3 startPos)
     {
         var openContext = new AddCreditsActionContext(coins, target, startPos);
         DialogManager.ShowDialog(DialogType.AddCreditsAction, openContext, DialogShowOption.STACK);

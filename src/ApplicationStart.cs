@@ -31,7 +31,7 @@ public class ApplicationStart : MonoSingleton<ApplicationStart>
         // The stored balance is updated first, and then the credit animation is shown from the
         // coin icon.
         GameData.AddUserCoins(unit.Coins);
-        AddCreditsAction.AddCreaits(unit.Coins, MonoSingleton<CoinManager>.Instance.GetIcon(), Vector3.zero);
+        AddCreditsAction.AddCredits(unit.Coins, MonoSingleton<CoinManager>.Instance.GetIcon(), Vector3.zero);
         IapStrategy.SetPurchased();
         Reg.isShowFreeCoinsDialog = false;
         Reg.PlatformAPI.ReportRealTimeEvent("sku_click", unit.Price, "success");

@@ -315,7 +315,7 @@ public class HintDialog : DialogBase<HintDialogContext>
             isVideoRewarded = false;
             // The flag is cleared first so one reward pays out a single time.
             GameData.AddUserCoins(adFreeCoins);
-            AddCreditsAction.AddCreaits(adFreeCoins, CoinManager.Instance.GetIcon(), Vector3.zero);
+            AddCreditsAction.AddCredits(adFreeCoins, CoinManager.Instance.GetIcon(), Vector3.zero);
         }
 
         RefreshAdState();

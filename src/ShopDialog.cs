@@ -210,7 +210,7 @@ public class ShopDialog : DialogBase<ShopDialogContext>
         {
             isVideoRewarded = false;
             GameData.AddUserCoins(adFreeCoins);
-           AddCreditsAction.AddCreaits(adFreeCoins, CoinManager.Instance.GetIcon(), Vector3.zero);
+           AddCreditsAction.AddCredits(adFreeCoins, CoinManager.Instance.GetIcon(), Vector3.zero);
         }
         // Refreshes so the next ad starts loading right after one closes.
         RefreshAdState();

@@ -194,7 +194,7 @@ namespace Game.Tests
         {
             StartGame();
 
-            AddCreditsAction.AddCreaits(50, CoinManager.Instance.GetIcon(), Vector3.zero);
+            AddCreditsAction.AddCredits(50, CoinManager.Instance.GetIcon(), Vector3.zero);
             AddHeartAction.AddHearts(3, Vector3.zero);
             var credits = Host.FindPath("AddCreditsAction(Clone)");
             var heartsAction = Host.FindPath("AddHeartAction(Clone)");
