@@ -53,7 +53,7 @@ public class AudioController : MonoSingleton<AudioController>
     private bool CheckBackgroundMusicIsExist(string name)
     {
         // Loaded only to test that it exists, then unloaded.
-        var clip = Resources.Load($"{"Sounds/Music/"}{name}");
+        var clip = Resources.Load($"Sounds/Music/{name}");
         if (clip == null)
         {
             return false;
@@ -80,8 +80,7 @@ public class AudioController : MonoSingleton<AudioController>
     public void PlaySound(AudioClip clip)
     {
         // Button sounds and item effects both follow IsBtnSoundOn.
-        var btnSoundIsOn = GameOptions.Instance.IsBtnSoundOn;
-        if (btnSoundIsOn)
+        if (GameOptions.Instance.IsBtnSoundOn)
         {
             uiSound.PlayOneShot(clip);
         }
@@ -96,8 +95,7 @@ public class AudioController : MonoSingleton<AudioController>
     //播放物品音效
     public void PlaySoundEffect(AudioClip clip)
     {
-        var btnSoundIsOn = GameOptions.Instance.IsBtnSoundOn;
-        if (btnSoundIsOn)
+        if (GameOptions.Instance.IsBtnSoundOn)
         {
             soundEffect.PlayOneShot(clip);
         }
@@ -132,13 +130,13 @@ public class AudioController : MonoSingleton<AudioController>
     }
 
     //播放环境音效
-    public void PlayBackgroundMusic(string path, float soundVale, bool isFadeIn = true)
+    public void PlayBackgroundMusic(string path, float soundValue, bool isFadeIn = true)
     {
         // The music setting is applied before loading, so a disabled setting takes effect on this
         // call too.
         MuteBackgroundMusic(!GameOptions.Instance.IsBgMusicOn);
-        AudioClip ac = Resources.Load<AudioClip>(path);
-        PlayBackgroundMusic(ac, soundVale, isFadeIn);
+        AudioClip clip = Resources.Load<AudioClip>(path);
+        PlayBackgroundMusic(clip, soundValue, isFadeIn);
     }
 
     public void PlayBackgroundMusic(AudioClip clip, float soundValue, bool isFadeIn = true)
@@ -147,7 +145,7 @@ public class AudioController : MonoSingleton<AudioController>
         backgroundMusic.soundVolume = soundValue;
         if (isFadeIn)
         {
-            backgroundMusic.FadeByClip(clip, 0.25f, DG.Tweening.Ease.Linear);
+            backgroundMusic.FadeByClip(clip, AudioFade.defaultFadeTime, DG.Tweening.Ease.Linear);
         }
         else
         {
@@ -164,7 +162,7 @@ public class AudioController : MonoSingleton<AudioController>
         if (backgroundMusic != null)
         {
             backgroundMusic.soundVolume = volume;
-            backgroundMusic.FadeOnly(0.25f, DG.Tweening.Ease.Linear);
+            backgroundMusic.FadeOnly(AudioFade.defaultFadeTime, DG.Tweening.Ease.Linear);
         }
     }
 
@@ -173,7 +171,7 @@ public class AudioController : MonoSingleton<AudioController>
         if (backgroundMusic != null)
         {
             backgroundMusic.soundVolume = volume;
-            backgroundMusic.FadeOnly(0.25f, DG.Tweening.Ease.Linear);
+            backgroundMusic.FadeOnly(AudioFade.defaultFadeTime, DG.Tweening.Ease.Linear);
         }
     }
 
