@@ -54,8 +54,7 @@ public class GameData
         // null in its slot.
         for (var i = 0; i < 11; i++)
         {
-            var assetBundle = AssetBundle.LoadFromFile($"{Application.streamingAssetsPath}/AssetBundles/chapter_{i}.assetbundle");
-            assetBundleDics[i] = assetBundle;
+            assetBundleDics[i] = AssetBundle.LoadFromFile($"{Application.streamingAssetsPath}/AssetBundles/chapter_{i}.assetbundle");
         }
 
         ab = AssetBundle.LoadFromFile($"{Application.streamingAssetsPath}/AssetBundles/wall_and_floor.assetbundle");
@@ -73,7 +72,7 @@ public class GameData
         // level passed in.
         SendReport("level_finish");
         ChapterVO chapterVo = GetChapterVoByLevel(level);
-        if (chapterVo.ChapterType == 2)
+        if (chapterVo.ChapterType == ChapterType.PAY)
         {
             int maxPassLevelInPayChapter = LevelProgressManager.GetMaxPassLevelInPayChapter(chapterVo);
             if (level > maxPassLevelInPayChapter)
@@ -108,13 +107,13 @@ public class GameData
         GetLevelVoList();
         if (nextLevel <= TOTAL_LEVELS_COUNT)
         {
-            ChapterVO chapterListByLevel = GetChapterVoByLevel(nextLevel);
-            bool chapterUnlockState = GetChapterUnlockState(chapterListByLevel.ChapterId);
+            ChapterVO nextChapterVo = GetChapterVoByLevel(nextLevel);
+            bool chapterUnlockState = GetChapterUnlockState(nextChapterVo.ChapterId);
             if (!chapterUnlockState)
             {
                 // Chapter ids start at 1 (see GetChapterVoById), so the list is opened at
                 // ChapterId - 1.
-                DialogManager.ShowDialog(DialogType.ChapterListDialog, new ChapterListDialogContext(chapterListByLevel.ChapterId - 1), DialogShowOption.STACK);
+                DialogManager.ShowDialog(DialogType.ChapterListDialog, new ChapterListDialogContext(nextChapterVo.ChapterId - 1), DialogShowOption.STACK);
             }
             else
             {
@@ -178,12 +177,12 @@ public class GameData
     {
         int maxLevel = Mathf.Min(TOTAL_LEVELS_COUNT, maxPassedLevel + 1);
         ChapterVO targetChapterVo = GetChapterVoByLevel(levelOrder);
-        if (levelOrder > maxLevel && targetChapterVo.ChapterType == 1)
+        if (levelOrder > maxLevel && targetChapterVo.ChapterType == ChapterType.Free)
         {
             return false;
         }
 
-        if (targetChapterVo.ChapterType == 2)
+        if (targetChapterVo.ChapterType == ChapterType.PAY)
         {
             if (levelOrder > LevelProgressManager.GetMaxPassLevelInPayChapter(targetChapterVo) + 1)
             {
@@ -330,7 +329,7 @@ public class GameData
             return false;
         }
 
-        if (chaptersVos[chapter].ChapterType == 2)//是否是购买章节
+        if (chaptersVos[chapter].ChapterType == ChapterType.PAY)//是否是购买章节
         {
             var chapterUnLockProgress = GetChapterUnlockProgress();
             if (chapterUnLockProgress.Contains(chapter))
@@ -365,17 +364,17 @@ public class GameData
             return false;
         }
 
-        string oldUnlockChapterPrefix = CPlayerPrefs.GetString("unlock_chapter_progress", "");
-        if (string.IsNullOrEmpty(oldUnlockChapterPrefix))
+        string unlockChapterProgress = CPlayerPrefs.GetString("unlock_chapter_progress", "");
+        if (string.IsNullOrEmpty(unlockChapterProgress))
         {
-            oldUnlockChapterPrefix = chapter.ToString();
+            unlockChapterProgress = chapter.ToString();
         }
         else
         {
-            oldUnlockChapterPrefix += "/" + chapter;
+            unlockChapterProgress += "/" + chapter;
         }
 
-        CPlayerPrefs.SetString("unlock_chapter_progress", oldUnlockChapterPrefix);
+        CPlayerPrefs.SetString("unlock_chapter_progress", unlockChapterProgress);
         CPlayerPrefs.Save();
         return true;
     }
@@ -460,15 +459,14 @@ public class GameData
     private static void SendReport(string type)
     {
         int level = GetCurrentLevel();
-        int diamondCount = GetUserCoins();
+        int coinCount = GetUserCoins();
         int heartCount = MonoSingleton<StrengthController>.Instance.GetHeartCount();
 
         // Level 7 gives the code "L0007_0007". The account field is coins@hearts.
-        string level1 = string.Format("{0:0000}", level);
-        string level2 = level1;
+        string levelStr = string.Format("{0:0000}", level);
 
-        string gameCode = "L" + level1 + "_" + level2;
-        string userAccount = string.Format("{0}@{1}", diamondCount, heartCount);
+        string gameCode = "L" + levelStr + "_" + levelStr;
+        string userAccount = string.Format("{0}@{1}", coinCount, heartCount);
         Core.Reg.PlatformAPI.ReportEvent(type, gameCode, userAccount);
     }
 }
