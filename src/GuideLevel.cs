@@ -233,7 +233,7 @@ public class GuideLevel : MonoBehaviour {
         ResetHand();
         // The hand is placed at the start again on each call; DOMove then carries it to endPos.
         hand.position = startPos;
-        float duration = Vector3.Distance(startPos, endPos) * 1f / handSwipeSpeed;
+        float duration = Vector3.Distance(startPos, endPos) / handSwipeSpeed;
         guideSequence = ResetSequence(guideSequence);
         guideSequence.Append(handIamge.DOFade(1f, 0.2f));
         guideSequence.Append(hand.DOMove(endPos, duration));
@@ -295,33 +295,33 @@ public class GuideLevel : MonoBehaviour {
         coverPanel.gameObject.SetActive(false);
     }
 
-    void UserOperationCallBack(AppEvent step) {
+    void UserOperationCallBack(AppEvent evt) {
         // Event 3 also marks step 1 done and sets step 2 as current, so DoDelay(3) sees 3 as the
         // next step and accepts it.
-        if (step.GetValue<int>() == 3) {
+        if (evt.GetValue<int>() == 3) {
             PassStep(1);
             CurrentStep = 2;
         }
         // The same forward jump applies for event 6, which covers step 4.
-        if (step.GetValue<int>() == 6) {
+        if (evt.GetValue<int>() == 6) {
             PassStep(4);
             CurrentStep = 5;
         }
         // Picture state for step 6: 6 shows the picture front-first, 8 toggles the side and 9
         // hides it again.
-        if (step.GetValue<int>() == 6) {
+        if (evt.GetValue<int>() == 6) {
             hidePic = false;
             picForward = true;
-        } else if (step.GetValue<int>() == 8) {
+        } else if (evt.GetValue<int>() == 8) {
             picForward = !picForward;
-        } else if (step.GetValue<int>() == 9) {
+        } else if (evt.GetValue<int>() == 9) {
             hidePic = true;
         }     
-        if(step.GetValue<int>() == 3) {
+        if(evt.GetValue<int>() == 3) {
             // Step 3 waits two seconds before its hint.
-            DoDelay(step.GetValue<int>(), 2f);
+            DoDelay(evt.GetValue<int>(), 2f);
         } else {
-            DoDelay(step.GetValue<int>());
+            DoDelay(evt.GetValue<int>());
         }
     }
     private void Update() {
@@ -370,8 +370,7 @@ public class GuideLevel : MonoBehaviour {
 
     void PassLevel() {
         if (0 >= GameData.GetMaxPassedLevel()) {       //默认解锁
-            var max_passed_level = 0;
-            CPlayerPrefs.SetInt("max_passed_level", max_passed_level);
+            CPlayerPrefs.SetInt("max_passed_level", 0);
             CPlayerPrefs.SetInt("current_level", GameData.GetCurrentLevel());
             CPlayerPrefs.Save();
             GameData.UpdateLevel();
