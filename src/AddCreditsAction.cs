@@ -71,7 +71,7 @@ public class AddCreditsAction : DialogBase<AddCreditsActionContext>
         var fire_interval = 0.1f;
         // One random travel time for the whole burst, so every coin takes the same 0.2–0.5 s to
         // reach the target.
-        var every_travle_dur = UnityEngine.Random.Range(0.2f, 0.5f);
+        var every_travel_dur = UnityEngine.Random.Range(0.2f, 0.5f);
 
         for (int i = 0; i < maxCount; i++)
         {
@@ -103,9 +103,9 @@ public class AddCreditsAction : DialogBase<AddCreditsActionContext>
 
             // Flight starts at i*0.1 + 1.05 s; e.g. the last coin at 1.9 + 1.05 = 2.95 s, landing
             // at about 3.15–3.45 s.
-            tweener.Insert(i * fire_interval + 0.8f + 0.25f, go.transform.DOMove(endPos, every_travle_dur));
+            tweener.Insert(i * fire_interval + 0.8f + 0.25f, go.transform.DOMove(endPos, every_travel_dur));
             // Plays the collect sound and removes the sprite exactly when its flight ends.
-            tweener.InsertCallback(i * fire_interval + 0.8f + 0.25f + every_travle_dur, () => {
+            tweener.InsertCallback(i * fire_interval + 0.8f + 0.25f + every_travel_dur, () => {
                 SoundHelper.PlaySound("coin_collect");
                 Destroy(go);
             });

@@ -67,7 +67,7 @@ public class AddHeartAction : DialogBase<AddHeartActionContext>
         var endPos = target.transform.position;
         var fire_interval = 0.1f;
         // Shared travel time for every heart in this burst, 0.2–0.5 s.
-        var every_travle_dur = UnityEngine.Random.Range(0.2f, 0.5f);
+        var every_travel_dur = UnityEngine.Random.Range(0.2f, 0.5f);
 
         // Heart i starts at i*0.1 s, pops out at +0.5 s and begins flying to the counter at +1.05
         // s.
@@ -95,9 +95,9 @@ public class AddHeartAction : DialogBase<AddHeartActionContext>
 
             tweener.Insert(i * fire_interval + 0.5f, go.transform.DOLocalMove(go.transform.localPosition + shiftingPos, 0.25f).SetEase(Ease.OutSine));
 
-            tweener.Insert(i * fire_interval + 0.8f + 0.25f, go.transform.DOMove(endPos, every_travle_dur));
+            tweener.Insert(i * fire_interval + 0.8f + 0.25f, go.transform.DOMove(endPos, every_travel_dur));
             // The collect sound plays once per heart as it lands.
-            tweener.InsertCallback(i * fire_interval + 0.8f + 0.25f + every_travle_dur, () => {
+            tweener.InsertCallback(i * fire_interval + 0.8f + 0.25f + every_travel_dur, () => {
                 SoundHelper.PlaySound("strength_collect");
                 Destroy(go);
             });
