@@ -96,9 +96,9 @@ public class ChapterListDialog : DialogBase<ChapterListDialogContext> {
             chapterListDotAnim.DoRightMove();
         }
     }
-    void DoMoveContent(float delay = 0.2f) {
+    void DoMoveContent(float duration = 0.2f) {
         moveSequence = ResetSequence(moveSequence);
-        moveSequence.Append(content.DOLocalMoveX(-currentIndex * moveLength, delay));
+        moveSequence.Append(content.DOLocalMoveX(-currentIndex * moveLength, duration));
     }
     #region 滑动相关
     public void OnPointerDown() {

@@ -45,11 +45,11 @@ public class HeartItem : MonoBehaviour
     private void BuyButtonClicked()
     {
         int playerCoins = GameData.GetUserCoins();
-        var con = MonoSingleton<StrengthController>.Instance;
+        var strengthController = MonoSingleton<StrengthController>.Instance;
 
         // A purchase needs both enough coins and hearts below the maximum. Nothing caps the added
         // hearts at the maximum.
-        if (playerCoins >= this.price && con.GetHeartCount() < con.GetMaxHeartCount())
+        if (playerCoins >= this.price && strengthController.GetHeartCount() < strengthController.GetMaxHeartCount())
         {
             GameData.AddUserCoins(-this.price);
             MonoSingleton<StrengthController>.Instance.AddHeart(this.heartCount);
