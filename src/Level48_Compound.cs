@@ -112,7 +112,7 @@ public class Level48_Compound : MultipleTriggerElement
             if (element.GetComponent<Level48_fruit>()._type == kv.Key.GetComponent<Level48_fruit>()._type)
             {
                 // With all three grids full the fruit is not placed, so it stays in the item bar.
-                if (CollectionHelper.IsNullOrEmpty(HaveFruitEmptyGrid()))
+                if (CollectionHelper.IsNullOrEmpty(EmptyGrids()))
                     break;
                 kv.Value();
                 // The used fruit is consumed and the selection in the item bar is cleared.
@@ -128,16 +128,16 @@ public class Level48_Compound : MultipleTriggerElement
     {
         // Types are powers of ten, so the sum counts each type in its own digit. A + B = 1 + 10 =
         // 11 gives seed C, and A + B + C = 111 gives seed ABC.
-        int length = 0;
+        int sum = 0;
         foreach (var kv in _fruits)
         {
             // A grid counts only if it has both a recorded fruit and a child object.
             if (kv.Value != null && kv.Key.childCount > 0)
-                length += (int)kv.Value._type;
+                sum += (int)kv.Value._type;
         }
         // Any other sum, including an empty grid, gives nothing, but the grids are still cleared
         // below.
-        switch (length)
+        switch (sum)
         {
             case 11:
                 // The copy is made under the template's parent, so the template stays available
@@ -147,9 +147,9 @@ public class Level48_Compound : MultipleTriggerElement
                 seed_c.transform.position = grid_over.transform.position;
                 break;
             case 111:
-                GameObject seed_a = Instantiate(seedABC, seedABC.transform.parent);
-                seed_a.SetActive(true);
-                seed_a.transform.position = grid_over.transform.position;
+                GameObject seed_abc = Instantiate(seedABC, seedABC.transform.parent);
+                seed_abc.SetActive(true);
+                seed_abc.transform.position = grid_over.transform.position;
                 break;
             default:
                 break;
@@ -164,7 +164,7 @@ public class Level48_Compound : MultipleTriggerElement
     /// </summary>
     private void AddFruit(Level48_fruit fruit)
     {
-        var grid = HaveFruitEmptyGrid();
+        var grid = EmptyGrids();
 
         if (CollectionHelper.IsNullOrEmpty(grid))
         {
@@ -188,7 +188,7 @@ public class Level48_Compound : MultipleTriggerElement
     /// <summary>
     /// A grid counts as empty when it has no child objects.
     /// </summary>
-    private List<Transform> HaveFruitEmptyGrid()
+    private List<Transform> EmptyGrids()
     {
 
 
