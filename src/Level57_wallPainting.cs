@@ -24,8 +24,7 @@ public class Level57_wallPainting : MonoBehaviour
 	private void Update()
 	{
 		// Polled every frame; it keeps resetting the values once the flag is set.
-		bool bl_repair = this.line.bl_repair;
-		if (bl_repair)
+		if (this.line.bl_repair)
 		{
 			this.wallPainting.alpha = 1f;
 			UnityUtil.SetAlpha(this.number, 1f);

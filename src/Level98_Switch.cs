@@ -20,7 +20,6 @@ public class Level98_Switch : MonoBehaviour
         is_open = !is_open;
         pool.TriggerSwitch(is_open);
         // Flips the switch graphic vertically: scale y is 1 when on and -1 when off.
-        int _scale = is_open ? 1 : -1;
-        switchRect.localScale = new Vector3(1, _scale, 1);
+        switchRect.localScale = new Vector3(1, is_open ? 1 : -1, 1);
     }
 }
