@@ -16,9 +16,9 @@ public class Level95Mechanism : MultipleTriggerElement
     public override void AddMultipleActions()
     {
         // Each block counts as one task, so the three blocks and one line give the four needed.
-        multipleActions.Add(block1.gameObject, () => { OpenBlock(block1_open); ; });
-        multipleActions.Add(block2.gameObject, () => { OpenBlock(block2_open); ; });
-        multipleActions.Add(block3.gameObject, () => { OpenBlock(block3_open); ; });
+        multipleActions.Add(block1.gameObject, () => { OpenBlock(block1_open); });
+        multipleActions.Add(block2.gameObject, () => { OpenBlock(block2_open); });
+        multipleActions.Add(block3.gameObject, () => { OpenBlock(block3_open); });
     }
 
     private void OpenBlock(Image block_open)
