@@ -11,7 +11,7 @@ public class L22_Faucet : ElectronicEffect {
     [SerializeField] private Image kettle;
 
     Sequence waterSequence;
-    Sequence kettletSequence;
+    Sequence kettleSequence;
     private void Awake () {
         DoWaterSequence ();
     }
@@ -33,9 +33,9 @@ public class L22_Faucet : ElectronicEffect {
     }
 
     private void DoKettleSequence () {
-        kettletSequence = ResetSequence (kettletSequence);
-        kettletSequence.Append (fullKettle.DOFade (1, 0.3f));
-        kettletSequence.OnComplete (() => {
+        kettleSequence = ResetSequence (kettleSequence);
+        kettleSequence.Append (fullKettle.DOFade (1, 0.3f));
+        kettleSequence.OnComplete (() => {
             kettle.GetComponent<Element> ().enabled = true;
         });
     }

@@ -26,14 +26,14 @@ public class Mechanism : MultipleTriggerElement
     
     public override void AddMultipleActions()
     {
-        multipleActions.Add(ironRod, OnTriggerIronRod1);
+        multipleActions.Add(ironRod, OnTriggerIronRod);
         multipleActions.Add(lemon, OnTriggerLemon);
     }
 
     /// <summary>
     /// Each part shows its image in both views so they stay in step.
     /// </summary>
-    void OnTriggerIronRod1()
+    void OnTriggerIronRod()
     {
         ironRod_Image1.gameObject.SetActive(true);
         ironRod_Image2.gameObject.SetActive(true);

@@ -23,7 +23,7 @@ public class MiniGame104_Fat : MultipleTriggerElement
         wineGlassElementId = wineGlassElement.id;
         wineGlassElement.id = 5;
         multipleActions.Add(tap, ActionTap);
-        multipleActions.Add(wineGlass, ActionWinGlass);
+        multipleActions.Add(wineGlass, ActionWineGlass);
     }
 
     private void ActionTap()
@@ -32,7 +32,7 @@ public class MiniGame104_Fat : MultipleTriggerElement
         wineGlassElement.id = wineGlassElementId;
     }
 
-    private void ActionWinGlass()
+    private void ActionWineGlass()
     {
         miniGame_wineGlassGroup.alpha = 0;
         miniGame_wineGlassGroup.gameObject.SetActive(true);
