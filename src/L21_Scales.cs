@@ -120,8 +120,8 @@ public class L21_Scales : Element
         point.gameObject.SetActive(true);
         if (hasIron)
         {
-            var paddingX = Stage021.passWord.x / 12f * 360;
-            PointerSequence.Append(point.rectTransform.DORotate(-Vector3.forward * paddingX, 0.2f).SetEase(Ease.OutBack));
+            var angle = Stage021.passWord.x / 12f * 360;
+            PointerSequence.Append(point.rectTransform.DORotate(-Vector3.forward * angle, 0.2f).SetEase(Ease.OutBack));
             return;
         }
 

@@ -25,10 +25,10 @@ public class Level94_Copier : MultipleTriggerElement
         multipleActions.Add(item_3, () => { OpenTarget(openItem_3); });
     }
 
-    private void OpenTarget(GameObject obj)
+    private void OpenTarget(GameObject target)
     {
         // SetActive is idempotent, so showing the paper again after a later item changes nothing.
-        obj.gameObject.SetActive(true);
+        target.gameObject.SetActive(true);
         paper.gameObject.SetActive(true);
     }
 }

@@ -35,14 +35,14 @@ public class MulTriElement46 : MultipleTriggerElement
         });
     }
 
-    private void AddKey(GameObject obj)
+    private void AddKey(GameObject half)
     {
-        if (obj == key1)
+        if (half == key1)
         {
             key_l.SetActive(true);
         }
 
-        if (obj == key2)
+        if (half == key2)
         {
             key_r.SetActive(true);
         }
