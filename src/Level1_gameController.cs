@@ -9,7 +9,7 @@ using System.Linq;
 public class Level1_gameController : ElectronicEffect
 {
     #region 私有变量
-    bool electrify = false;//通电
+    bool isElectrified = false;//通电
     [SerializeField] Image doorLeft;
     [SerializeField] Image doorRight;
 
@@ -42,7 +42,7 @@ public class Level1_gameController : ElectronicEffect
         {
             ChangeLight(light_yellow);
         }
-        electrify = true;
+        isElectrified = true;
     }
 
     /// <summary>
@@ -51,7 +51,7 @@ public class Level1_gameController : ElectronicEffect
     /// </summary>
     void TriggerLock()
     {
-        if(electrify)
+        if(isElectrified)
         {
             OpenSuccess();
         }

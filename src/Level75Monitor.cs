@@ -18,7 +18,7 @@ public class Level75Monitor : ElectronicEffect
 
     private Sequence compactDiscSequence;
     private Sequence changeColor;
-    private bool doColorAni;
+    private bool isColorAniPlaying;
     void Start()
     {
         screen.onClick.AddListener(OnScreenClick);
@@ -47,12 +47,12 @@ public class Level75Monitor : ElectronicEffect
     void DoColorAni()
     {
         // Taps are ignored while a playback is running, so it is not restarted part way.
-        if (doColorAni)
+        if (isColorAniPlaying)
         {
             return;
         }
         
-        doColorAni = true;
+        isColorAniPlaying = true;
         changeColor = ResetSequence(changeColor);
 
         string answer = _afferentMachine.answer;
@@ -74,7 +74,7 @@ public class Level75Monitor : ElectronicEffect
 
         changeColor.OnComplete(() =>
         {
-            doColorAni = false;
+            isColorAniPlaying = false;
         });
     }
 
