@@ -170,7 +170,7 @@ public class AndroidAPI : IPlatformAPI
 
     public void ShareGame()
     {
-        if (!(activityClass == null))
+        if (activityClass != null)
         {
             activityClass.CallStatic("shareApp");
         }
@@ -178,7 +178,7 @@ public class AndroidAPI : IPlatformAPI
 
     public void ContactUs()
     {
-        if (!(activityClass == null))
+        if (activityClass != null)
         {
             activityClass.CallStatic("sendFeedback");
         }
@@ -285,7 +285,7 @@ public class AndroidAPI : IPlatformAPI
 
     public void RecordFbAppEvent(string name)
     {
-        if (!(activityClass == null))
+        if (activityClass != null)
         {
             activityClass.CallStatic("logEvent", name);
         }
@@ -293,7 +293,7 @@ public class AndroidAPI : IPlatformAPI
 
     public void RecordFbAppEvent(string name, string valueToSumString, string paramsString)
     {
-        if (!(activityClass == null))
+        if (activityClass != null)
         {
             activityClass.CallStatic("logEvent", name, valueToSumString, paramsString);
         }
@@ -602,7 +602,7 @@ public class AndroidAPI : IPlatformAPI
 
     public void SyncTime()
     {
-        if (!(activityClass == null))
+        if (activityClass != null)
         {
             activityClass.CallStatic("syncTimestamp");
         }

@@ -22,16 +22,12 @@ public class MiniGame53_3 : MiniGame
 	protected override void AddGameEvents()
 	{
 		base.AddGameEvents();
-		using (List<Button>.Enumerator enumerator = this.passwords.GetEnumerator())
+		foreach (Button btn in this.passwords)
 		{
-			while (enumerator.MoveNext())
+			btn.onClick.AddListener(delegate
 			{
-				Button btn = enumerator.Current;
-				btn.onClick.AddListener(delegate
-				{
-					this.OnClickPassword(btn);
-				});
-			}
+				this.OnClickPassword(btn);
+			});
 		}
 	}
 

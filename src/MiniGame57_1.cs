@@ -22,16 +22,12 @@ public class MiniGame57_1 : MiniGame
 	protected override void AddGameEvents()
 	{
 		base.AddGameEvents();
-		using (List<Button>.Enumerator enumerator = this.buttons.GetEnumerator())
+		foreach (Button btn in this.buttons)
 		{
-			while (enumerator.MoveNext())
+			btn.onClick.AddListener(delegate
 			{
-				Button btn = enumerator.Current;
-				btn.onClick.AddListener(delegate
-				{
-					this.OnClickBtn(btn);
-				});
-			}
+				this.OnClickBtn(btn);
+			});
 		}
 	}
 
