@@ -37,7 +37,7 @@ namespace DG.Tweening
         {
             int n = 0;
             foreach (var t in tweens.ToArray())
-                if (t.alive && t.parent == null && t is Tweener tw && tw.target == target) { t.Kill(complete); n++; }
+                if (t.alive && t.parent == null && t is Tweener tw && ReferenceEquals(tw.target, target)) { t.Kill(complete); n++; }
             return n;
         }
 
